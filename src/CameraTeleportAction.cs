@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Snaps the camera to an actor's position with no tween.
+/// </summary>
+public class CameraTeleportAction : SingleChoiceAction
+{
+    [SerializeField]
+    private ActorData m_target;
+
+    public override void RunAction(ActionEvent actionEvent, OnActionFinish onActionFinish)
+    {
+        base.RunAction(actionEvent, onActionFinish);
+
+        Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(m_target);
+
+        if(actor != null)
+        {
+            // Without a camera manager this returns before FinishAction, so the event chain is not
+            // resumed from here.
+            if (MonoSingleton<CameraManager>.Instance == null)
+            {
+                return;
+            }
+
+            MonoSingleton<CameraManager>.Instance.WorldCamera.MoveCameraInstantlyToPosition(actor.GridBehaviourInstance.transform.position);
+
+            FinishAction();
+            return;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Keys for PrefabDatabase.TryGetPrefab.
+/// </summary>
+public class PrefabDatabaseConstants
+{
+    public const string BattleFieldKey = "BattleField";
+}

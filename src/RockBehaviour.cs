@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// Rock that is pushed one tile in the player's facing direction when the action button is used on
+/// it.
+/// </summary>
+public class RockBehaviour : GridBehaviour
+{
+    public OnPreEventLogic OnPreEventLogicCallback;
+
+    private ActionEvent m_actionEvent;
+    private EEventTrigger m_trigger;
+
+    public override bool HasActorPreevent()
+    {
+        return true;
+    }
+
+    /// <summary>
+    /// The callback is always invoked exactly once, either right away or after the player finishes
+    /// stepping.
+    /// </summary>
+    public override void RunActorPreevent(ActionEvent actionEvent, EEventTrigger trigger, OnPreEventLogic preEventCallback)
+    {
+        OnPreEventLogicCallback = preEventCallback;
+
+        m_actionEvent = actionEvent;
+        m_trigger = trigger;
+
+        if (m_trigger == EEventTrigger.ActionButton && MonoSingleton<EntityManager>.Instance.PlayerExist)
+        {
+            // Player start pushing the rock
+            bool successfullMovement = Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, null, false, true, EStates.Walk);
+
+            // The player only steps forward if the rock actually moved, so both end up adjacent
+            // again.
+            if (successfullMovement)
+            {
+                MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, OnArrive, false, false, EStates.PushingRocks);
+            }
+            else
+            {
+                FinishBehaviour();
+            }
+        }
+        else
+        {
+            FinishBehaviour();
+        }
+    }
+
+    /// <summary>
+    /// Called when the player reaches the tile; resets the push pose to idle before handing control
+    /// back.
+    /// </summary>
+    void OnArrive(EntityAgent agent)
+    {
+        MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.PlayAnimation(EStates.Idle, MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection);
+        FinishBehaviour();
+    }
+
+    private void FinishBehaviour()
+    {
+        if (OnPreEventLogicCallback != null)
+        {
+            OnPreEventLogicCallback(m_actionEvent, m_trigger);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+/// <summary>
+/// Blocks until the current cinematic reports it has finished.
+/// </summary>
+public class WaitCinematicFinish : SingleChoiceAction
+{
+    public override void RunAction(ActionEvent actionEvent, OnActionFinish onActionFinish)
+    {
+        base.RunAction(actionEvent, onActionFinish);
+
+        // With no cinematic playing, it finishes at once rather than waiting forever.
+        if (CinematicsManager.Instance.CurrentCinematic)
+        {
+            // The handler stays hooked after finishing, so this cinematic's later finish events
+            // would call it again.
+            CinematicsManager.Instance.CurrentCinematic.m_onCinematicFinish += OnCinematicFinishCallback;
+        }
+        else
+        {
+            FinishAction();
+        }
+    }
+
+    private void OnCinematicFinishCallback(Cinematic cinematic)
+    {
+        FinishAction();
+    }
+
+    public override void FinishAction()
+    {
+        base.FinishAction();
+    }
+}
