@@ -70,7 +70,7 @@ public abstract class AbilityLogic : ScriptableObject
     /// With forceApplyMax the roll result is ignored and the full variation is used. A base of 40
     /// with 25% variation gives 10.
     /// </summary>
-    protected virtual int GetVariableFactorIncidence(bool forceApplyMax)
+    protected virtual int GetVariableFactorIncidence(bool forceApplyMax = false)
     {
         // The integer Random.Range excludes its upper bound, so the +1 lets the roll reach the
         // configured maximum.

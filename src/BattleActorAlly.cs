@@ -45,11 +45,11 @@ public class BattleActorAlly : BattleActor
         m_statusEffects = new StatusEffects();
 
         // Get the actor's persistent stats and modify the HP and MORALE
-        m_stats.AddToStat("hp", actor.PersistentStats.GetStatValue("hp", true), canDie:true);
-        // Persistent values are added on top of the fresh Stats after it is built, so carried-over
-        // damage or morale is applied; canDie lets this push the ally straight into the dead
+        m_stats.AddToStat("hp", actor.PersistentStats.GetStatValue("hp", true), true);
+        // Persistent values replace those of the fresh Stats after it is built, so carried-over
+        // damage or morale is applied; an hp of 0 puts the ally straight into the dead
         // state.
-        m_stats.AddToStat("morale", actor.PersistentStats.GetStatValue("morale", true), canDie: true);
+        m_stats.AddToStat("morale", actor.PersistentStats.GetStatValue("morale", true), true);
     }
 
     public override string ID => m_data.ID;

@@ -518,7 +518,7 @@ public class BattleField : MonoBehaviour
             // sequence is queued and played.
             if (m_activeBattleActor is BattleActorEnemy)
             {
-                World.PointCameraToTarget((m_activeBattleActor as BattleActorEnemy).Behaviour.transform);
+                World.PointCameraToTarget((m_activeBattleActor as BattleActorEnemy).Behaviour.transform, true);
 
                 if (statusRemoved.Count > 0)
                 {
@@ -559,7 +559,7 @@ public class BattleField : MonoBehaviour
         {
             if (m_activeBattleActor is BattleActorEnemy)
             {
-                World.PointCameraToTarget((m_activeBattleActor as BattleActorEnemy).Behaviour.transform);
+                World.PointCameraToTarget((m_activeBattleActor as BattleActorEnemy).Behaviour.transform, true);
                 CallActionTurn(m_activeBattleActor);
             }
             else

@@ -21,12 +21,12 @@ public class EventConditions
     {
         // A self switch passes if either the saved key or the session self switch on the current
         // tile is on. The saved key is the event container name followed by the enum name.
-        if (m_selfSwitchA != ESelfSwitch.NONE && !GameUtils.EventData.GetSwitchValue(actionEvent.EventContainer.name + m_selfSwitchA.ToString()) && !actionEvent.CurrentTile.HasSessionSelfSwitchActive(m_selfSwitchA.ToString()))
+        if (m_selfSwitchA != ESelfSwitch.None && !GameUtils.EventData.GetSwitchValue(actionEvent.EventContainer.name + m_selfSwitchA.ToString()) && !actionEvent.CurrentTile.HasSessionSelfSwitchActive(m_selfSwitchA.ToString()))
         {
             return false;
         }
 
-        if (m_selfSwitchB != ESelfSwitch.NONE && !GameUtils.EventData.GetSwitchValue(actionEvent.EventContainer.name + m_selfSwitchB.ToString()) && !actionEvent.CurrentTile.HasSessionSelfSwitchActive(m_selfSwitchB.ToString()))
+        if (m_selfSwitchB != ESelfSwitch.None && !GameUtils.EventData.GetSwitchValue(actionEvent.EventContainer.name + m_selfSwitchB.ToString()) && !actionEvent.CurrentTile.HasSessionSelfSwitchActive(m_selfSwitchB.ToString()))
         {
             return false;
         }

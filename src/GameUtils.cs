@@ -208,6 +208,16 @@ public static class GameUtils
         file.Close();
     }
 
+    public static void SafeLog(string message)
+    {
+        Debug.Log(message);
+    }
+
+    public static void SafeLogError(string message)
+    {
+        Debug.LogError(message);
+    }
+
     /// <summary>
     /// Save files only hold a string; refuse any other type.
     /// </summary>

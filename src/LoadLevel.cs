@@ -47,7 +47,7 @@ public class LoadLevel : SingleChoiceAction
             if (!index)
             {
                 // Areas with no section are never stored in the visited list.
-                if (newLocation.Data.LocationSection != ELocationSection.None)
+                if (newLocation.Data.LocationSection != LocationData.ELocationSection.NoSection)
                 {
                     GameUtils.VisitedLocations.Add(newLocation);
                 }

@@ -231,7 +231,7 @@ public class SettingsUIPanel : BaseView
         }
         else
         {
-            BroadcastMessageToNeighbors(VisitLastMessageKey);
+            BroadcastMessageToNeighbors(VisitLastMessageKey, null);
         }
         AudioEventManager.Instance.PlaySoundEvent("Menu_Back");
         Hide();

@@ -341,7 +341,7 @@ public class SniperState : GameState {
         UseBullet();
 
         
-        MonoSingleton<AudioManager>.Instance.Play2dSound("SE_Battle_SnipeShot01");
+        MonoSingleton<AudioManager>.Instance.Play2dSound("SE_Battle_SnipeShot01", 1f);
 
         
         // Starts the recoil that the Reloading branch integrates.

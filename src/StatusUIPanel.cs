@@ -93,6 +93,8 @@ public class StatusUIPanel : BaseView
 
     #region base view
 
+    public override ViewType ViewType => default(ViewType);
+    public override void Refresh() { }
     public override void Prepare()
     {
     }

@@ -97,12 +97,12 @@ public class WorldState : GameState {
         if (MonoSingleton<InputManager>.Instance.CharacterController.HorizontalAxis() != 0)
         {
             // Horizontal input takes priority over vertical, so movement is always along one axis.
-            m_controllerDirection = MonoSingleton<InputManager>.Instance.CharacterController.LeftPressed ? EDirection.West : EDirection.East;
+            m_controllerDirection = MonoSingleton<InputManager>.Instance.CharacterController.LeftPressed ? EDirection.Left : EDirection.Right;
             MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.TryMoveToDirection(m_controllerDirection, GetCharacterMovementSpeed(), OnArrive);
         }
         else if (MonoSingleton<InputManager>.Instance.CharacterController.VerticalAxis() != 0)
         {
-            m_controllerDirection = MonoSingleton<InputManager>.Instance.CharacterController.DownPressed ? EDirection.South : EDirection.North;
+            m_controllerDirection = MonoSingleton<InputManager>.Instance.CharacterController.DownPressed ? EDirection.Down : EDirection.Up;
             MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.TryMoveToDirection(m_controllerDirection, GetCharacterMovementSpeed(), OnArrive);
         }
         else

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Pairs a prefab with a string key so it can be looked up by ID.
+/// Pairs a prefab with a string key; an entry of PrefabDatabase, looked up by that key.
 /// </summary>
 [System.Serializable]
-public class IdentifiablePrefab
+public class PrefabObject
 {
 	[SerializeField]
 	private string m_prefabID;
@@ -12,7 +12,7 @@ public class IdentifiablePrefab
 	[SerializeField]
 	private GameObject m_prefab;
 
-	public string PrefabID
+	public string Key
 	{
 		get
 		{

@@ -1,0 +1,11 @@
+/// <summary>
+/// Which InputController InputManager switches; None stands for no guarded gameplay input.
+/// </summary>
+public enum EInputType
+{
+    None,
+    Character,
+    UI,
+    Battle,
+    Sniper,
+}

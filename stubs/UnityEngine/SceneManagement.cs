@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.SceneManagement.SceneManager and UnityEngine.AsyncOperation (Unity engine): a scene load asks the host to build the scene.
+using UnityEngine;
+
+namespace UnityEngine
+{
+    /// <summary>A scene load that is already done (the host builds the scene when told).</summary>
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        public float progress
+        {
+            get { return 1f; }
+        }
+
+        public bool allowSceneActivation { get; set; } = true;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>Records the scene on Engine.RequestedScene and raises Engine.SceneRequested; the host rebuilds it.</summary>
+    public static class SceneManager
+    {
+        public static void LoadScene(string sceneName)
+        {
+            Engine.RequestScene(sceneName);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            Engine.RequestScene(sceneName);
+            return new AsyncOperation();
+        }
+    }
+}
