@@ -143,7 +143,7 @@ public static partial class SceneBuilder
 
     private static bool IsSerialized(FieldInfo field)
     {
-        return !field.IsNotSerialized && !field.IsInitOnly
+        return !field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly
             && (field.IsPublic || field.IsDefined(typeof(SerializeField), true));
     }
 
