@@ -6,7 +6,8 @@ using UnityEngine;
 public static partial class SceneBuilder
 {
     /// <summary>
-    /// A view under parent, inactive until it is shown, with a nav element for each ID.
+    /// A view under parent, inactive until it is shown, with a nav element for each ID, each one
+    /// below the one before it.
     /// </summary>
     public static T View<T>(GameObject parent, params string[] navIds) where T : BaseView
     {
@@ -15,6 +16,16 @@ public static partial class SceneBuilder
         foreach (string id in navIds)
         {
             navElements.Add(Set(Child<UINavElement>(view, id), "m_id", id));
+        }
+
+        for (int i = 0; i < navElements.Count; i++)
+        {
+            navElements[i].navigation = new UnityEngine.UI.Navigation
+            {
+                mode = UnityEngine.UI.Navigation.Mode.Explicit,
+                selectOnUp = i > 0 ? navElements[i - 1] : null,
+                selectOnDown = i + 1 < navElements.Count ? navElements[i + 1] : null,
+            };
         }
 
         Set(view.GetComponent<T>(), "m_navElements", navElements);
@@ -40,11 +51,12 @@ public static partial class SceneBuilder
         var roots = new List<BaseView>
         {
             mainMenu,
-            View<SaveLoadMenuView>(uiManager),
+            SaveLoadMenu(uiManager),
             View<GameOverMenuView>(uiManager, "continue", "backtitle"),
-            View<MoraleView>(uiManager),
-            View<DialogueView>(uiManager),
-            View<SniperMenuView>(uiManager),
+            Morale(uiManager),
+            Dialogue(View<DialogueView>(uiManager)),
+            SniperMenu(uiManager),
+            Pause(uiManager),
         };
         Set(uiManager.GetComponent<UIManager>(), "m_rootViews", roots);
     }

@@ -194,7 +194,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (type.Assembly == typeof(object).Assembly || (type.IsValueType && type.Assembly == s_stubs)
+            if (type.Assembly == typeof(object).Assembly || type.IsPrimitive || type.IsEnum
                 || (!type.IsValueType && !type.IsDefined(typeof(SerializableAttribute), false)))
             {
                 return value;
