@@ -50,7 +50,7 @@ public class GameSetup
     }
 
     /// <summary>
-    /// A playable actor with a costume, a grid prefab and its stats.
+    /// A playable actor with a costume, an animated grid prefab and its stats.
     /// </summary>
     public ActorData Actor(string id, int hp, int morale)
     {
@@ -65,9 +65,9 @@ public class GameSetup
             growth.Add(SceneBuilder.Asset<StatGrowthCustomizer>(id + stat.Key, "StatOwner", stat.Value, "InitialQuantity", initial, "DefaultGrowthQuantity", 1));
         }
 
-        return SceneBuilder.Asset<ActorData>(id, "m_id", id, "m_name", id, "m_costumeData", costume, "m_statCustomizers", growth,
+        return SceneBuilder.Animated(SceneBuilder.Asset<ActorData>(id, "m_id", id, "m_name", id, "m_costumeData", costume, "m_statCustomizers", growth,
             "m_initialLevel", 1, "m_isPlayableActor", true, "m_battleActorParts", new List<BattleActorPart>(),
-            "m_abilities", new List<AbilityEffectData>(), "m_canMoveOnGrid", true);
+            "m_abilities", new List<AbilityEffectData>(), "m_canMoveOnGrid", true), EStates.Idle, EStates.Walk, EStates.PushingRocks);
     }
 
     /// <summary>
@@ -119,6 +119,11 @@ public static partial class SceneBuilder
 
         Holders(managers.Find(x => x is GameDataManager).gameObject, setup);
         Camera(managers.Find(x => x is CameraManager).gameObject);
+        Emotes(managers.Find(x => x is EmotesManager).gameObject);
+        Transitions(managers.Find(x => x is TransitionsManager).gameObject);
+        SniperAgent(managers.Find(x => x is LevelManager).gameObject);
+        AlertPrefab(managers.Find(x => x is LevelManager).gameObject);
+        BattleFieldEntry(managers.Find(x => x is PrefabDatabase).gameObject);
         BuildUI(managers.Find(x => x is UIManager).gameObject);
 
         Child(null, "PlaylistControllerMusic", typeof(PlaylistController));

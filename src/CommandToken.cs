@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// An inline dialogue command such as {t=0.5}, parsed from the message: the character index it
-/// sits at (counted over the whole message), the page it falls in, its type and arguments.
+/// sits at (counted from the start of its page), the page it falls in, its type and arguments.
 /// </summary>
 public class CommandToken
 {

@@ -104,7 +104,8 @@ public class DialogueStatePreparation : State<DialogueView> {
             // Identifica en que "Chunk" esta el token.
             int chunkIndex = GetChunkIndex(chunks, firstMatch.Index);
 
-            CommandToken token = GetToken(firstMatch.Index, chunkIndex, firstMatch.Value);
+            // The typewriter counts from the start of the page, so the index is made page-relative.
+            CommandToken token = GetToken(firstMatch.Index - chunkIndex * m_currentChunkSize, chunkIndex, firstMatch.Value);
             tokens.Add(token);
 
             Regex pattern = new Regex(REGEX_PATTERN);

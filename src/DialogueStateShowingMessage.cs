@@ -131,8 +131,7 @@ public class DialogueStateShowingMessage : State<DialogueView> {
             if (token.Used) continue; // Encontro en su lugar uno y ya lo habia usado.
             if (token.ChunkIndex != owner.CurrentChunk.Index) continue; // El token identificado no pertenece a este chunk, entonces ignorarlo.
 
-            // Token indices are counted from the start of the whole message, while currentIndex
-            // counts from the start of the current page.
+            // Token indices and currentIndex both count from the start of the current page.
             if (token.Index >= currentIndex && token.Index <= currentIndex + length) {
                 // Si entro aca es porque la posicion de este token esta entre los limites donde estamos queriendo leer.
                 if (token.Type == EDialogueTokenType.PauseTime) {

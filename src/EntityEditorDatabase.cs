@@ -17,8 +17,8 @@ public class EntityEditorDatabase
     public static readonly string BasicAssetsPath = "Assets/GameData/EntitiesData/Resources/Basics/";
 
     /// <summary>
-    /// These keys must equal typeof(T).ToString() of each data class, since the switches below
-    /// compare against that string; renaming a class or putting it in a namespace breaks the match.
+    /// These keys must equal typeof(T).Name of each data class, since the switches below compare
+    /// against that string; renaming a class breaks the match.
     /// </summary>
     public const string kQuestTypeId = "QuestData";
     public const string kActorTypeId = "ActorData";
@@ -42,7 +42,7 @@ public class EntityEditorDatabase
     /// </summary>
     public static string GetTypePath<T>()
     {
-        switch (typeof(T).ToString())
+        switch (typeof(T).Name)
         {
             case kQuestTypeId: return QuestAssetsPath;
             case kActorTypeId: return ActorAssetsPath;
@@ -74,7 +74,7 @@ public class EntityEditorDatabase
     /// </summary>
     public List<T> GetEntityList<T>() where T : IIdentifiable
     {
-        switch (typeof(T).ToString())
+        switch (typeof(T).Name)
         {
             case kQuestTypeId: return Quests as List<T>;
             case kActorTypeId: return Actors as List<T>;

@@ -61,6 +61,8 @@ public class EquipUIPanel : BaseView
 
             SendMessageToChild(ViewType.PauseMenuEquipSplat, ActorTabVisitedMessageKey, 
                 new Dictionary<string, object> { { TargetActorMessageStateKey, targetActor } });
+            SendMessageToChild(ViewType.PauseMenuEquipNavigationPanel, ActorTabVisitedMessageKey,
+                new Dictionary<string, object> { { TargetActorMessageStateKey, targetActor } });
             SendMessageToChild(ViewType.PauseMenuEquipSelectionPanel, ActorTabVisitedMessageKey, null);
         }
     }

@@ -74,7 +74,7 @@ public class UIManager : MonoSingleton<UIManager>
     public void ShowDialogue(EDialogueShowMode showMode, MessageData message, List<OptionField> options,
         Action<string> onDialogueFinished, bool showOverFade)
     {
-        ShowDialogue(showMode, message, options, onDialogueFinished, false, null, showOverFade);
+        ShowDialogue(showMode, message, options, onDialogueFinished, true, null, showOverFade);
     }
 
     public void ShowSaveLoadMenu(SaveLoadMenuView.EWindowMode mode)

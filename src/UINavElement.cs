@@ -86,18 +86,17 @@ public class UINavElement : Selectable, ISubmitHandler, ICancelHandler
 
     /// <summary>
     /// Views call this with null to select an element from code. An element that is already
-    /// selected is visited again, so the view always hears of the selection.
+    /// selected, or not active yet (views select before they show), is visited here, so the view
+    /// always hears of the selection.
     /// </summary>
     public override void OnPointerEnter(PointerEventData eventData)
     {
         base.OnPointerEnter(eventData);
-        if (EventSystem.current.currentSelectedGameObject == gameObject)
+        bool visitHere = EventSystem.current.currentSelectedGameObject == gameObject || !isActiveAndEnabled;
+        EventSystem.current.SetSelectedGameObject(gameObject);
+        if (visitHere)
         {
             OnSelect(eventData);
-        }
-        else
-        {
-            EventSystem.current.SetSelectedGameObject(gameObject);
         }
     }
 

@@ -1,0 +1,299 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static SceneBuilder;
+
+/// <summary>
+/// Exploration (jobs 7-12) on the new game's 10 by 10 map, where the leader Rourke starts at (3,3)
+/// facing right.
+/// </summary>
+public class ExplorationTests : GameTest
+{
+    private GameObject Map
+    {
+        get { return Setup.Levels["TestMap"]; }
+    }
+
+    private static GridBehaviour Player
+    {
+        get { return Manager<EntityManager>().PlayerEntity; }
+    }
+
+    private static Vector2Int PlayerAt
+    {
+        get { return Player.Agent.CurrentTile.GridPosition; }
+    }
+
+    private Tile TileAt(int x, int y)
+    {
+        return Map.GetComponent<TileMap>().m_grid[x].Rows[y];
+    }
+
+    private static Tile LoadedTile(int x, int y)
+    {
+        return Manager<LevelManager>().CurrentTileMap.TileFromGridPoint(new Vector2Int(x, y));
+    }
+
+    private static int Count
+    {
+        get { return GameUtils.EventData.GetVariableValue("Count"); }
+    }
+
+    private static ControlVariables AddCount(int id)
+    {
+        return Step<ControlVariables>(id, "m_variable", Asset<Variable>("Count"), "m_operation", ControlVariables.EOperation.Add, "m_constant", 1);
+    }
+
+    /// <summary>
+    /// The tiles the entity stands on over the frames, each change once.
+    /// </summary>
+    private List<Vector2Int> Track(GridBehaviour entity, int frames)
+    {
+        var tiles = new List<Vector2Int> { entity.Agent.CurrentTile.GridPosition };
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Run(1);
+            if (tiles[tiles.Count - 1] != entity.Agent.CurrentTile.GridPosition)
+            {
+                tiles.Add(entity.Agent.CurrentTile.GridPosition);
+            }
+        }
+        return tiles;
+    }
+
+    private static WaitAction Wait(int id, float seconds)
+    {
+        return Step<WaitAction>(id, "m_totalTime", seconds);
+    }
+
+    /// <summary>
+    /// Starts a new game and waits for the map's fade in to end.
+    /// </summary>
+    private void Play()
+    {
+        NewGame();
+        Host.Run(40);
+    }
+
+    /// <summary>
+    /// Holds the keys for the frames, then lets go.
+    /// </summary>
+    private void Hold(int frames, params string[] keys)
+    {
+        foreach (string key in keys)
+        {
+            Host.Press(key, true);
+        }
+        Host.Run(frames);
+        foreach (string key in keys)
+        {
+            Host.Press(key, false);
+        }
+        Host.Run(1);
+    }
+
+    [Fact]
+    public void HoldingADirectionWalksTileByTileAndXRuns()
+    {
+        TileAt(6, 3).Walkable = false;
+        Play();
+        var entered = new List<Vector2Int>();
+        Manager<LevelManager>().OnTileEnter += tile => entered.Add(tile.GridPosition);
+
+        Host.Press("right", true);
+        Host.Run(3);
+        Assert.Equal(EStates.Walk, Player.Animator.CurrentAnim);
+        Hold(40);
+        Host.Press("right", false);
+        Host.Run(10);
+        Assert.Equal(new[] { new Vector2Int(4, 3), new Vector2Int(5, 3) }, entered);
+        Assert.Equal(EStates.Idle, Player.Animator.CurrentAnim);
+        Assert.Equal(EDirection.Right, Player.Animator.LookDirection);
+
+        Hold(9, "x", "left");
+        Assert.Equal(new Vector2Int(2, 3), PlayerAt);
+    }
+
+    [Fact]
+    public void SideLocksOnEitherTileAndResidentsBlockAStepButTurnTheLeader()
+    {
+        TileAt(3, 3).SideLocked = ESideLocking.Left;
+        TileAt(3, 4).SideLocked = ESideLocking.Down;
+        Event(Map, 3, 2, "Crate", Page(EEventTrigger.ActionButton)).EventPages[0].EventActor =
+            Npc(Setup, "Crate", typeof(GridBehaviour), EEntityInteraction.Static);
+        Play();
+
+        foreach (string key in new[] { "left", "up", "down" })
+        {
+            Press(key);
+            Assert.Equal(new Vector2Int(3, 3), PlayerAt);
+        }
+        Assert.Equal(EDirection.Down, Player.Animator.LookDirection);
+        Press("right");
+        Assert.Equal(new Vector2Int(4, 3), PlayerAt);
+    }
+
+    [Fact]
+    public void ActionButtonMakesTheResidentFaceThePlayerUntilItsEventEnds()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        EventPage page = Page(EEventTrigger.ActionButton, Wait(1, 1f));
+        page.EventActor = guard;
+        page.ActorDirection = EDirection.Up;
+        Event(Map, 4, 3, "Guard", page);
+        Play();
+        GridBehaviour npc = LoadedTile(4, 3).Resident;
+        Assert.Equal(EDirection.Up, npc.Animator.LookDirection);
+
+        Press("a");
+        Assert.True(Manager<ActionEventManager>().IsEventRunning);
+        Assert.Equal(EDirection.Left, npc.Animator.LookDirection);
+        Assert.True(npc.Agent.IsHold);
+        Host.Run(40);
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
+        Assert.Equal(EDirection.Up, npc.Animator.LookDirection);
+        Assert.False(npc.Agent.IsHold);
+    }
+
+    [Fact]
+    public void StepAndTouchPagesFireOnTheTilesTheyCover()
+    {
+        EventContainer path = Event(Map, 4, 2, "Path", Page(EEventTrigger.PlayerStep, AddCount(1)));
+        Set(path, "m_affectQuantity", 2);
+        Set(path, "m_affectDirection", EDirection.Up);
+        Event(Map, 6, 4, "Door", Page(EEventTrigger.EventTouch, AddCount(1), AddCount(2)));
+        Play();
+
+        Press("right");
+        Assert.Equal(1, Count);
+        Press("up");
+        Assert.Equal(2, Count);
+        Press("right");
+        Assert.Equal(4, Count);
+        Press("up");
+        Assert.Equal(4, Count);
+    }
+
+    [Fact]
+    public void TheAlertShowsOnlyWithinItsDetectionDistance()
+    {
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.ShowAlert = true;
+        page.DetectionDistance = 64f;
+        Event(Map, 5, 3, "Watcher", page);
+        Play();
+        GridAlert alert = LoadedTile(5, 3).ActionEvent.CurrentAlert;
+
+        Press("up");
+        Assert.False(alert.gameObject.activeSelf);
+        Press("right");
+        Assert.True(alert.gameObject.activeSelf);
+        Assert.Contains("ShowAlert", alert.GetComponent<Animator>().Triggers);
+        Press("up");
+        Assert.False(alert.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PushingARockMovesItAndTheLeaderAndABlockedPushRunsItsEvent()
+    {
+        EventPage page = Page(EEventTrigger.ActionButton, AddCount(1));
+        page.EventActor = Npc(Setup, "Rock", typeof(RockBehaviour), EEntityInteraction.Static);
+        Event(Map, 4, 3, "Rock", page);
+        TileAt(6, 3).Walkable = false;
+        Play();
+        GridBehaviour rock = LoadedTile(4, 3).Resident;
+
+        Host.Press("a", true);
+        Host.Run(3);
+        Assert.Equal(EStates.PushingRocks, Player.Animator.CurrentAnim);
+        Host.Press("a", false);
+        Host.Run(20);
+        Assert.Equal(new Vector2Int(5, 3), rock.Agent.CurrentTile.GridPosition);
+        Assert.Equal(new Vector2Int(4, 3), PlayerAt);
+
+        Press("a");
+        Assert.Equal(new Vector2Int(5, 3), rock.Agent.CurrentTile.GridPosition);
+        Assert.Equal(new Vector2Int(4, 3), PlayerAt);
+        Assert.Equal(1, Count);
+    }
+
+    [Fact]
+    public void LoadLevelFadesToTheTargetTileAndPlaysItsMusic()
+    {
+        LocationData house = Setup.Location("L_House", "House", 5, 5);
+        Set(house, "m_locationSection", LocationData.ELocationSection.TheCore);
+        Setup.Levels["House"].GetComponent<TileMap>().LevelMusic = "HouseTheme";
+        Event(Map, 4, 3, "Door", Page(EEventTrigger.ActionButton, Step<LoadLevel>(1, "m_levelToLoad", house, "m_xPos", 2, "m_yPos", 1,
+            "m_actor", Setup.Actors[0], "m_actorDirection", EDirection.Up, "m_fadeInfo", FadeInfo.CreateDefault())));
+        Play();
+
+        Press("a");
+        Host.Run(200);
+        Assert.Same(house, Manager<LevelManager>().CurrentLocationData);
+        Assert.Equal(new Vector2Int(2, 1), PlayerAt);
+        Assert.Equal(EDirection.Up, Player.Animator.LookDirection);
+        Assert.Contains(GameUtils.VisitedLocations, x => x.Data == house);
+        Assert.Equal("HouseTheme", DarkTonic.MasterAudio.PlaylistController.Instances.Find(c => c.name == "PlaylistControllerMusic").CurrentClip);
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
+    }
+
+    [Fact]
+    public void AGuardLoopsItsPatrolScript()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Right), Step<AIEntityWaitAction>(2, "m_totalTime", 0.5f),
+            Step<AIMoveStepEntity>(3, "m_steps", 2, "m_direction", EDirection.Left)) });
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.EventActor = guard;
+        page.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, 5, 5, "Guard", page);
+        Play();
+
+        List<Vector2Int> tiles = Track(LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance, 250);
+        Assert.Contains("5,6,7,6,5,6,7", string.Join(",", tiles.ConvertAll(x => x.x)));
+        Assert.All(tiles, x => Assert.Equal(5, x.y));
+    }
+
+    [Fact]
+    public void APathMoveGoesAroundAWall()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = Asset<EventContainer>("Walk", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Wait(1, 6f), Step<AIMovePathEventEntity>(2, "m_posX", 7, "m_posY", 5), Wait(3, 100f)) });
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.EventActor = guard;
+        page.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, 5, 5, "Guard", page);
+        for (int y = 4; y <= 6; y++)
+        {
+            TileAt(6, y).Walkable = false;
+        }
+        Play();
+
+        List<Vector2Int> tiles = Track(LoadedTile(5, 5).Resident, 250);
+        Assert.Equal(7, tiles.Count);
+        Assert.Equal(new Vector2Int(7, 5), tiles[6]);
+        Assert.DoesNotContain(tiles, x => x.x == 6 && x.y >= 4 && x.y <= 6);
+    }
+
+    [Fact]
+    public void RunAndHideSwitchesTheGuardToItsHideScript()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<AIMoveStepEntity>(1, "m_steps", 1, "m_direction", EDirection.Right), Step<AIMoveStepEntity>(2, "m_steps", 1, "m_direction", EDirection.Left)) });
+        guard.AIRunAndHideActionContainer = Asset<EventContainer>("Hide", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Up)) });
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.EventActor = guard;
+        page.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, 5, 5, "Guard", page);
+        Play();
+        GridBehaviour npc = LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance;
+
+        npc.EntityAI.RunAndHide();
+        Host.Run(150);
+        Assert.Equal(9, npc.Agent.CurrentTile.GridPosition.y);
+    }
+}
