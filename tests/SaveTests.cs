@@ -88,6 +88,7 @@ public class SaveTests : GameTest
         Press("up", "right", "a", "down", "down", "a");
         string saved = Json(GameUtils.SaveData);
 
+        // A new program run: no save data in memory, and the Init scene built again.
         typeof(GameUtils).GetField("m_saveData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Boot();
         Press("down", "down", "a");
