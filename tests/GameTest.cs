@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
         Directory.CreateDirectory(DataPath);
+        // GameUtils fixes its save paths once per run; here each test has a folder of its own.
+        GameUtils.m_dataPath = Application.persistentDataPath + "/SaveData";
+        GameUtils.m_dataInfoPath = Application.persistentDataPath + "/SaveInfo";
         UnityEngine.Random.InitState(1);
     }
 

@@ -15,13 +15,6 @@ using static SceneBuilder;
 /// </summary>
 public class SaveTests : GameTest
 {
-    public SaveTests()
-    {
-        // The engine's persistentDataPath is fixed for a run; here each test has a folder of its own.
-        GameUtils.m_dataPath = Application.persistentDataPath + "/SaveData";
-        GameUtils.m_dataInfoPath = Application.persistentDataPath + "/SaveInfo";
-    }
-
     /// <summary>
     /// OpenSaveLoadView in Saving mode; "True" adds 1 to the variable Saved.
     /// </summary>
