@@ -127,6 +127,9 @@ public class ActionEventManager : MonoSingleton<ActionEventManager>
                 tile.Resident.ActionEvent.TriggeredTile = tile;
                 if (tile.Resident.HasActorPreevent())
                 {
+                    // A pending preevent is not run again, so its trigger and callback are kept.
+                    if (m_isRunningPreevent)
+                        return true;
                     // Set before the preevent runs and cleared only in PreEventCallBack, so
                     // IsEventRunning stays true until the preevent calls back.
                     m_isRunningPreevent = true;

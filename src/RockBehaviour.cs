@@ -30,7 +30,7 @@ public class RockBehaviour : GridBehaviour
         if (m_trigger == EEventTrigger.ActionButton && MonoSingleton<EntityManager>.Instance.PlayerExist)
         {
             // Player start pushing the rock
-            bool successfullMovement = Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, null, false, true, EStates.Walk);
+            bool successfullMovement = Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, OnArrive, false, true, EStates.Walk);
 
             // The player only steps forward if the rock actually moved, so both end up adjacent
             // again.
@@ -50,11 +50,14 @@ public class RockBehaviour : GridBehaviour
     }
 
     /// <summary>
-    /// Called when the player reaches the tile; resets the push pose to idle before handing control
-    /// back.
+    /// Called when the rock or the player reaches its tile; once both have, resets the push pose to
+    /// idle before handing control back.
     /// </summary>
     void OnArrive(EntityAgent agent)
     {
+        if (Agent.IsMoving || MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.IsMoving)
+            return;
+
         MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.PlayAnimation(EStates.Idle, MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection);
         FinishBehaviour();
     }

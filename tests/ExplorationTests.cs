@@ -194,7 +194,7 @@ public class ExplorationTests : GameTest
     }
 
     [Fact]
-    public void PushingARockMovesItAndTheLeaderAndABlockedPushRunsItsEvent()
+    public void PushingARockMovesItAndTheLeaderThenRunsItsEventAndABlockedPushRunsItToo()
     {
         EventPage page = Page(EEventTrigger.ActionButton, AddCount(1));
         page.EventActor = Npc(Setup, "Rock", typeof(RockBehaviour), EEntityInteraction.Static);
@@ -210,11 +210,13 @@ public class ExplorationTests : GameTest
         Host.Run(20);
         Assert.Equal(new Vector2Int(5, 3), rock.Agent.CurrentTile.GridPosition);
         Assert.Equal(new Vector2Int(4, 3), PlayerAt);
+        Assert.Equal(EStates.Idle, Player.Animator.CurrentAnim);
+        Assert.Equal(1, Count);
 
         Press("a");
         Assert.Equal(new Vector2Int(5, 3), rock.Agent.CurrentTile.GridPosition);
         Assert.Equal(new Vector2Int(4, 3), PlayerAt);
-        Assert.Equal(1, Count);
+        Assert.Equal(2, Count);
     }
 
     [Fact]
