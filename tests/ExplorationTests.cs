@@ -240,6 +240,27 @@ public class ExplorationTests : GameTest
     }
 
     [Fact]
+    public void AnInstantLoadLandsAtOnceAndSaveVisitedLocationWaitsForItsSwitch()
+    {
+        LocationData house = Setup.Location("L_House", "House", 5, 5);
+        LocationData cave = Setup.Location("L_Cave", "Cave", 5, 5);
+        LocationData forest = Setup.Location("L_Forest", "Forest", 5, 5);
+        Event(Map, 4, 3, "Door", Page(EEventTrigger.ActionButton,
+            Step<SaveVisitedLocation>(1, "m_locationData", cave, "m_switchToEnableLocation", Asset<Switch>("Map")),
+            Step<SaveVisitedLocation>(2, "m_locationData", forest),
+            Step<SaveVisitedLocation>(3, "m_locationData", forest),
+            Step<LoadLevel>(4, "m_levelToLoad", house, "m_xPos", 2, "m_yPos", 1, "m_actor", Setup.Actors[0], "m_preventFade", true)));
+        Play();
+
+        Press("a");
+        Assert.Same(house, Manager<LevelManager>().CurrentLocationData);
+        Assert.Equal(new Vector2Int(2, 1), PlayerAt);
+        Assert.DoesNotContain(GameUtils.VisitedLocations, x => x.Data == cave);
+        Assert.Single(GameUtils.VisitedLocations, x => x.Data == forest);
+        Assert.DoesNotContain(GameUtils.VisitedLocations, x => x.Data == house);
+    }
+
+    [Fact]
     public void AGuardLoopsItsPatrolScript()
     {
         ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
@@ -255,6 +276,27 @@ public class ExplorationTests : GameTest
         List<Vector2Int> tiles = Track(LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance, 250);
         Assert.Contains("5,6,7,6,5,6,7", string.Join(",", tiles.ConvertAll(x => x.x)));
         Assert.All(tiles, x => Assert.Equal(5, x.y));
+    }
+
+    [Fact]
+    public void AGuardHeldByATalkPausesItsScriptUntilTheTalkEnds()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<AIEntityWaitAction>(1, "m_totalTime", 2f), Step<AIMoveStepEntity>(2, "m_steps", 2, "m_direction", EDirection.Right), Wait(3, 100f)) });
+        EventPage page = Page(EEventTrigger.ActionButton, Wait(1, 3f));
+        page.EventActor = guard;
+        page.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, 4, 3, "Guard", page);
+        Play();
+        GridBehaviour npc = LoadedTile(4, 3).Resident;
+
+        Press("a");
+        Host.Run(60);
+        Assert.Equal(new Vector2Int(4, 3), npc.Agent.CurrentTile.GridPosition);
+        Assert.Equal(EDirection.Left, npc.Animator.LookDirection);
+        Host.Run(120);
+        Assert.Equal(new Vector2Int(6, 3), npc.Agent.CurrentTile.GridPosition);
     }
 
     [Fact]
