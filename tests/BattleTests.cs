@@ -237,4 +237,89 @@ public class BattleTests : GameTest
         Assert.Equal("Ivan", Field.ActiveBattleActor.ID);
         Assert.Equal(new[] { "Drone", "Rourke" }, Field.TurnOrderQueue.ToArray().Select(x => x.ID));
     }
+
+    [Fact]
+    public void ABattleScriptLocksSkillsAndSummonsADroneOnceTheFirstIsLow()
+    {
+        ActorData backup = Enemy(Setup, "Drone2", 30, 1, 1);
+        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<SetActorActionEnabled>(1, "m_targetActorId", "Rourke", "m_battleActionMenu", "Attack", "m_actionEnabled", true),
+            Step<SetActorActionEnabled>(2, "m_targetActorId", "Rourke", "m_battleActionMenu", "Skills", "m_actionEnabled", false),
+            Step<RunBattleTurn>(3),
+            Link(Step<WaitForActorStat>(4, "m_actorId", "Drone", "m_targetStatID", "hp", "m_quantity", 10, "m_lessThan", true), "True", 5, "False", -1),
+            Step<SummonBattleEnemyActor>(5, "m_actorFieldDescriptor", new BattleFieldEnemyDescriptor { ActorData = backup, InitialLevel = 1 })) });
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        Start(Enemy(Setup, "Drone", 30, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
+        ActorActionsUI actions = Field.GetAlly("Rourke").ActorUI.ActionsContainer;
+        Assert.False(actions.HasActionAvailable("skills"));
+        Assert.True(actions.HasActionAvailable("attack"));
+        Assert.Null(Actor("Drone2"));
+
+        Press("a", "a");
+        Host.Run(300);
+        Assert.Equal(4, Actor("Drone").Stats.CurrentHP);
+        Assert.NotNull(Actor("Drone2"));
+    }
+
+    [Fact]
+    public void ControlStepsForceStatsStatusBackgroundAndAnimationThenEndTheBattle()
+    {
+        var ruins = new Sprite { name = "Ruins" };
+        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<ForceBattleActorStatQuantity>(1, "m_battleActorId", "Drone", "m_statID", "hp", "m_quantity", 3),
+            Step<ForceBattleActorStatus>(2, "m_battleActorId", "Rourke", "m_status", ECharacterStatusType.Paralysis, "m_setAsInfinite", true),
+            Step<ForceBattleActorStatQuantity>(3, "m_battleActorId", "Rourke", "m_statID", "hp", "m_quantity", -5, "m_addToCurrentValue", true),
+            Step<BattleFillStat>(4, "m_battleActorId", "Rourke", "m_statID", "hp"),
+            Step<SetBattleFieldBackground>(5, "m_battleFieldBackground", ruins),
+            Step<PlayBattleActorAnimation>(6, "m_actorId", "Drone", "m_animationStateId", "Hit", "m_battleAnimationTarget", EBattleAnimationTarget.Actor),
+            Step<ForceBattleActorKill>(7, "m_battleActorId", "Drone"),
+            Step<ForceEndBattle>(8, "m_result", true)) });
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        Start(Enemy(Setup, "Drone", 30, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
+        BattleActor rourke = Actor("Rourke");
+        Assert.Equal(StatusEffects.kStatusInfiniteValue, rourke.StatusEffects.CurrentStatus[ECharacterStatusType.Paralysis]);
+        Assert.Equal(rourke.TotalHP, rourke.Stats.CurrentHP);
+        Assert.Same(ruins, ((SpriteRenderer)Get(Field.World, "m_fieldBackground")).sprite);
+        Assert.True(Actor("Drone").IsDead);
+        Assert.Equal(BattleUI.EState.SelectingBattleResults, Get(Field.UI, "m_currentState"));
+
+        Press("a");
+        Host.Run(120);
+        Assert.Equal(1, GameUtils.EventData.GetVariableValue("Won"));
+    }
+
+    [Fact]
+    public void AWaitStepAnswersFalseWhenTheBattleEndsFirst()
+    {
+        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<SetAutoRunTurns>(1, "m_autoRunTurns", true, "m_callNextTurn", true),
+            Link(Step<WaitForActorStat>(2, "m_actorId", "Drone", "m_targetStatID", "hp", "m_quantity", 10, "m_lessThan", true), "True", 3, "False", 4),
+            Link(Step<ControlVariables>(3, "m_variable", Won, "m_operation", ControlVariables.EOperation.Add, "m_constant", 10), "Default", -1),
+            Step<ControlVariables>(4, "m_variable", Lost, "m_operation", ControlVariables.EOperation.Add, "m_constant", 10)) });
+        Start(Enemy(Setup, "Drone", 25, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
+
+        Press("a", "a");
+        Host.Run(300);
+        Press("a");
+        Host.Run(120);
+        Assert.Equal(1, GameUtils.EventData.GetVariableValue("Won"));
+        Assert.Equal(10, GameUtils.EventData.GetVariableValue("Lost"));
+    }
+
+    [Fact]
+    public void APausedBattleHidesTheAlliesAndRunsNoTurnUntilResumed()
+    {
+        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+            Step<SetBattlePaused>(1, "m_paused", true), Step<RunBattleTurn>(2)) });
+        Start(Enemy(Setup, "Drone", 25, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
+        Assert.Equal(BattleUI.EState.BattlePaused, Get(Field.UI, "m_currentState"));
+        Assert.False(((GameObject)Get(Field.UI, "m_alliesContainer")).activeSelf);
+        Assert.Null(Field.ActiveBattleActor);
+
+        Manager<ActionEventManager>().TryStartEvent(new ActionEvent(Asset<EventContainer>("Resume", "m_eventPages", new List<EventPage> {
+            Page(EEventTrigger.Autorun, Step<SetBattlePaused>(1, "m_paused", false), Step<SetAutoRunTurns>(2, "m_autoRunTurns", true, "m_callNextTurn", true)) })), EEventTrigger.Autorun);
+        Host.Run(60);
+        Assert.True(((GameObject)Get(Field.UI, "m_alliesContainer")).activeSelf);
+        Assert.Equal("Rourke", Field.ActiveBattleActor.ID);
+    }
 }
