@@ -57,6 +57,15 @@ public static partial class SceneBuilder
     }
 
     /// <summary>
+    /// An event container of one Autorun page with the steps, as an actor's AI script or a battle's
+    /// own events.
+    /// </summary>
+    public static EventContainer Script(string name, params BaseAction[] steps)
+    {
+        return Asset<EventContainer>(name, "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun, steps) });
+    }
+
+    /// <summary>
     /// Puts an event container with the pages on the level's tile at (x, y).
     /// </summary>
     public static EventContainer Event(GameObject level, int x, int y, string name, params EventPage[] pages)

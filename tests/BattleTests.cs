@@ -242,12 +242,12 @@ public class BattleTests : GameTest
     public void ABattleScriptLocksSkillsAndSummonsADroneOnceTheFirstIsLow()
     {
         ActorData backup = Enemy(Setup, "Drone2", 30, 1, 1);
-        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+        var script = Script("Script",
             Step<SetActorActionEnabled>(1, "m_targetActorId", "Rourke", "m_battleActionMenu", "Attack", "m_actionEnabled", true),
             Step<SetActorActionEnabled>(2, "m_targetActorId", "Rourke", "m_battleActionMenu", "Skills", "m_actionEnabled", false),
             Step<RunBattleTurn>(3),
             Link(Step<WaitForActorStat>(4, "m_actorId", "Drone", "m_targetStatID", "hp", "m_quantity", 10, "m_lessThan", true), "True", 5, "False", -1),
-            Step<SummonBattleEnemyActor>(5, "m_actorFieldDescriptor", new BattleFieldEnemyDescriptor { ActorData = backup, InitialLevel = 1 })) });
+            Step<SummonBattleEnemyActor>(5, "m_actorFieldDescriptor", new BattleFieldEnemyDescriptor { ActorData = backup, InitialLevel = 1 }));
         Set(Setup.Actors[1], "m_notIncludeInBattle", true);
         Start(Enemy(Setup, "Drone", 30, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
         ActorActionsUI actions = Field.GetAlly("Rourke").ActorUI.ActionsContainer;
@@ -265,7 +265,7 @@ public class BattleTests : GameTest
     public void ControlStepsForceStatsStatusBackgroundAndAnimationThenEndTheBattle()
     {
         var ruins = new Sprite { name = "Ruins" };
-        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+        var script = Script("Script",
             Step<ForceBattleActorStatQuantity>(1, "m_battleActorId", "Drone", "m_statID", "hp", "m_quantity", 3),
             Step<ForceBattleActorStatus>(2, "m_battleActorId", "Rourke", "m_status", ECharacterStatusType.Paralysis, "m_setAsInfinite", true),
             Step<ForceBattleActorStatQuantity>(3, "m_battleActorId", "Rourke", "m_statID", "hp", "m_quantity", -5, "m_addToCurrentValue", true),
@@ -273,7 +273,7 @@ public class BattleTests : GameTest
             Step<SetBattleFieldBackground>(5, "m_battleFieldBackground", ruins),
             Step<PlayBattleActorAnimation>(6, "m_actorId", "Drone", "m_animationStateId", "Hit", "m_battleAnimationTarget", EBattleAnimationTarget.Actor),
             Step<ForceBattleActorKill>(7, "m_battleActorId", "Drone"),
-            Step<ForceEndBattle>(8, "m_result", true)) });
+            Step<ForceEndBattle>(8, "m_result", true));
         Set(Setup.Actors[1], "m_notIncludeInBattle", true);
         Start(Enemy(Setup, "Drone", 30, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
         BattleActor rourke = Actor("Rourke");
@@ -291,11 +291,11 @@ public class BattleTests : GameTest
     [Fact]
     public void AWaitStepAnswersFalseWhenTheBattleEndsFirst()
     {
-        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
+        var script = Script("Script",
             Step<SetAutoRunTurns>(1, "m_autoRunTurns", true, "m_callNextTurn", true),
             Link(Step<WaitForActorStat>(2, "m_actorId", "Drone", "m_targetStatID", "hp", "m_quantity", 10, "m_lessThan", true), "True", 3, "False", 4),
             Link(Step<ControlVariables>(3, "m_variable", Won, "m_operation", ControlVariables.EOperation.Add, "m_constant", 10), "Default", -1),
-            Step<ControlVariables>(4, "m_variable", Lost, "m_operation", ControlVariables.EOperation.Add, "m_constant", 10)) });
+            Step<ControlVariables>(4, "m_variable", Lost, "m_operation", ControlVariables.EOperation.Add, "m_constant", 10));
         Start(Enemy(Setup, "Drone", 25, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
 
         Press("a", "a");
@@ -309,15 +309,15 @@ public class BattleTests : GameTest
     [Fact]
     public void APausedBattleHidesTheAlliesAndRunsNoTurnUntilResumed()
     {
-        var script = Asset<EventContainer>("Script", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Step<SetBattlePaused>(1, "m_paused", true), Step<RunBattleTurn>(2)) });
+        var script = Script("Script", Step<SetBattlePaused>(1, "m_paused", true), Step<RunBattleTurn>(2));
         Start(Enemy(Setup, "Drone", 25, 5, 1), Pistol(), "m_autoRunTurns", false, "m_battleEventContainer", script);
         Assert.Equal(BattleUI.EState.BattlePaused, Get(Field.UI, "m_currentState"));
         Assert.False(((GameObject)Get(Field.UI, "m_alliesContainer")).activeSelf);
         Assert.Null(Field.ActiveBattleActor);
 
-        Manager<ActionEventManager>().TryStartEvent(new ActionEvent(Asset<EventContainer>("Resume", "m_eventPages", new List<EventPage> {
-            Page(EEventTrigger.Autorun, Step<SetBattlePaused>(1, "m_paused", false), Step<SetAutoRunTurns>(2, "m_autoRunTurns", true, "m_callNextTurn", true)) })), EEventTrigger.Autorun);
+        EventContainer resume = Script("Resume", Step<SetBattlePaused>(1, "m_paused", false),
+            Step<SetAutoRunTurns>(2, "m_autoRunTurns", true, "m_callNextTurn", true));
+        Manager<ActionEventManager>().TryStartEvent(new ActionEvent(resume), EEventTrigger.Autorun);
         Host.Run(60);
         Assert.True(((GameObject)Get(Field.UI, "m_alliesContainer")).activeSelf);
         Assert.Equal("Rourke", Field.ActiveBattleActor.ID);

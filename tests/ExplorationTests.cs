@@ -67,6 +67,21 @@ public class ExplorationTests : GameTest
     }
 
     /// <summary>
+    /// A guard on the tile at (x, y) that runs the AI script, and the talk's steps on the action
+    /// button.
+    /// </summary>
+    private ActorData Guard(int x, int y, EventContainer script, params BaseAction[] talk)
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = script;
+        EventPage page = Page(EEventTrigger.ActionButton, talk);
+        page.EventActor = guard;
+        page.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, x, y, "Guard", page);
+        return guard;
+    }
+
+    /// <summary>
     /// Starts a new game and waits for the map's fade in to end.
     /// </summary>
     private void Play()
@@ -263,14 +278,8 @@ public class ExplorationTests : GameTest
     [Fact]
     public void AGuardLoopsItsPatrolScript()
     {
-        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
-        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Right), Step<AIEntityWaitAction>(2, "m_totalTime", 0.5f),
-            Step<AIMoveStepEntity>(3, "m_steps", 2, "m_direction", EDirection.Left)) });
-        EventPage page = Page(EEventTrigger.ActionButton);
-        page.EventActor = guard;
-        page.EntityBehaviour = EEntityBehaviour.AI;
-        Event(Map, 5, 5, "Guard", page);
+        Guard(5, 5, Script("Patrol", Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Right), Step<AIEntityWaitAction>(2, "m_totalTime", 0.5f),
+            Step<AIMoveStepEntity>(3, "m_steps", 2, "m_direction", EDirection.Left)));
         Play();
 
         List<Vector2Int> tiles = Track(LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance, 250);
@@ -281,13 +290,8 @@ public class ExplorationTests : GameTest
     [Fact]
     public void AGuardHeldByATalkPausesItsScriptUntilTheTalkEnds()
     {
-        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
-        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Step<AIEntityWaitAction>(1, "m_totalTime", 2f), Step<AIMoveStepEntity>(2, "m_steps", 2, "m_direction", EDirection.Right), Wait(3, 100f)) });
-        EventPage page = Page(EEventTrigger.ActionButton, Wait(1, 3f));
-        page.EventActor = guard;
-        page.EntityBehaviour = EEntityBehaviour.AI;
-        Event(Map, 4, 3, "Guard", page);
+        Guard(4, 3, Script("Patrol", Step<AIEntityWaitAction>(1, "m_totalTime", 2f),
+            Step<AIMoveStepEntity>(2, "m_steps", 2, "m_direction", EDirection.Right), Wait(3, 100f)), Wait(1, 3f));
         Play();
         GridBehaviour npc = LoadedTile(4, 3).Resident;
 
@@ -302,13 +306,7 @@ public class ExplorationTests : GameTest
     [Fact]
     public void APathMoveGoesAroundAWall()
     {
-        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
-        guard.AIActionContainer = Asset<EventContainer>("Walk", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Wait(1, 6f), Step<AIMovePathEventEntity>(2, "m_posX", 7, "m_posY", 5), Wait(3, 100f)) });
-        EventPage page = Page(EEventTrigger.ActionButton);
-        page.EventActor = guard;
-        page.EntityBehaviour = EEntityBehaviour.AI;
-        Event(Map, 5, 5, "Guard", page);
+        Guard(5, 5, Script("Walk", Wait(1, 6f), Step<AIMovePathEventEntity>(2, "m_posX", 7, "m_posY", 5), Wait(3, 100f)));
         for (int y = 4; y <= 6; y++)
         {
             TileAt(6, y).Walkable = false;
@@ -324,15 +322,9 @@ public class ExplorationTests : GameTest
     [Fact]
     public void RunAndHideSwitchesTheGuardToItsHideScript()
     {
-        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
-        guard.AIActionContainer = Asset<EventContainer>("Patrol", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Step<AIMoveStepEntity>(1, "m_steps", 1, "m_direction", EDirection.Right), Step<AIMoveStepEntity>(2, "m_steps", 1, "m_direction", EDirection.Left)) });
-        guard.AIRunAndHideActionContainer = Asset<EventContainer>("Hide", "m_eventPages", new List<EventPage> { Page(EEventTrigger.Autorun,
-            Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Up)) });
-        EventPage page = Page(EEventTrigger.ActionButton);
-        page.EventActor = guard;
-        page.EntityBehaviour = EEntityBehaviour.AI;
-        Event(Map, 5, 5, "Guard", page);
+        ActorData guard = Guard(5, 5, Script("Patrol", Step<AIMoveStepEntity>(1, "m_steps", 1, "m_direction", EDirection.Right),
+            Step<AIMoveStepEntity>(2, "m_steps", 1, "m_direction", EDirection.Left)));
+        guard.AIRunAndHideActionContainer = Script("Hide", Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Up));
         Play();
         GridBehaviour npc = LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance;
 
