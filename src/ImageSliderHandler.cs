@@ -12,14 +12,11 @@ public class ImageSliderHandler : MonoBehaviour
 
     /// <summary>
     /// The value is already a fraction (0 to 1) and becomes the fill as it is; maxValue only turns
-    /// it back into the slider's units for the optional label, e.g. 0.5 of 60 shows "30".
+    /// it back into the slider's units for the label, e.g. 0.5 of 60 shows "30".
     /// </summary>
     public void SetFillValue(float value, float maxValue)
     {
         m_fillImage.fillAmount = Mathf.Clamp01(value);
-        if (m_valueText)
-        {
-            m_valueText.text = Mathf.RoundToInt(value * maxValue).ToString();
-        }
+        m_valueText.text = Mathf.RoundToInt(value * maxValue).ToString();
     }
 }

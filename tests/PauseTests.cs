@@ -139,6 +139,10 @@ public class PauseTests : GameTest
         Assert.Equal(attack + 7, Rourke.PersistentStats.CurrentAttack);
         var weaponSlot = View<EquipNavigationPanelView>(ViewType.PauseMenuEquipNavigationPanel).transform.Find("WeaponSlot");
         Assert.Equal("Rifle", Text(weaponSlot.GetComponent<UIEquipInventoryItem>(), "m_nameText"));
+
+        Press("b", "right", "a", "a");
+        rows = ((GameObject)SceneBuilder.Get(selection, "m_itemsContainer")).GetComponentsInChildren<UIEquipInventoryItem>();
+        Assert.Equal("Pistol ATK +5", Text(rows[0], "m_nameText") + " " + Text(rows[0], "m_statDifferenceText"));
     }
 
     [Fact]
@@ -211,20 +215,5 @@ public class PauseTests : GameTest
         Assert.Equal("Done", first.GetCurrentStep().StepDescription);
         GameUtils.EventData.SetVariableValue("Q_B", 2);
         Assert.Equal(100, quests.GetCityPercentCompleted(forest));
-    }
-
-    [Fact]
-    public void TheStatDifferenceComparesTheMainStatWithTheWornItemAndAnEmptySlotAsZero()
-    {
-        ItemData pistol = Gear("Pistol", EItemType.Weapon, 5);
-        ItemData knife = Gear("Knife", EItemType.Weapon, 2);
-        NewGame();
-        var row = SceneBuilder.Prefab("Row", typeof(UIEquipInventoryItem)).GetComponent<UIEquipInventoryItem>();
-        row.SetEquipItem(GameUtils.Inventory.Add(knife));
-
-        row.ShowStatDifference(GameUtils.Inventory.Add(pistol));
-        Assert.Equal("ATK -3", Text(row, "m_statDifferenceText"));
-        row.ShowStatDifference(null);
-        Assert.Equal("ATK +2", Text(row, "m_statDifferenceText"));
     }
 }

@@ -181,14 +181,6 @@ namespace DG.Tweening
             return new Tweener(duration, null, () => t => setter(startValue + (endValue - startValue) * t));
         }
 
-        /// <summary>
-        /// Stand-in only: the number of active top-level tweens and sequences.
-        /// </summary>
-        public static int ActiveCount
-        {
-            get { return s_tweens.Count; }
-        }
-
         private static void KillAll()
         {
             foreach (Tween tween in s_tweens.ToArray())

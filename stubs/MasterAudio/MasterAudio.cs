@@ -6,7 +6,6 @@ namespace DarkTonic.MasterAudio
 {
     public class PlaySoundResult
     {
-        public bool SoundPlayed;
     }
 
     public static class MasterAudio
@@ -32,7 +31,7 @@ namespace DarkTonic.MasterAudio
         {
             PlayedSounds.Add(sType);
             Playing.Add(sType);
-            return new PlaySoundResult { SoundPlayed = true };
+            return new PlaySoundResult();
         }
 
         public static PlaySoundResult PlaySound3DAtTransform(string sType, Transform sourceTrans)

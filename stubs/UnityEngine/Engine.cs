@@ -63,38 +63,6 @@ namespace UnityEngine
             s_ticking.RemoveAll(c => c.m_destroyed);
         }
 
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                RunFrame();
-            }
-        }
-
-        /// <summary>Runs frames until that many seconds of unscaled time have passed.</summary>
-        public static void RunSeconds(float seconds)
-        {
-            double end = Time.s_unscaledTime + seconds - 1e-6;
-            while (Time.s_unscaledTime < end)
-            {
-                RunFrame();
-            }
-        }
-
-        /// <summary>Runs frames until the condition holds (checked before each frame); false if maxFrames ran out first.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames = 10000)
-        {
-            for (int i = 0; i < maxFrames; i++)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                RunFrame();
-            }
-            return condition();
-        }
-
         /// <summary>Destroys every scene object at once (prefabs stay), stops coroutines and resets Time; then raises ResetDone.</summary>
         public static void Reset()
         {

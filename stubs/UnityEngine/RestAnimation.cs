@@ -173,7 +173,6 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        private Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         private Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -194,23 +193,6 @@ namespace UnityEngine
         {
             LastTrigger = name;
             Triggers.Add(name);
-            m_bools[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            m_bools[name] = false;
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            m_bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_bools.TryGetValue(name, out value) && value;
         }
 
         public void SetFloat(string name, float value)

@@ -20,12 +20,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            float distance;
-            return Cast(point, Vector2.zero, 0f, out distance);
-        }
-
         /// <summary>
         /// Whether the ray from origin along direction (unit length or zero) meets the shape within
         /// maxDistance, and at what distance; 0 when origin is inside.

@@ -99,13 +99,6 @@ namespace UnityEngine
         {
             m_textures[name] = value;
         }
-
-        public Texture GetTexture(string name)
-        {
-            Texture value;
-            m_textures.TryGetValue(name, out value);
-            return value;
-        }
     }
 
     public class ParticleSystem : Component

@@ -6,17 +6,6 @@ namespace UnityEngine
     /// <summary>A scene load that is already done (the host builds the scene when told).</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get { return s_deltaTime; } }
         public static float unscaledTime { get { return (float)s_unscaledTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
         public static float fixedDeltaTime { get { return Engine.FrameStep; } }
         public static int frameCount { get { return s_frameCount; } }
         public static float timeScale = 1f;

@@ -138,7 +138,6 @@ namespace UnityEngine.EventSystems
     public static class ExecuteEvents
     {
         public static readonly Action<IPointerEnterHandler, BaseEventData> pointerEnterHandler = (h, d) => h.OnPointerEnter(d as PointerEventData);
-        public static readonly Action<IPointerClickHandler, BaseEventData> pointerClickHandler = (h, d) => h.OnPointerClick(d as PointerEventData);
         public static readonly Action<ISelectHandler, BaseEventData> selectHandler = (h, d) => h.OnSelect(d);
         public static readonly Action<IDeselectHandler, BaseEventData> deselectHandler = (h, d) => h.OnDeselect(d);
         public static readonly Action<IMoveHandler, BaseEventData> moveHandler = (h, d) => h.OnMove(d as AxisEventData);

@@ -46,13 +46,6 @@ namespace UnityEngine.UI
         private Vector2 m_normalizedPosition = new Vector2(0f, 1f);
 
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
-
-        public Vector2 normalizedPosition
-        {
-            get { return m_normalizedPosition; }
-            set { m_normalizedPosition = value; }
-        }
 
         public float horizontalNormalizedPosition
         {

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.UI.Selectable, Navigation and Button (Unity UI): a selectable menu entry that selects through the EventSystem and moves along its explicit navigation; no automatic navigation, no visual states.
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -119,39 +118,7 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>
-    /// Invokes onClick on submit or click, when active and interactable.
-    /// </summary>
-    public class Button : Selectable, ISubmitHandler, IPointerClickHandler
+    public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            Press();
-        }
-
-        private void Press()
-        {
-            if (IsActive() && interactable)
-            {
-                m_OnClick.Invoke();
-            }
-        }
     }
 }
