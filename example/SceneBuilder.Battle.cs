@@ -47,6 +47,7 @@ public static partial class SceneBuilder
             }
         }
 
+        Fill((TargetInfoDescriptorUI)Get(prefab.GetComponentInChildren<MultiTargetInfoUI>(true), "m_descriptorPrefab"));
         return prefab;
     }
 
@@ -98,6 +99,7 @@ public static partial class SceneBuilder
         GameObject prefab = Prefab(id + "Battle", typeof(BattleActorBehaviour));
         BattleActorBehaviour behaviour = prefab.GetComponent<BattleActorBehaviour>();
         behaviour.Parts = new List<BattlePartIdBehaviour> { Child<BattlePartIdBehaviour>(prefab, "body") };
+        behaviour.Parts[0].IsInfoUIAnchor = true;
         var part = Asset<BattleActorPart>(id + "Body", "m_identifier", EActorPartIdentifier.body, "m_targetName", "Body",
             "m_targetDescriptors", new List<TargetDescriptor> { new TargetDescriptor { Text = "Defense" }, new TargetDescriptor { Text = "Evasion" } });
         var stats = new List<StatGrowthCustomizer>();

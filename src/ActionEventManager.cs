@@ -135,7 +135,8 @@ public class ActionEventManager : MonoSingleton<ActionEventManager>
                     m_isRunningPreevent = true;
                     tile.Resident.RunActorPreevent(tile.Resident.ActionEvent, trigger, PreEventCallBack);
                 }
-                else if (TryStartEvent(tile.Resident.ActionEvent, trigger))
+                // An event that ran to its end at once holds no one.
+                else if (TryStartEvent(tile.Resident.ActionEvent, trigger) && m_events.Contains(tile.Resident.ActionEvent))
                 {
                     // If the resident left the triggered tile once the event started, false is
                     // returned so the tile's own event is tried as well.
@@ -154,7 +155,7 @@ public class ActionEventManager : MonoSingleton<ActionEventManager>
     {
         m_isRunningPreevent = false;
 
-        if (TryStartEvent(actionEvent, trigger) && actionEvent.TriggeredTile.Resident != null)
+        if (TryStartEvent(actionEvent, trigger) && m_events.Contains(actionEvent) && actionEvent.TriggeredTile.Resident != null)
             actionEvent.TriggeredTile.Resident.StartActorInteraction();
 
     }

@@ -56,6 +56,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 
     #region Properties
     public GameState CurrentState { get { return m_currentState; } }
+    public EStatus CurrentStatus { get { return m_currentStatus; } }
     /// <summary>
     /// Throws before any state has been entered, since CurrentState is then null.
     /// </summary>

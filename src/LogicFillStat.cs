@@ -19,14 +19,14 @@ public class LogicFillStat : AbilityLogic
     {
         List<BattleAnimationProcess> animationProcess = new List<BattleAnimationProcess>();
 
-        // Values are keyed by actor ID. A duplicate target in the list makes Add throw.
-        Dictionary<string, int> previousValues = new Dictionary<string, int>();
+        // Values are keyed by the battle actor, since two copies of an enemy share their ID.
+        Dictionary<BattleActor, int> previousValues = new Dictionary<BattleActor, int>();
 
         foreach (BattleActor target in targets)
         {
             int previousValue = target.Stats.GetStatValue(m_statId);
 
-            previousValues.Add(target.ID, previousValue);
+            previousValues.Add(target, previousValue);
 
             int fillValue = GetFillValue(target);
 
@@ -51,7 +51,7 @@ public class LogicFillStat : AbilityLogic
             {
                 if (m_statId == StatsDataFields.HP_FIELD)
                 {
-                    int previousValue = previousValues[target.ID];
+                    int previousValue = previousValues[target];
 
                     int currentValue = target.Stats.GetStatValue(m_statId);
 
@@ -59,7 +59,7 @@ public class LogicFillStat : AbilityLogic
                 }
                 else if (m_statId == StatsDataFields.MORALE_FIELD)
                 {
-                    int previousValue = previousValues[target.ID];
+                    int previousValue = previousValues[target];
 
                     int currentValue = target.Stats.GetStatValue(m_statId);
 

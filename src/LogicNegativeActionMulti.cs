@@ -40,7 +40,7 @@ public class LogicNegativeActionMulti : AbilityLogic
 
     public override void CallLogicImplementation(BattleActor source, List<BattleActor> targets, BattleField field, AbilityEffectData abilityData)
     {
-        Dictionary<string, int> previousValues = new Dictionary<string, int>();
+        Dictionary<BattleActor, int> previousValues = new Dictionary<BattleActor, int>();
 
         List<BattleAnimationProcess> animationProcess = new List<BattleAnimationProcess>();
 
@@ -49,8 +49,8 @@ public class LogicNegativeActionMulti : AbilityLogic
             int damageCalculated = CalculateLogicDamageOverTarget(source, target, abilityData, IsTargetingHP);
 
             int previousValue = target.Stats.GetStatValue(m_targetStatId);
-            // Keyed by actor ID. A duplicate target in the list makes Add throw.
-            previousValues.Add(target.ID, previousValue);
+            // Keyed by the battle actor, since two copies of an enemy share their ID.
+            previousValues.Add(target, previousValue);
 
             target.Stats.AddToStat(m_targetStatId, -damageCalculated);
 
@@ -93,14 +93,14 @@ public class LogicNegativeActionMulti : AbilityLogic
             {
                 if (m_targetStatId == StatsDataFields.HP_FIELD)
                 {
-                    int previousValue = previousValues[target.ID];
+                    int previousValue = previousValues[target];
                     int currentValue = target.Stats.GetStatValue(m_targetStatId);
 
                     target.SetStatUI(ActorStatsUI.EStatBarTarget.Top, previousValue, currentValue);
                 }
                 else if (m_targetStatId == StatsDataFields.MORALE_FIELD)
                 {
-                    int previousValue = previousValues[target.ID];
+                    int previousValue = previousValues[target];
                     int currentValue = target.Stats.GetStatValue(m_targetStatId);
 
                     target.SetStatUI(ActorStatsUI.EStatBarTarget.Bottom, previousValue, currentValue);

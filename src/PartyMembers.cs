@@ -49,6 +49,11 @@ public class PartyMembers
 		{
 			AddAndEquipStarterItems(actor2);
 		}
+		// A member joins the persistent store, so later lookups find this actor and keep its changes.
+		if (!actor2.IsPersistent)
+		{
+			GameUtils.PersistentActors.AddPersistentActor(actor2);
+		}
 		m_party.AddToParty(actor2.ID);
 		m_party.SetMemberActive(actor2.ID, setActive);
 		this.OnPartyMemberChanged.SafeInvoke();

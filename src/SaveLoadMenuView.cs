@@ -200,6 +200,7 @@ public class SaveLoadMenuView : BaseView
         AudioEventManager.Instance.PlaySoundEvent("Menu_Save");
         // Set before Hide, because Hide reports this flag to the close subscribers.
         m_isGameSaved = true;
+        GameStateManager.Instance.GetState<WorldState>(GameStateManager.EGameState.WorldState).RefreshBlockMenuTime();
         Hide();
     }
 

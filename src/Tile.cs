@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -177,16 +178,11 @@ public class Tile : IHeapItem<Tile>
     }
 
     /// <summary>
-    /// Runs when the map has loaded and the player is placed: an Autorun page whose conditions hold
-    /// starts; otherwise the highest page whose conditions hold is selected and its actor spawned.
+    /// Runs when the map has loaded and the player is placed: the highest page whose conditions
+    /// hold is selected and its actor spawned, and an Autorun page whose conditions hold starts.
     /// </summary>
     private void OnTileMapLoaded(TileMap tileMap)
     {
-        if (MonoSingleton<ActionEventManager>.Instance.TryStartEvent(m_actionEvent, EEventTrigger.Autorun))
-        {
-            return;
-        }
-
         List<EventPage> pages = m_eventContainer.EventPages;
         for (int i = pages.Count - 1; i >= 0; i--)
         {
@@ -194,9 +190,21 @@ public class Tile : IHeapItem<Tile>
             {
                 m_actionEvent.SelectedPage = i;
                 m_actionEvent.TrySpawnEventEntity();
-                return;
+                break;
             }
         }
+
+        tileMap.StartCoroutine(StartAutorunPage());
+    }
+
+    /// <summary>
+    /// Waits for the state change that loaded the map to end, since a page's fade would otherwise
+    /// take the TransitionsManager from the state's own fade in.
+    /// </summary>
+    private IEnumerator StartAutorunPage()
+    {
+        yield return new WaitWhile(() => MonoSingleton<GameStateManager>.Instance.CurrentStatus == GameStateManager.EStatus.Busy);
+        MonoSingleton<ActionEventManager>.Instance.TryStartEvent(m_actionEvent, EEventTrigger.Autorun);
     }
 
     /// <summary>

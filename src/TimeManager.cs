@@ -91,6 +91,7 @@ public class TimeManager : MonoSingleton<TimeManager>
     protected override void Init()
     {
         base.Init();
+        InitializeSessionTime();
     }
 
     void Update()

@@ -114,7 +114,8 @@ public class WorldState : GameState {
 
     private void ListenPlayerActions()
     {
-        if (MonoSingleton<InputManager>.Instance.CharacterController.GetButtonDown(EButtonCode.A_Button))
+        // Guarded like B, so the A that closed a menu does not start an event again.
+        if (MonoSingleton<InputManager>.Instance.CharacterController.GetButtonDown(EButtonCode.A_Button) && m_blockPauseMenuTimeCounter > m_blockPauseMenuTime)
         {
             MonoSingleton<ActionEventManager>.Instance.CheckActionButtonEvent(MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.CurrentTile);
         }

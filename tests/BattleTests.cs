@@ -85,6 +85,38 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TwoCopiesOfAnEnemyAreTargetedApartAndASkillOnAllEnemiesHurtsBothAndPaysItsMorale()
+    {
+        var blast = Asset<LogicNegativeActionMulti>("Blast", "m_baseFactor", 10, "m_targetStatId", "hp");
+        Set(Setup.Actors[0], "m_abilities", new List<AbilityEffectData> { Ability("Blast", blast, "m_isSingleActorPartTarget", false,
+            "m_isMultiTargetActorTarget", true, "m_moraleRequirement", 20, "m_avoidCriticalCheck", true) });
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        ActorData drone = Enemy(Setup, "Drone", 100, 1, 1);
+        BattleFieldData twins = Battle(Setup, drone);
+        twins.EnemyDescriptors.Add(new BattleFieldEnemyDescriptor { ActorData = drone, InitialLevel = 1 });
+        Start(drone, Pistol(20, "m_isSingleActorPartTarget", false, "m_isSingleEntireActorTarget", true), "m_battleFieldData", twins);
+        var popup = (TargetInfoUI)Get(Field.GetComponentInChildren<BattlePopups>(true), "m_targetInfoUI");
+        List<BattleActor> drones = Field.BattleEnemiesAlive;
+
+        Press("a", "right");
+        Assert.Equal("Drone", Text((TargetInfoDescriptorUI)Get(popup, "m_targetInfoDescriptor"), "m_actorName"));
+        Press("a");
+        Host.Run(300);
+        Assert.Equal(new[] { 100, 75 }, drones.Select(enemy => enemy.Stats.CurrentHP));
+
+        int morale = Actor("Rourke").Stats.CurrentMorale;
+        int turn = Field.CurrentTurn;
+        Press("right", "right", "a", "a");
+        var list = (MultiTargetInfoUI)Get(Field.UI, "m_multiTargetInfoUI");
+        Assert.Equal(new[] { "Drone", "Drone" }, list.Descriptors.Select(descriptor => Text(descriptor, "m_actorName")));
+        Press("a");
+        Host.Run(300);
+        Assert.Equal(new[] { 85, 60 }, drones.Select(enemy => enemy.Stats.CurrentHP));
+        Assert.Equal(morale - 20, Actor("Rourke").Stats.CurrentMorale);
+        Assert.True(Field.CurrentTurn > turn);
+    }
+
+    [Fact]
     public void ItemsAndSkillsAreCastOnAlliesWithTheirCosts()
     {
         var heal = Asset<LogicPositiveAction>("Heal", "m_baseFactor", 2, "m_targetStatId", "hp", "m_useAttackStat", false);

@@ -20,25 +20,26 @@ public class EventStepTests : EventTest
         ActorData rourke = Setup.Actors[0], ivan = Setup.Actors[1];
         CostumeData coat = Setup.Costumes[1];
         Event(Map, 4, 3, "Camp", Page(EEventTrigger.ActionButton,
-            Step<AddInventoryItemAction>(1, "m_inventoryItemGroup", new List<InventoryItemGroup> { Value<InventoryItemGroup>("m_item", potion, "m_quantity", 3) }),
-            Step<RemoveInventoryItemAction>(2, "m_inventoryItemGroup", new List<InventoryItemGroup> { Value<InventoryItemGroup>("m_item", potion, "m_quantity", 1) }),
-            Step<PartyMembersAction>(3, "m_actorsToAdd", new List<ActorData>(), "m_actorsToRemove", new List<ActorData>(),
+            Step<ModifyActorStat>(1, "m_actorData", ivan, "m_hp", -6),
+            Step<AddInventoryItemAction>(2, "m_inventoryItemGroup", new List<InventoryItemGroup> { Value<InventoryItemGroup>("m_item", potion, "m_quantity", 3) }),
+            Step<RemoveInventoryItemAction>(3, "m_inventoryItemGroup", new List<InventoryItemGroup> { Value<InventoryItemGroup>("m_item", potion, "m_quantity", 1) }),
+            Step<PartyMembersAction>(4, "m_actorsToAdd", new List<ActorData>(), "m_actorsToRemove", new List<ActorData>(),
                 "m_actorsToModifySetActive", new List<ActorData> { ivan }, "m_setActive", false),
-            Step<SetActorLevelAction>(4, "m_target", rourke, "m_level", 3),
-            Step<ModifyActorStat>(5, "m_actorData", rourke, "m_hp", -4, "m_overrideMoraleValue", true, "m_morale", 20),
-            Step<FillStatAction>(6, "m_target", ivan, "m_statID", "hp"),
-            Step<SetNotIncludedInBattleAction>(7, "m_targetActor", ivan),
-            Step<ChangeEntityCostume>(8, "m_actorData", rourke, "m_costume", coat),
-            Step<ModifyControlledActor>(9, "m_targetActor", rourke)));
+            Step<SetActorLevelAction>(5, "m_target", rourke, "m_level", 3),
+            Step<ModifyActorStat>(6, "m_actorData", rourke, "m_hp", -4, "m_overrideMoraleValue", true, "m_morale", 20),
+            Step<FillStatAction>(7, "m_target", ivan, "m_statID", "morale"),
+            Step<SetNotIncludedInBattleAction>(8, "m_targetActor", ivan),
+            Step<ChangeEntityCostume>(9, "m_actorData", rourke, "m_costume", coat),
+            Step<ModifyControlledActor>(10, "m_targetActor", rourke)));
         NewGame();
-        ActorOf(1).PersistentStats.AddToStat("hp", -5, false);
 
         Assert.True(Trigger());
         Assert.Equal(3, GameUtils.Inventory.GetAmount(potion));
         Assert.Equal(1, GameUtils.PartyMembers.ActivesCount);
         Assert.Equal(3, ActorOf(0).CurrentLevel);
         Assert.Equal(20, ActorOf(0).PersistentStats.CurrentMorale);
-        Assert.Equal(ActorOf(1).PersistentStats.GetMaxHP(), ActorOf(1).PersistentStats.CurrentHP);
+        Assert.Equal(ActorOf(1).PersistentStats.GetMaxHP() - 6, ActorOf(1).PersistentStats.CurrentHP);
+        Assert.Equal(ActorOf(1).PersistentStats.GetMaxMorale(), ActorOf(1).PersistentStats.CurrentMorale);
         Assert.True(ActorOf(1).NotIncludeInBattle);
         Assert.Equal(coat, ActorOf(0).CostumeData);
         Assert.Equal("Rourke", Manager<EntityManager>().PlayerActor.ID);

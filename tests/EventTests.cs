@@ -116,6 +116,19 @@ public class EventTests : EventTest
     }
 
     [Fact]
+    public void AnAutorunPageThatFadesRunsWhenTheMapLoadsAndTheLeaderWalksAfterIt()
+    {
+        Event(Map, 8, 8, "Intro", Page(EEventTrigger.Autorun, Step<FadeAction>(1, "m_mode", TransitionsManager.ETransitionMode.Out),
+            Step<WaitAction>(2, "m_totalTime", 0.5f), Step<FadeAction>(3, "m_mode", TransitionsManager.ETransitionMode.In), Add(4, Count, 1)));
+        NewGame();
+
+        Host.Run(150);
+        Assert.Equal(1, Value("Count"));
+        Press("right");
+        Assert.Contains("Rourke at (4, 3)", Host.Screen());
+    }
+
+    [Fact]
     public void SwitchAndVariableStepsRunInOrder()
     {
         Event(Map, 4, 3, "Chest", Page(EEventTrigger.ActionButton,

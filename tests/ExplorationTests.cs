@@ -156,6 +156,9 @@ public class ExplorationTests : GameTest
         page.EventActor = guard;
         page.ActorDirection = EDirection.Up;
         Event(Map, 4, 3, "Guard", page);
+        EventPage count = Page(EEventTrigger.ActionButton, AddCount(1));
+        count.EventActor = Npc(Setup, "Farmer", typeof(GridBehaviour), EEntityInteraction.Look);
+        Event(Map, 3, 2, "Farmer", count);
         Play();
         GridBehaviour npc = LoadedTile(4, 3).Resident;
         Assert.Equal(EDirection.Up, npc.Animator.LookDirection);
@@ -168,6 +171,12 @@ public class ExplorationTests : GameTest
         Assert.False(Manager<ActionEventManager>().IsEventRunning);
         Assert.Equal(EDirection.Up, npc.Animator.LookDirection);
         Assert.False(npc.Agent.IsHold);
+
+        Press("down");
+        Press("a");
+        Assert.Equal(1, Count);
+        Assert.False(LoadedTile(3, 2).Resident.Agent.IsHold);
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
     }
 
     [Fact]
@@ -214,7 +223,7 @@ public class ExplorationTests : GameTest
         EventPage page = Page(EEventTrigger.ActionButton, AddCount(1));
         page.EventActor = Npc(Setup, "Rock", typeof(RockBehaviour), EEntityInteraction.Static);
         Event(Map, 4, 3, "Rock", page);
-        TileAt(6, 3).Walkable = false;
+        TileAt(7, 3).Walkable = false;
         Play();
         GridBehaviour rock = LoadedTile(4, 3).Resident;
 
@@ -229,9 +238,15 @@ public class ExplorationTests : GameTest
         Assert.Equal(1, Count);
 
         Press("a");
-        Assert.Equal(new Vector2Int(5, 3), rock.Agent.CurrentTile.GridPosition);
-        Assert.Equal(new Vector2Int(4, 3), PlayerAt);
+        Host.Run(20);
+        Assert.Equal(new Vector2Int(6, 3), rock.Agent.CurrentTile.GridPosition);
+        Assert.Equal(new Vector2Int(5, 3), PlayerAt);
         Assert.Equal(2, Count);
+
+        Press("a");
+        Assert.Equal(new Vector2Int(6, 3), rock.Agent.CurrentTile.GridPosition);
+        Assert.Equal(new Vector2Int(5, 3), PlayerAt);
+        Assert.Equal(3, Count);
     }
 
     [Fact]

@@ -51,6 +51,11 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    protected static string Text(Component owner, string field)
+    {
+        return ((TMPro.TMP_Text)SceneBuilder.Get(owner, field)).text;
+    }
+
     protected static T Manager<T>() where T : MonoSingleton<T>
     {
         return MonoSingleton<T>.Instance;

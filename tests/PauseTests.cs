@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -26,11 +25,6 @@ public class PauseTests : GameTest
     private static T View<T>(ViewType type) where T : BaseView
     {
         return MonoSingleton<UIManager>.Instance.GetView<T>(type);
-    }
-
-    private static string Text(Component owner, string field)
-    {
-        return ((TMP_Text)SceneBuilder.Get(owner, field)).text;
     }
 
     private static AbilityEffectData Heal(string id, int amount, int moraleCost = 0)
@@ -89,15 +83,15 @@ public class PauseTests : GameTest
         SceneBuilder.Set(potion, "m_itemAbility", Heal("PotionHeal", 5));
         Setup.InitialItems.Add(Gear("Key", EItemType.KeyItem, 0));
         OpenPause();
-        Rourke.PersistentStats.AddToStat("hp", -8);
-        int hp = Rourke.PersistentStats.CurrentHP;
+        Ivan.PersistentStats.AddToStat("hp", -8);
+        int hp = Ivan.PersistentStats.CurrentHP;
 
         Press("a", "right");
         var list = (ItemContainerUIPanel)SceneBuilder.Get(View<ItemUIPanel>(ViewType.PauseMenuItems), "m_itemContainerPanel");
         Assert.Equal(new[] { "Potion" }, list.ItemContainer.Cast<Transform>().Select(t => t.name));
-        Press("a", "a", "a");
+        Press("a", "a", "right", "a");
 
-        Assert.Equal(hp + 5, Rourke.PersistentStats.CurrentHP);
+        Assert.Equal(hp + 5, Ivan.PersistentStats.CurrentHP);
         Assert.Equal(0, GameUtils.Inventory.GetAmount(potion));
         Assert.False(View<PartySelectionUIPanel>(ViewType.PauseMenuPartySelection).gameObject.activeSelf);
     }
@@ -106,7 +100,6 @@ public class PauseTests : GameTest
     public void ASkillCostsTheCasterMoraleAndHealsTheChosenMember()
     {
         Setup.Actors[1].Abilities.Add(Heal("Mend", 5, 20));
-        SceneBuilder.Set(Setup.Actors[1], "m_armorItemStarter", Gear("Coat", EItemType.Armor, 1));
         OpenPause();
         Rourke.PersistentStats.AddToStat("hp", -8);
         Ivan.PersistentStats.AddToStat("morale", 25, true);

@@ -64,6 +64,8 @@ public class SaveTests : GameTest
 
         Press("a", "a");
         Assert.Equal(1, GameUtils.EventData.GetVariableValue("Saved"));
+        Assert.DoesNotContain("SaveLoadMenu", Host.Screen());
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
         Assert.True(File.Exists(Path.Combine(DataPath, "SaveInfo0.save")));
         Assert.True(File.Exists(Path.Combine(DataPath, "SaveData0.save")));
     }

@@ -70,12 +70,12 @@ public class ServiceTests : GameTest
     public void MoraleHudShowsTheRangeIconOfEachActiveMemberAndFollowsChanges()
     {
         Play(Step<SetMoraleHudEnabled>(1, "m_enabled", true),
-            Step<ModifyActorStat>(2, "m_actorData", Setup.Actors[0], "m_morale", -45));
+            Step<ModifyActorStat>(2, "m_actorData", Setup.Actors[1], "m_morale", -45));
         var icons = (List<MoraleIcon>)Get(Manager<UIManager>().GetView<MoraleView>(ViewType.MoraleHud), "m_iconReferences");
 
         Assert.Contains("views: MoraleHud", Host.Screen());
-        Assert.Equal("Min", ((Image)Get(icons[0], "m_moraleIcon")).sprite.name);
-        Assert.Equal("Medium", ((Image)Get(icons[1], "m_moraleIcon")).sprite.name);
+        Assert.Equal("Medium", ((Image)Get(icons[0], "m_moraleIcon")).sprite.name);
+        Assert.Equal("Min", ((Image)Get(icons[1], "m_moraleIcon")).sprite.name);
         Assert.False(icons[2].gameObject.activeSelf);
 
         GameUtils.PartyMembers.SetPartyMemberActive("Ivan", false);

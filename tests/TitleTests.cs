@@ -94,5 +94,6 @@ public class TitleTests : GameTest
         Press("down", "down", "down", "down", "a");
         Assert.True(Engine.QuitRequested);
         Assert.Equal("None", PlayerPrefs.GetString("LastSessionLevel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("LastSessionTime"));
     }
 }

@@ -35,7 +35,7 @@ namespace Sybevik
         public override void CallLogicImplementation(BattleActor source, List<BattleActor> targets, BattleField field, AbilityEffectData abilityData)
         {
             // Cache target pre-informations
-            Dictionary<string, int> previousValues = new Dictionary<string, int>();
+            Dictionary<BattleActor, int> previousValues = new Dictionary<BattleActor, int>();
             var animations = new List<BattleAnimationProcess>();
 
             foreach (var target in targets)
@@ -65,7 +65,7 @@ namespace Sybevik
                 #endregion Get Factors
 
                 int previousValue = target.Stats.GetStatValue(m_targetStatId);
-                previousValues.Add(target.ID, previousValue);
+                previousValues.Add(target, previousValue);
 
                 // The stat changes right away, while the bars catch up only in the callback after
                 // the animations.
@@ -98,7 +98,7 @@ namespace Sybevik
 
                     if (m_targetStatId == "hp")
                     {
-                        var previousValue = previousValues[target.ID];
+                        var previousValue = previousValues[target];
                         target.SetStatUI(ActorStatsUI.EStatBarTarget.Top, previousValue, newValue);
 
                         if (previousValue <= 0)
@@ -108,7 +108,7 @@ namespace Sybevik
                     }
                     else if (m_targetStatId == "morale")
                     {
-                        var previousValue = previousValues[target.ID];
+                        var previousValue = previousValues[target];
                         target.SetStatUI(ActorStatsUI.EStatBarTarget.Bottom, previousValue, newValue);
                     }
                 }
