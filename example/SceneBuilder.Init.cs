@@ -39,8 +39,8 @@ public class GameSetup
             setup.Stats[id] = SceneBuilder.Asset<ActorStat>(id, "ID", id, "Name", id);
         }
 
-        setup.Actors.Add(setup.Actor("Rourke", 10, 30));
-        setup.Actors.Add(setup.Actor("Ivan", 8, 25));
+        setup.Actors.Add(setup.Actor("Rourke", 10, 100));
+        setup.Actors.Add(setup.Actor("Ivan", 8, 100));
         setup.Party.AddRange(setup.Actors);
         setup.Items.Add(SceneBuilder.Asset<ItemData>("Potion", "m_id", "Potion", "m_name", "Potion", "m_description", "Heals",
             "m_type", EItemType.Consumable, "m_usableInWorld", true, "m_usableInBattle", true, "m_consumeAfterUse", true));
@@ -86,12 +86,14 @@ public class GameSetup
 public static partial class SceneBuilder
 {
     /// <summary>
-    /// A level prefab: a TileMap with a walkable grid, one tile 32 units wide.
+    /// A level prefab: a TileMap with a walkable grid, one tile 32 units wide, and camera bounds
+    /// over the grid.
     /// </summary>
     public static GameObject Level(string name, int width, int height)
     {
         GameObject level = Prefab(name, typeof(TileMap));
         level.GetComponent<TileMap>().CreateGrid(width, height, 16f);
+        Set(level.AddComponent<CameraBoundings>(), "m_rect", new Rect(0f, 0f, width * 32f, height * 32f));
         return level;
     }
 

@@ -60,6 +60,8 @@ public class PauseTests : GameTest
         Assert.True(pause.gameObject.activeSelf);
         Assert.Equal(0f, Manager<TimeManager>().DeltaTime);
         Assert.Equal(2, View<OverviewUIPanel>(ViewType.PauseMenuOverview).PartyContainer.childCount);
+        var card = View<OverviewUIPanel>(ViewType.PauseMenuOverview).PartyContainer.GetChild(0).GetComponent<UIActorStatsHandler>();
+        Assert.Equal("50 101 49", Text(card, "m_moraleText") + " " + Text(card, "m_maxMoraleText") + " " + Text(card, "m_moralePercentText"));
         Assert.Equal("City", pause.CityText.text);
         Assert.Equal("L_Test", pause.LocationText.text);
 

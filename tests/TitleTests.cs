@@ -51,6 +51,9 @@ public class TitleTests : GameTest
         Assert.Equal("L_Test", GameUtils.SaveData.LocationID);
         Assert.Equal(2, GameUtils.PartyMembers.ActivesCount);
         Assert.Equal(1, GameUtils.Inventory.GetAmount(Setup.Items[0]));
+        Host.Run(40);
+        Vector3 camera = Manager<CameraManager>().WorldCamera.transform.position;
+        Assert.Equal(player.GridBehaviourInstance.transform.position, new Vector3(camera.x, camera.y, 0f));
     }
 
     [Theory]
