@@ -168,13 +168,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps its controller, parameters and the triggers it was sent. It is initialized while it
+    /// Keeps its controller and the triggers it was sent. It is initialized while it
     /// has a controller and is active and enabled.
     /// </summary>
     public class Animator : Behaviour
     {
-        private Dictionary<string, float> m_floats = new Dictionary<string, float>();
-
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
@@ -193,18 +191,6 @@ namespace UnityEngine
         {
             LastTrigger = name;
             Triggers.Add(name);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            m_floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            m_floats.TryGetValue(name, out value);
-            return value;
         }
     }
 }

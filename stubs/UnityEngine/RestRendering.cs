@@ -88,13 +88,6 @@ namespace UnityEngine
             m_floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            m_floats.TryGetValue(name, out value);
-            return value;
-        }
-
         public void SetTexture(string name, Texture value)
         {
             m_textures[name] = value;
