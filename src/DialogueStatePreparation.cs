@@ -154,8 +154,8 @@ public class DialogueStatePreparation : State<DialogueView> {
         switch (commandArray[0].ToLower()) {
             case TOKEN_TIME:
                 tokenType = EDialogueTokenType.PauseTime;
-                // Parsed with the current culture's number format.
-                double pauseTime = double.Parse(commandArray[1]);
+                // Parsed with a point as the decimal separator, whatever the machine's culture.
+                double pauseTime = double.Parse(commandArray[1], System.Globalization.CultureInfo.InvariantCulture);
                 return new CommandToken(index, chunkIndex, tokenType, new List<object>() { pauseTime });
 
             case PORTRAIT_ANIM:

@@ -9,9 +9,8 @@ public class DialogueStateSelectingChoice : State<DialogueView> {
     private string m_selectedChoice;
 
     public override void Enter(DialogueView owner, bool revertingTransition) {
-        // Note the text panel is enabled when HideTextOnChoice is true, as the flag is passed
-        // straight through.
-        owner.SetTextMessageContainerEnabled(owner.MessageData.HideTextOnChoice);
+        // The text panel stays shown with the options unless HideTextOnChoice is set.
+        owner.SetTextMessageContainerEnabled(!owner.MessageData.HideTextOnChoice);
         owner.SetChoiceMessageContainerEnabled(true);
         m_currentSelectedChoiceIndex = 0;
         owner.ChoiceMessagePanel.SetActiveChoiceContainer(owner.MessageData.VerticalPosition);

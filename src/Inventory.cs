@@ -110,8 +110,8 @@ public class Inventory
     }
 
     /// <summary>
-    /// Only the first matching instance is handled; it is unequipped first when it belongs to the
-    /// given actor.
+    /// The first instance that is free or worn by the given actor is consumed; one worn by that
+    /// actor is unequipped first.
     /// </summary>
     public bool ForceConsume(ItemData itemData, ActorData actorToUnequip)
     {
@@ -132,11 +132,11 @@ public class Inventory
                 UnequipItem(item);
                 return Consume(item);
             }
-            else
+            else if (Consume(item))
             {
-                // An instance equipped by a different actor is not unequipped, so this Consume
-                // returns false.
-                return Consume(item);
+                // An instance equipped by a different actor is not consumed, so the search goes
+                // on to the next instance.
+                return true;
             }
         }
 
@@ -392,8 +392,8 @@ public class Inventory
             }            
         }
 
-        // Reassigning an item from another actor refreshes that actor's stats, but its stat
-        // modifiers are not reversed here.
+        // Reassigning an item from another actor reverses its stat modifiers on that actor and
+        // refreshes its stats.
         if (m_itemOwners.ContainsKey(item.UniqueID))
         {
             Actor ownerActor = GetItemOwner(item);
@@ -401,6 +401,7 @@ public class Inventory
 
             if(ownerActor != null && ownerActor.ID != actor.ID)
             {
+                ApplyItemStatChange(ownerActor, item, false);
                 ownerActor.ActorDataUpdated();
                 ownerActor.PersistentStats.UpdateStats(ownerActor);
             }
@@ -433,13 +434,12 @@ public class Inventory
             m_itemOwners.Remove(item.UniqueID);
 
             Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(ownerID);
+            ApplyItemStatChange(actor, item, false);
             if (actor != null)
             {
                 actor.ActorDataUpdated();
                 actor.PersistentStats.UpdateStats(actor);
             }
-            
-            ApplyItemStatChange(actor, item, false);
         }
     }
 

@@ -97,6 +97,7 @@ public class MoraleView : BaseView
 
     private void HandlePartyMemberChanged()
     {
+        UpdateStatSubscriptions();
         UpdateMoraleIcons();
     }
 

@@ -328,7 +328,7 @@ public class Stats
     {
         int currentMax = GetMaxStatAtLevel(statId, level);
 
-        if (string.IsNullOrEmpty(m_ownerID)) return currentMax;
+        if (m_ignoreEquipment || string.IsNullOrEmpty(m_ownerID)) return currentMax;
 
         var owner = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(m_ownerID);
 

@@ -28,7 +28,7 @@ public class TextMessageData : BaseMessageData
     {
 #if UNITY_EDITOR
 
-        m_sprite = UnityEditor.AssetDatabase.LoadAssetAtPath<Sprite>(m_spritePath);
+        m_spritePath = UnityEditor.AssetDatabase.GetAssetPath(m_sprite); 
 
 #endif
     }
@@ -38,7 +38,7 @@ public class TextMessageData : BaseMessageData
     {
 #if UNITY_EDITOR
 
-        m_spritePath = UnityEditor.AssetDatabase.GetAssetPath(m_sprite); 
+        m_sprite = UnityEditor.AssetDatabase.LoadAssetAtPath<Sprite>(m_spritePath);
 
 #endif
     }

@@ -69,7 +69,9 @@ public class BattleTests : GameTest
     [Fact]
     public void AttackKillsTheDroneAndTheStepAnswersTrue()
     {
-        Start(Enemy(Setup, "Drone", 25, 5, 1), Pistol());
+        ActorData drone = Enemy(Setup, "Drone", 25, 5, 1);
+        Setup.Actors.Remove(drone);
+        Start(drone, Pistol());
         Assert.Equal(BattleUI.EState.SelectingAction, Get(Field.UI, "m_currentState"));
         Assert.Equal("Rourke", Field.ActiveBattleActor.ID);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using Xunit;
@@ -72,6 +73,7 @@ public class DialogueTests : GameTest
         ChoiceMessageContainer choices = View.ChoiceMessagePanel.ActiveChoiceContainer;
         Assert.Equal(EMsgVerticalPosition.Bottom, choices.MessagePosition);
         Assert.Equal(new[] { "Later", "Yes", "No" }, choices.ActiveChoices.Select(x => x.Text.text));
+        Assert.True(View.TextMessagePanel.gameObject.activeSelf);
 
         Press("up", "a");
         Assert.Equal("Pity.", Box(EMsgHorizontalPosition.Left).Content.text);
@@ -86,8 +88,17 @@ public class DialogueTests : GameTest
     {
         NewGame();
         string page = new string('x', 649);
-        Manager<UIManager>().ShowDialogue(EDialogueShowMode.Text, Message("ab{t=0.5}cd{po=smile}{zz}" + page + "{c=boom}y{ce=door=open}z"),
-            new List<OptionField>(), null, false);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Manager<UIManager>().ShowDialogue(EDialogueShowMode.Text, Message("ab{t=0.5}cd{po=smile}{zz}" + page + "{c=boom}y{ce=door=open}z"),
+                new List<OptionField>(), null, false);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         Assert.Equal("abcd" + new string('x', 645), View.CurrentChunk.Content);
         Assert.Equal("xxxxyz", View.MessageChunks.Single().Content);

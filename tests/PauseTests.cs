@@ -141,6 +141,23 @@ public class PauseTests : GameTest
     }
 
     [Fact]
+    public void ArmorWithAnHpBonusHandedToAnotherMemberTakesTheBonusFromItsFormerWearer()
+    {
+        var bonus = SceneBuilder.Asset<ItemStatModifier>("VestHp", "StatID", "hp", "StatDisplayNameUI", "HP", "Quantity", 5);
+        ItemData vest = SceneBuilder.Asset<ItemData>("Vest", "m_id", "Vest", "m_name", "Vest", "m_type", EItemType.Armor,
+            "m_itemStatModifiers", new List<ItemStatModifier> { bonus }, "m_actorEquipList", new List<ActorData>());
+        Setup.Items.Add(vest);
+        SceneBuilder.Set(Setup.Actors[0], "m_armorItemStarter", vest);
+        NewGame();
+        Assert.Equal(16, Rourke.PersistentStats.CurrentHP);
+
+        GameUtils.Inventory.EquipItem(Ivan, Rourke.CurrentArmor);
+
+        Assert.Equal(11, Rourke.PersistentStats.CurrentHP);
+        Assert.Equal(14, Ivan.PersistentStats.CurrentHP);
+    }
+
+    [Fact]
     public void PartyTogglesWhoIsActiveButRourkeStays()
     {
         Setup.Actors.Add(Setup.Actor("Mira", 9, 20));

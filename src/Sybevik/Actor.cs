@@ -95,6 +95,7 @@ namespace Sybevik
             set
             {
                 m_costumeId = value;
+                m_costumeData = null;
                 ActorDataUpdated();
             }
         }
