@@ -173,15 +173,12 @@ public abstract class Any
         }
     }
 
-    /// <summary>
-    /// The setter always stores true, whatever value is assigned.
-    /// </summary>
     public bool IsPersistent
     {
         get { return m_isPersistent; }
         set
         {
-            m_isPersistent = true;
+            m_isPersistent = value;
         }
     }
 

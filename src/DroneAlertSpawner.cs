@@ -63,8 +63,11 @@ public class DroneAlertSpawner : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Only the layer-order handler is removed here; the hide and death handlers remove
-        // themselves when they fire.
-        m_entityAiComponent.Entity.Agent.OnLayerOrderChanged -= LayerOrderChanged;
+        // Only the layer-order handler is removed here, and only if Start subscribed it; the hide
+        // and death handlers remove themselves when they fire.
+        if (m_entityAiComponent)
+        {
+            m_entityAiComponent.Entity.Agent.OnLayerOrderChanged -= LayerOrderChanged;
+        }
     }
 }

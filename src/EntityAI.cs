@@ -93,9 +93,16 @@ public class EntityAI : MonoBehaviour
 
         OnRunAndHideActivated.SafeInvoke();
         m_isHided = true;
-        // The hide script starts only from the interrupt callback, after the current event has
-        // stopped.
-        m_actionEvent.InterruptAIEvent(OnEventInterrupted);
+        // The hide script starts from the interrupt callback, after the current event has stopped,
+        // or at once when no event was started.
+        if (m_actionEvent != null)
+        {
+            m_actionEvent.InterruptAIEvent(OnEventInterrupted);
+        }
+        else
+        {
+            RunSniperHideEvent();
+        }
     }
 
     private void OnEventInterrupted (ActionEvent actionEvent)

@@ -105,12 +105,12 @@ public class EntityAgent : MonoBehaviour
     /// <summary>
     /// Rescales only the current single-tile step. The lerp restarts from the present position with
     /// the time left for the remaining fraction; for example, halfway across at Normal gives 0.25 *
-    /// 0.5 = 0.125s. It does nothing for path moves, and the speed argument is not stored in
-    /// m_speed.
+    /// 0.5 = 0.125s. It does nothing for path moves or for a step that has already released its
+    /// tile, and the speed argument is not stored in m_speed.
     /// </summary>
     public void UpdateSpeed(ESpeed speed)
     {
-        if(m_nextTile == null)
+        if(m_nextTile == null || m_currentTile == null)
         {
             return;
         }
@@ -238,7 +238,7 @@ public class EntityAgent : MonoBehaviour
 
         }
 
-        if (m_entity.Agent.CurrentTile != null)
+        if (m_entity.Agent.CurrentTile != null && m_entity.Agent.CurrentTile.Resident == m_entity)
         {
             m_entity.Agent.CurrentTile.OnTileExit();
         }
@@ -251,7 +251,7 @@ public class EntityAgent : MonoBehaviour
         }
 
         // If the tile refuses residency, the agent still takes its position and sort order, but
-        // does not release the old tile and does not fire OnTileEnter.
+        // does not fire OnTileEnter, and it never releases that tile's resident when it leaves.
         if (tile.AddResident(m_entity))
         {
             TileChanged(tile);
@@ -270,7 +270,7 @@ public class EntityAgent : MonoBehaviour
 
     private void TileChanged(Tile newTile)
     {
-        if (m_currentTile != null)
+        if (m_currentTile != null && m_currentTile.Resident == m_entity)
         {
             m_currentTile.RemoveResident();
         }
@@ -461,7 +461,7 @@ public class EntityAgent : MonoBehaviour
 
             // Frees the old tile at once, so m_currentTile is null during the step and TileChanged
             // then has nothing to release.
-            if (exitCurrentTile && m_currentTile != null)
+            if (exitCurrentTile && m_currentTile != null && m_currentTile.Resident == m_entity)
             {
                 this.m_currentTile.RemoveResident();
                 this.m_currentTile = null;

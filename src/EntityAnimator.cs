@@ -131,7 +131,7 @@ public class EntityAnimator : MonoBehaviour
         // never dropped.
         if (m_playingAnimation)
         {
-            m_onAnimationFinish.SafeInvoke();
+            FinishAnimation();
         }
         m_onAnimationFinish = onAnimationFinish;
 
@@ -141,15 +141,15 @@ public class EntityAnimator : MonoBehaviour
             return false;
         }
 
-        // Asking again for the same state and direction does not restart the animation; it just
-        // fires the new callback at once and returns false.
-        if (m_currentAnim != animation || m_currentDirection != direction)
+        // Asking again for the same state and direction while it still plays does not restart the
+        // animation; it just fires the new callback at once and returns false.
+        if (m_currentAnim != animation || m_currentDirection != direction || !m_playingAnimation)
         {
             m_currentAnim = animation;
             m_currentDirection = direction;
 
             SimpleAnimation simpleAnimation = m_animations[animation].GetAnimation(direction);
-            if (simpleAnimation != null)
+            if (simpleAnimation != null && simpleAnimation.m_frames.Count > 0)
             {
                 PlayAnimation(simpleAnimation);
                 return true;
@@ -167,9 +167,15 @@ public class EntityAnimator : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The callback is cleared before it is invoked, so it fires once and can start a new animation
+    /// with its own callback.
+    /// </summary>
     private void FinishAnimation()
     {
-        this.m_onAnimationFinish.SafeInvoke();
+        System.Action onAnimationFinish = m_onAnimationFinish;
+        m_onAnimationFinish = null;
+        onAnimationFinish.SafeInvoke();
     }
 
     public void PlayAnimation(SimpleAnimation animation)

@@ -53,9 +53,7 @@ public class MovePathEventEntity : SingleChoiceAction
 	public override void InterruptAction(System.Action onInterruptFinish)
 	{
         base.InterruptAction(onInterruptFinish);
-        // This stops the agent of the event's AIActor, which is not necessarily the m_actor that
-        // was moved.
-        m_actionEvent.AIActor.GridBehaviourInstance.Agent.StopAgent();
+        m_actor.GridBehaviourInstance.Agent.StopAgent();
         InterruptFinish();
 	}
 	private void OnArrive(EntityAgent agent)

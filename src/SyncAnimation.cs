@@ -144,9 +144,8 @@ public class SyncAnimation
         float maxDuration = 0f; 
 
         int layer = 0;
-        // With 3 clips the step is 0.5, giving weights 0.5, 1.0 and 1.5; with 1 clip this divides
-        // by zero.
-        float weightTarget = 1f / (clipNames.Length - 1);
+        // With 3 clips the step is 1/3, giving weights 1/3, 2/3 and 1; one clip plays at weight 1.
+        float weightTarget = 1f / clipNames.Length;
         float weight = weightTarget;
         
         foreach (string clipName in clipNames)

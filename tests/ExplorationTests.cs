@@ -334,11 +334,13 @@ public class ExplorationTests : GameTest
         Assert.DoesNotContain(tiles, x => x.x == 6 && x.y >= 4 && x.y <= 6);
     }
 
-    [Fact]
-    public void RunAndHideSwitchesTheGuardToItsHideScript()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RunAndHideSwitchesTheGuardToItsHideScript(bool patrols)
     {
-        ActorData guard = Guard(5, 5, Script("Patrol", Step<AIMoveStepEntity>(1, "m_steps", 1, "m_direction", EDirection.Right),
-            Step<AIMoveStepEntity>(2, "m_steps", 1, "m_direction", EDirection.Left)));
+        ActorData guard = Guard(5, 5, patrols ? Script("Patrol", Step<AIMoveStepEntity>(1, "m_steps", 1, "m_direction", EDirection.Right),
+            Step<AIMoveStepEntity>(2, "m_steps", 1, "m_direction", EDirection.Left)) : null);
         guard.AIRunAndHideActionContainer = Script("Hide", Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Up));
         Play();
         GridBehaviour npc = LoadedTile(5, 5).ActionEvent.CurrentActor.GridBehaviourInstance;
@@ -346,5 +348,84 @@ public class ExplorationTests : GameTest
         npc.EntityAI.RunAndHide();
         Host.Run(150);
         Assert.Equal(9, npc.Agent.CurrentTile.GridPosition.y);
+    }
+
+    [Fact]
+    public void RunAndHideStopsTheActorThatTheGuardsPathStepWalks()
+    {
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.EventActor = Npc(Setup, "Farmer", typeof(GridBehaviour), EEntityInteraction.Look);
+        Event(Map, 1, 7, "Farmer", page);
+        ActorData guard = Guard(5, 5, Script("Lead", Step<MovePathEventEntity>(1, "m_gridVisualizableData", page.EventActor, "m_posX", 8, "m_posY", 7,
+            "m_speed", EntityAgent.ESpeed.Slow, "m_finalDirection", EDirection.Invalid), Wait(2, 100f)));
+        guard.AIRunAndHideActionContainer = Script("Hide", Wait(1, 100f));
+        Play();
+        GridBehaviour farmer = LoadedTile(1, 7).ActionEvent.CurrentActor.GridBehaviourInstance;
+        Assert.True(farmer.Agent.IsMoving);
+
+        LoadedTile(5, 5).Resident.EntityAI.RunAndHide();
+        Host.Run(150);
+        Assert.False(farmer.Agent.IsMoving);
+        Assert.InRange(farmer.Agent.CurrentTile.GridPosition.x, 1, 5);
+    }
+
+    [Fact]
+    public void AGuardPlaysItsAnimationAgainOnEachLoop()
+    {
+        ActorData guard = Guard(5, 5, Script("Bow", Step<AIAnimateEntity>(1, "m_animation", EStates.InteractionIn), Step<AIEntityWaitAction>(2, "m_totalTime", 0.5f)));
+        SimpleAnimation bow = guard.CostumeData.GridBehaviourPrefab.GetComponent<EntityAnimator>().SimpleAnimations.Find(x => x.m_animationName == EStates.InteractionIn);
+        bow.m_frames.Add(new Sprite());
+        bow.m_frameDuration = 1f;
+        Play();
+        SpriteRenderer sprite = LoadedTile(5, 5).Resident.Animator.SpriteRendererComponent;
+
+        var frames = new List<int>();
+        for (int i = 0; i < 240; i++)
+        {
+            Host.Run(1);
+            int frame = bow.m_frames.IndexOf(sprite.sprite);
+            if (frames.Count == 0 || frames[frames.Count - 1] != frame)
+            {
+                frames.Add(frame);
+            }
+        }
+        Assert.Contains("0,1,0,1", string.Join(",", frames));
+    }
+
+    [Fact]
+    public void AnAnimatedResidentStillEndsItsInteractionWhenTheTalkEndsDuringItsIntro()
+    {
+        ActorData dancer = Npc(Setup, "Dancer", typeof(GridBehaviour), EEntityInteraction.Animate);
+        dancer.CostumeData.GridBehaviourPrefab.GetComponent<EntityAnimator>().SimpleAnimations.Find(x => x.m_animationName == EStates.InteractionIn).m_frameDuration = 1f;
+        EventPage page = Page(EEventTrigger.ActionButton, Wait(1, 0.1f));
+        page.EventActor = dancer;
+        Event(Map, 4, 3, "Dancer", page);
+        Play();
+        GridBehaviour npc = LoadedTile(4, 3).Resident;
+
+        Press("a");
+        Host.Run(60);
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
+        Assert.False(npc.Agent.IsHold);
+        Assert.Equal(EStates.Idle, npc.Animator.CurrentAnim);
+    }
+
+    [Fact]
+    public void ALeaderTeleportedOntoAResidentLeavesItItsTile()
+    {
+        EventPage page = Page(EEventTrigger.ActionButton);
+        page.EventActor = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        Event(Map, 6, 6, "Guard", page);
+        Event(Map, 4, 3, "Portal", Page(EEventTrigger.PlayerStep, Step<TeleportCharacter>(1, "m_positionX", 6, "m_positionY", 6, "m_direction", EDirection.Up)));
+        Play();
+        GridBehaviour guard = LoadedTile(6, 6).Resident;
+
+        Press("right");
+        Assert.Equal(new Vector2Int(6, 6), PlayerAt);
+        Assert.Null(LoadedTile(4, 3).Resident);
+        Press("up");
+        Press("down");
+        Assert.Equal(new Vector2Int(6, 7), PlayerAt);
+        Assert.Same(guard, LoadedTile(6, 6).Resident);
     }
 }
