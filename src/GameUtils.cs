@@ -115,8 +115,15 @@ public static class GameUtils
             FileStream file = File.Open(path, FileMode.Open);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Binder = new StringOnlyBinder();
-            string data = (string)binaryFormatter.Deserialize(file);
-            file.Close();
+            string data;
+            try
+            {
+                data = (string)binaryFormatter.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
             fsData dataObj = fsJsonParser.Parse(data);
             _serializer.TryDeserialize<T>(dataObj, ref target);
         }
@@ -138,18 +145,24 @@ public static class GameUtils
 
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Binder = new StringOnlyBinder();
-            string data = (string)binaryFormatter.Deserialize(file);
-
-            file.Close();
+            string data;
+            try
+            {
+                data = (string)binaryFormatter.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
             fsData dataObj = fsJsonParser.Parse(data);
-            _serializer.TryDeserialize<SaveData>(dataObj, ref m_saveData);
+            fsResult result = _serializer.TryDeserialize<SaveData>(dataObj, ref m_saveData);
 
             // Runs after the fields are filled, so initialisation sees the loaded values.
             m_saveData.InitializeData();
 
             if(callBack != null)
             {
-                callBack(true, m_saveData);
+                callBack(result.Succeeded, m_saveData);
             }
         }
         else

@@ -78,7 +78,6 @@ public class PauseMainUIPanel : BaseView
                 break;
             case EMenuPanels.Exit:
                 OnBackPressed();
-                MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent("Menu_Back");
                 break;
             default:
                 break;
