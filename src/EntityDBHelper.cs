@@ -18,6 +18,13 @@ public static class EntityDBHelper
     {
 #if UNITY_EDITOR
         m_database = new EntityEditorDatabase();
+        m_database.Quests = LoadAllAssets<QuestData>();
+        m_database.Actors = LoadAllAssets<ActorData>();
+        m_database.Items = LoadAllAssets<ItemData>();
+        m_database.Locations = LoadAllAssets<LocationData>();
+        m_database.BattleFields = LoadAllAssets<BattleFieldData>();
+        m_database.AbilityEffects = LoadAllAssets<AbilityEffectData>();
+        m_database.Basics = LoadAllAssets<BasicData>();
 #endif
     }
 
@@ -31,6 +38,9 @@ public static class EntityDBHelper
             string[] files = Directory.GetFiles(EntityEditorDatabase.GetTypePath<T>(), "*.asset", SearchOption.TopDirectoryOnly);
             foreach (string fileName in files)
             {
+#if UNITY_EDITOR
+                all.Add(UnityEditor.AssetDatabase.LoadAssetAtPath<T>(fileName));
+#endif
             }
         }
         catch (System.Exception) { }

@@ -114,9 +114,10 @@ public class GameStateManager : MonoSingleton<GameStateManager>
     /// </summary>
     public void BackToPreviousStateInstant(System.Action onTransitionFinish = null)
     {
-        if (m_previousState != null)
+        // Ignored while busy, as in the faded version: a running fade would otherwise change the
+        // state again once the screen is dark.
+        if (m_previousState != null && m_currentStatus == EStatus.Available)
         {
-            // Unlike the faded version, this runs even while another transition is busy.
             m_currentStatus = EStatus.Busy;
             ChangeStateLogicProcess(m_previousState, true, onTransitionFinish);
             Finish();
@@ -147,11 +148,14 @@ public class GameStateManager : MonoSingleton<GameStateManager>
     /// </summary>
     public void ChangeStateInstant(GameState newState, System.Action onTransitionFinish = null)
     {
-        m_currentStatus = EStatus.Busy;
+        if (m_currentStatus == EStatus.Available)
+        {
+            m_currentStatus = EStatus.Busy;
 
-        ChangeStateLogicProcess(newState, false, onTransitionFinish);
+            ChangeStateLogicProcess(newState, false, onTransitionFinish);
 
-        Finish();
+            Finish();
+        }
     }
 
     /// <summary>

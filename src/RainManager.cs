@@ -162,8 +162,8 @@ public class RainManager : MonoSingleton<RainManager>
             m_currentRainInstance.Camera = CameraManager.Instance.WorldCamera.GameCamera;
             m_currentRainInstance.EnableWind = false;
             m_currentRainInstance.FollowCamera = m_followCamera;
-            m_currentRainInstance.RainIntensity = 0.28f;
-            m_currentRainInstance.RainHeightMultiplier = 1.5f;
+            m_currentRainInstance.RainIntensity = m_rainIntensity;
+            m_currentRainInstance.RainHeightMultiplier = m_rainHeightMultiplier;
             m_currentRainInstance.RainWidthMultiplier = m_rainWidthMultiplier;
             m_currentRainInstance.CollisionMask = m_collisionMask;
             m_currentRainInstance.CollisionLifeTimeRain = m_collisionLifeTimeRain;

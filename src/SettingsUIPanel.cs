@@ -204,7 +204,7 @@ public class SettingsUIPanel : BaseView
         PlayerSettingsKeys.SaveBGMVolume(AudioEventManager.Instance.CurrentBGMVolume);
         PlayerSettingsKeys.SaveSEVolume(AudioEventManager.Instance.CurrentSFXVolume);
         PlayerSettingsKeys.SaveScreenMode(Screen.fullScreen);
-        PlayerSettingsKeys.SaveScreenResolution(Screen.currentResolution.width);
+        PlayerSettingsKeys.SaveScreenResolution(Screen.width);
     }
 
     public override void Show()

@@ -46,7 +46,7 @@ public class TimeManager : MonoSingleton<TimeManager>
 
 
     /// <summary>
-    /// Total played time in miliseconds
+    /// Total played time in seconds
     /// </summary>
     public float TotalPlayedTime
     {
@@ -65,9 +65,8 @@ public class TimeManager : MonoSingleton<TimeManager>
     {
         get
         {
-            // Divides the stored total by 1000 and rounds; for example, 2500 gives 3 (wait,
-            // RoundToInt rounds half to even, so 2500 / 1000 = 2.5 gives 2).
-            return Mathf.RoundToInt(m_totalPlayedTime / 1000.0f);
+            // Rounds the stored total; RoundToInt rounds half to even, so 2.5 gives 2.
+            return Mathf.RoundToInt(m_totalPlayedTime);
         }
     }
 

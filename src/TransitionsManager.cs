@@ -117,9 +117,8 @@ public class TransitionsManager : MonoSingleton<TransitionsManager>
         m_targetImage.material.SetFloat(CUT_OFF_ID, (mode == ETransitionMode.In) ? 0 : 1);
         m_targetImage.material.SetFloat(FADE_ID, 1);
 
-        // Indexing the list throws when it is empty, even though the value is always replaced
-        // below.
-        Texture2D texture = m_patternTextures[0].TransitionTexture;
+        // A pattern with no texture of its own uses the classic one.
+        Texture2D texture;
         if (m_patternTexturesDic.ContainsKey(pattern))
         {
             texture = m_patternTexturesDic[pattern];

@@ -107,7 +107,7 @@ public class EventStepTests : EventTest
             Step<FadeAction>(1, "m_mode", TransitionsManager.ETransitionMode.Out),
             Step<WaitAction>(2, "m_totalTime", 1f),
             Step<FadeAction>(3, "m_mode", TransitionsManager.ETransitionMode.In, "m_classicFade", false, "m_transitionPattern", TransitionsManager.EPatternType.Spiral),
-            Step<MakeRainAction>(4),
+            Step<MakeRainAction>(4, "m_rainIntensity", 0.6f, "m_rainHeightMultiplier", 2f),
             Step<ShowEmoteAction>(5, "m_target", Setup.Actors[0], "m_emoteID", "shock", "m_duration", 1f, "m_blockUntilFinish", true),
             Step<ManageAudioAction>(6, "m_soundKey", "Thunder"),
             Step<SetMoraleHudEnabled>(7, "m_enabled", true),
@@ -115,6 +115,8 @@ public class EventStepTests : EventTest
         NewGame();
         Host.Run(60); // until the new game's fade-in ends, as a fade asked for meanwhile is dropped
         DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Clear();
+        Set(Manager<TransitionsManager>(), "m_patternTextures", new List<TransitionTex>());
+        Set(Manager<TransitionsManager>(), "m_patternTexturesDic", new Dictionary<TransitionsManager.EPatternType, Texture2D>());
 
         Assert.True(Trigger(frames: 90));
         Assert.True(Manager<ActionEventManager>().IsEventRunning);
@@ -122,7 +124,8 @@ public class EventStepTests : EventTest
         Host.Run(300);
         Assert.False(Manager<ActionEventManager>().IsEventRunning);
         Assert.Null(Object.FindObjectOfType<EmoteIcon>());
-        Assert.NotNull(Object.FindObjectOfType<DigitalRuby.RainMaker.RainScript2D>());
+        var rain = Object.FindObjectOfType<DigitalRuby.RainMaker.RainScript2D>();
+        Assert.Equal(new[] { 0.6f, 2f }, new[] { rain.RainIntensity, rain.RainHeightMultiplier });
         Assert.Equal(new[] { "UI_Alert", "Thunder" }, DarkTonic.MasterAudio.MasterAudio.PlayedSounds);
         Assert.Contains("MoraleHud", Host.Screen());
     }

@@ -27,6 +27,17 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
+    public void AnInstantStateChangeAskedDuringAFadeIsIgnoredAndTheFadedLoadEnds()
+    {
+        LocationData house = Setup.Location("L_House", "House", 5, 5);
+        Play(Step<LoadLevel>(1, "m_levelToLoad", house, "m_xPos", 2, "m_yPos", 1, "m_actor", Setup.Actors[0], "m_fadeInfo", FadeInfo.CreateDefault()));
+        Manager<GameStateManager>().ChangeStateInstant(GameStateManager.EGameState.WorldState);
+        Host.Run(200);
+        Assert.Same(house, Manager<LevelManager>().CurrentLocationData);
+        Assert.False(Manager<ActionEventManager>().IsEventRunning);
+    }
+
+    [Fact]
     public void QuestStepsMoveTheVariableShowThePopupAndSendTheEvents()
     {
         Variable q1 = Asset<Variable>("Q1");
@@ -99,9 +110,11 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void QuittingStoresTheSessionThatTheNextStartSends()
+    public void PlayedTimeCountsInSecondsAndQuittingStoresTheSessionThatTheNextStartSends()
     {
         Play(Step<WaitAction>(1, "m_totalTime", 0.1f));
+        Host.Run(300);
+        Assert.InRange(Manager<TimeManager>().TotalPlayedTimeInSeconds, 10f, 15f);
         Host.Command("quit");
         Assert.Equal("Door01", PlayerPrefs.GetString(AnalyticsManager.LastSessionEvent));
 

@@ -73,7 +73,7 @@ public class TitleTests : GameTest
     }
 
     [Fact]
-    public void SettingsChangeVolumeAndResolutionAndQuitGameSavesAndReloadsTitle()
+    public void SettingsChangeVolumeResolutionAndWindowModeAndQuitGameSavesAndReloadsTitle()
     {
         Boot();
         Press("down", "down", "down", "a");
@@ -82,10 +82,13 @@ public class TitleTests : GameTest
         Assert.InRange(MixerValue("MUSIC_VOLUME"), -31f, -29f);
         Press("down", "down", "a");
         Assert.Equal(1280, Screen.width);
-        Press("down", "down", "down", "down", "down", "down", "a");
+        Press("down", "down", "down", "a");
+        Assert.False(Screen.fullScreen);
+        Press("down", "down", "down", "a");
         Host.Run(60);
         Assert.InRange(PlayerPrefs.GetFloat("settings-bgm-volume"), 29f, 31f);
         Assert.Equal(1280, PlayerPrefs.GetInt("settings-resolution-width"));
+        Assert.Equal(0, PlayerPrefs.GetInt("settings-full-screen"));
         Assert.Contains("views: MainMenu, MainMenuOptions", Host.Screen());
         Assert.InRange(MixerValue("MUSIC_VOLUME"), -31f, -29f);
     }

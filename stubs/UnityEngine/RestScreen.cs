@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Screen and Resolution: a 1920x1080 full-screen window whose size and mode the code may change; no window exists.
+// Stand-in for UnityEngine.Screen and Resolution: a 1920x1080 full-screen window on a 1920x1080 monitor, whose size and mode the code may change; no window exists.
 namespace UnityEngine
 {
     public struct Resolution
@@ -14,11 +14,11 @@ namespace UnityEngine
         public static bool fullScreen { get; set; } = true;
 
         /// <summary>
-        /// The window's size; there is no monitor apart from it here.
+        /// The monitor's: the window's size in full screen, else the 1920x1080 desktop.
         /// </summary>
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = width, height = height }; }
+            get { return fullScreen ? new Resolution { width = width, height = height } : new Resolution { width = 1920, height = 1080 }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)
