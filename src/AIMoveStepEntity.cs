@@ -17,6 +17,7 @@ public class AIMoveStepEntity : SingleChoiceAction
     public override void RunAction(ActionEvent actionEvent, OnActionFinish onActionFinish)
     {
         base.RunAction(actionEvent,onActionFinish);
+        m_isBeingInterrupted = false;
         m_entity = actionEvent.AIActor;
         // The bool cast uses Unity's object check, so a destroyed grid behaviour counts as
         // missing.

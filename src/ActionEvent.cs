@@ -57,13 +57,13 @@ public class ActionEvent
 
     /// <summary>
     /// Marks the tiles after the given one in AffectDirection as sharing this event, up to
-    /// AffectQuantity of them. The given tile itself is not assigned. For example, a quantity of 2
-    /// marks the next two tiles.
+    /// AffectQuantity of them, stopping at the map's edge. The given tile itself is not assigned. For
+    /// example, a quantity of 2 marks the next two tiles.
     /// </summary>
     public void InitAffectedTiles(Tile tile)
     {
         Tile current = tile;
-        for (int i = 0; i < m_eventContainer.AffectQuantity; i++)
+        for (int i = 0; i < m_eventContainer.AffectQuantity && current != null; i++)
         {
             if (current.TryGetNextTile(m_eventContainer.AffectDirection, out current))
             {
@@ -84,7 +84,7 @@ public class ActionEvent
         if (m_currentAlert != null)
         {
             m_currentAlert.Unsubscribe();
-            Object.Destroy(m_currentAlert);
+            Object.Destroy(m_currentAlert.gameObject);
         }
     }
 
@@ -111,8 +111,8 @@ public class ActionEvent
 
     /// <summary>
     /// Keeps the page's actor. An actor with the same ID is reused and one with a different ID is
-    /// destroyed. If the page has no actor, the current one is destroyed and cleared. Always
-    /// returns false.
+    /// destroyed and replaced. If the page has no actor, the current one is destroyed and cleared.
+    /// Always returns false.
     /// </summary>
     public bool TrySpawnEventEntity()
     {
@@ -121,6 +121,7 @@ public class ActionEvent
             if (m_currentActor != null && m_currentActor.ID != m_eventContainer.EventPages[m_selectedPage].EventActor.ID)
             {
                 MonoSingleton<EntityManager>.Instance.DestroyAny(m_currentActor);
+                m_currentActor = null;
             }
 
             if (m_currentActor == null)

@@ -13,7 +13,7 @@ public class CameraFlashAction : SingleChoiceAction
         base.RunAction(actionEvent, onActionFinish);
 
         // Subscribes before starting so a flash that completes at once still finishes the action.
-        MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<CameraFlash>().OnComplete += FinishAction;
+        MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<CameraFlash>().OnComplete += OnFinish;
         MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<CameraFlash>().ShowFlash(m_flashDuration,m_fadeDuration);
     }
 
@@ -22,7 +22,7 @@ public class CameraFlashAction : SingleChoiceAction
     /// </summary>
     private void OnFinish()
     {
-        MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<CameraFlash>().OnComplete -= FinishAction;
+        MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<CameraFlash>().OnComplete -= OnFinish;
         FinishAction();
     }
 }

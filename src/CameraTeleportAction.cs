@@ -14,7 +14,8 @@ public class CameraTeleportAction : SingleChoiceAction
 
         Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(m_target);
 
-        if(actor != null)
+        // An actor that is not on the map has no position to snap to, so the action just ends.
+        if(actor != null && actor.GridBehaviourInstance != null)
         {
             // Without a camera manager this returns before FinishAction, so the event chain is not
             // resumed from here.
@@ -28,5 +29,7 @@ public class CameraTeleportAction : SingleChoiceAction
             FinishAction();
             return;
         }
+
+        FinishAction();
     }
 }

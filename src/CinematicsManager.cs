@@ -43,8 +43,8 @@ public class CinematicsManager : MonoSingleton<CinematicsManager>
     {
         if (cinematicData.m_cinematicPrefab)
         {
-            // Only one cutscene is tracked; showing another replaces the reference without
-            // destroying the previous instance.
+            // Only one cutscene is tracked, so a previous one still shown is removed first.
+            HideCurrentCinematic();
             m_currentCinematic = Instantiate(cinematicData.m_cinematicPrefab);
 
             if (m_currentCinematic)

@@ -81,9 +81,8 @@ public class ControlVariables : SingleChoiceAction
                 newValue = varValue * operandValue;
             break;
             case EOperation.Divide:
-                // An operand of zero throws DivideByZeroException here, and the action then never
-                // reaches FinishAction.
-                newValue = varValue / operandValue;
+                // An operand of zero leaves the variable unchanged.
+                newValue = operandValue != 0 ? varValue / operandValue : varValue;
             break;
             case EOperation.Replace:
                 newValue = operandValue;

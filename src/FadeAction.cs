@@ -21,20 +21,20 @@ public class FadeAction : SingleChoiceAction
     {
         base.RunAction(actionEvent, onActionFinish);
 
-        // Any delay of 0.01 or more is set to 0, so only values below 0.01 ever pass through. This
-        // writes to the serialized field, so the change persists on the asset for later runs.
-        if (m_delayPerFrame >= 0.01f)
+        // A delay below 0.01 runs as no delay. The serialized field keeps its value.
+        float delayPerFrame = m_delayPerFrame;
+        if (delayPerFrame < 0.01f)
         {
-            m_delayPerFrame = 0.0f;
+            delayPerFrame = 0.0f;
         }
         
         if(m_classicFade)
         {
-            MonoSingleton<TransitionsManager>.Instance.Fade(m_mode, m_delayPerFrame, () => TransitionStart(), () => { FinishAction(); });
+            MonoSingleton<TransitionsManager>.Instance.Fade(m_mode, delayPerFrame, () => TransitionStart(), () => { FinishAction(); });
         }
         else
         {
-            MonoSingleton<TransitionsManager>.Instance.Pattern(m_mode, m_transitionPattern, m_delayPerFrame, () => TransitionStart(), () => { FinishAction(); });
+            MonoSingleton<TransitionsManager>.Instance.Pattern(m_mode, m_transitionPattern, delayPerFrame, () => TransitionStart(), () => { FinishAction(); });
         }
 
     }

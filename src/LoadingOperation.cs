@@ -44,9 +44,8 @@ public class LoadingOperation
 
         m_loadedTileMap = MonoSingleton<LevelManager>.Instance.LoadTileMap(m_nextLevel, m_location);
 
-        // The player is spawned only when a character is given and both grid coordinates are
-        // non-zero; any position with x or y at 0 spawns no player.
-        if (m_playerCharacter != null && m_spawnPosition.x != 0 && m_spawnPosition.y != 0)
+        // The player is spawned only when a character is given and the position has a tile.
+        if (m_playerCharacter != null)
         {
             Tile spawnTile = m_loadedTileMap.TileFromGridPoint(m_spawnPosition);
             if (spawnTile != null)

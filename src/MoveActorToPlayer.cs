@@ -33,9 +33,9 @@ public class MoveActorToPlayer : SingleChoiceAction
 			{
 				m_finalDirection = EDirection.Right;
 				leftOrRigthTilePosition = playerTile.GridPosition.x - 1;
-				// The grid is indexed directly, with no bounds check, so a player standing on the
-				// map edge makes this index fall outside the grid.
-				leftOrRigthTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.m_grid[leftOrRigthTilePosition].Rows[playerTile.GridPosition.y];
+				// A player in the first column has no tile on the left, so the lookup gives null and
+				// the step ends without moving the actor.
+				leftOrRigthTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.TileFromGridPoint(new Vector2Int(leftOrRigthTilePosition, playerTile.GridPosition.y));
 			}
 			else
 			{

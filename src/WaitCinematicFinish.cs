@@ -10,8 +10,8 @@ public class WaitCinematicFinish : SingleChoiceAction
         // With no cinematic playing, it finishes at once rather than waiting forever.
         if (CinematicsManager.Instance.CurrentCinematic)
         {
-            // The handler stays hooked after finishing, so this cinematic's later finish events
-            // would call it again.
+            // The handler unhooks itself when called, so a later finish event of this cinematic
+            // does not call it again.
             CinematicsManager.Instance.CurrentCinematic.m_onCinematicFinish += OnCinematicFinishCallback;
         }
         else
@@ -22,6 +22,7 @@ public class WaitCinematicFinish : SingleChoiceAction
 
     private void OnCinematicFinishCallback(Cinematic cinematic)
     {
+        cinematic.m_onCinematicFinish -= OnCinematicFinishCallback;
         FinishAction();
     }
 

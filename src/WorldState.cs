@@ -50,8 +50,8 @@ public class WorldState : GameState {
             MonoSingleton<LevelManager>.Instance.LoadLevel(m_location, m_actorData, m_direction, m_spawnPosition);
             PlayLevelSoundEvents();
 
-            // The camera follows only if the load spawned a player; LoadingOperation skips
-            // spawning for some spawn positions.
+            // The camera follows only if the load spawned a player; LoadingOperation spawns none
+            // without a character or a tile at the spawn position.
             if (MonoSingleton<EntityManager>.Instance.PlayerExist)
             {
                 MonoSingleton<InputManager>.Instance.SetInputEnabled(EInputType.Character, true);

@@ -77,6 +77,54 @@ public class EventStepTests : EventTest
     }
 
     [Fact]
+    public void ALeaderInTheFirstColumnIsPlacedAndAnActorOfThatColumnSentBesideHimStays()
+    {
+        ActorData guard = Setup.Actor("Guard", 5, 10);
+        Setup.Actors.Add(guard);
+        Setup.SpawnX = 0;
+        Event(Map, 4, 3, "Call", Page(EEventTrigger.ActionButton,
+            Step<CreateActorAction>(1, "m_actorData", guard, "m_positionX", 0, "m_positionY", 6, "m_direction", EDirection.Down),
+            Step<MoveActorToPlayer>(2, "m_actorData", guard),
+            Add(3, Count, 1)));
+        NewGame();
+
+        Assert.Contains("Rourke at (0, 3)", Host.Screen());
+        Assert.True(Trigger());
+        Assert.Equal(1, Value("Count"));
+        Assert.Equal(new Vector2Int(0, 6), ActorOf(2).GridBehaviourInstance.Agent.CurrentTile.GridPosition);
+    }
+
+    [Fact]
+    public void AGuardStoppedMidStepWalksItsWholePatrolWhenTheMapLoadsAgain()
+    {
+        ActorData guard = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        guard.AIActionContainer = Script("Patrol", Step<AIMoveStepEntity>(1, "m_steps", 2, "m_direction", EDirection.Right),
+            Step<AIMoveStepEntity>(2, "m_steps", 2, "m_direction", EDirection.Left));
+        EventPage post = Page(EEventTrigger.ActionButton);
+        post.EventActor = guard;
+        post.EntityBehaviour = EEntityBehaviour.AI;
+        Event(Map, 5, 5, "Post", post);
+        Event(Map, 4, 3, "Door", Page(EEventTrigger.ActionButton, Step<LoadLevel>(1, "m_levelToLoad", Setup.FirstLevel,
+            "m_xPos", 3, "m_yPos", 3, "m_actor", Setup.Actors[0], "m_preventFade", true)));
+        NewGame();
+        Manager<LevelManager>().CurrentTileMap.m_grid[5].Rows[5].ActionEvent.CurrentActor.GridBehaviourInstance.EntityAI.RunAndHide();
+        Host.Run(30);
+
+        Trigger(frames: 1);
+        GridBehaviour npc = Manager<LevelManager>().CurrentTileMap.m_grid[5].Rows[5].ActionEvent.CurrentActor.GridBehaviourInstance;
+        var columns = new List<int>();
+        for (int i = 0; i < 200; i++)
+        {
+            Host.Run(1);
+            if (columns.Count == 0 || columns[columns.Count - 1] != npc.Agent.CurrentTile.GridPosition.x)
+            {
+                columns.Add(npc.Agent.CurrentTile.GridPosition.x);
+            }
+        }
+        Assert.Contains("6,7,6,5", string.Join(",", columns));
+    }
+
+    [Fact]
     public void CameraStepsPanShakeFlashAndFollow()
     {
         ActorData rourke = Setup.Actors[0];
@@ -87,7 +135,8 @@ public class EventStepTests : EventTest
             Step<CameraFocusEntity>(4, "m_gridVisualizableData", rourke, "m_cameraFocusTime", 1),
             Step<CameraFollowEntity>(5, "m_target", rourke, "m_cameraFocusTime", 1),
             Step<CameraTeleportAction>(6, "m_target", rourke),
-            Step<CameraTeleportTileAction>(7, "m_targetTile", new Vector2Int(8, 8))));
+            Step<CameraTeleportAction>(7, "m_target", Setup.Actors[1]), // Ivan is not on the map
+            Step<CameraTeleportTileAction>(8, "m_targetTile", new Vector2Int(8, 8))));
         NewGame();
 
         Assert.True(Trigger(frames: 60));
@@ -98,6 +147,37 @@ public class EventStepTests : EventTest
         Vector3 camera = Manager<CameraManager>().WorldCamera.transform.position;
         Assert.Equal(tile, new Vector2(camera.x, camera.y));
         Assert.Empty(Manager<CameraManager>().WorldCamera.CameraTargets);
+    }
+
+    [Fact]
+    public void TwoFlashStepsRunASecondTimeEachWaitForTheirFlash()
+    {
+        Event(Map, 4, 3, "Lightning", Page(EEventTrigger.ActionButton,
+            Step<CameraFlashAction>(1, "m_flashDuration", 0.2f, "m_fadeDuration", 0.2f),
+            Step<CameraFlashAction>(2, "m_flashDuration", 0.2f, "m_fadeDuration", 0.2f),
+            Add(3, Count, 1)));
+        NewGame();
+
+        Assert.True(Trigger(frames: 40));
+        Assert.Equal(1, Value("Count"));
+        Assert.True(Trigger(frames: 16));
+        Assert.Equal(1, Value("Count"));
+        Host.Run(20);
+        Assert.Equal(2, Value("Count"));
+    }
+
+    [Fact]
+    public void AFadeStepWaitsItsDelayOnEachFrame()
+    {
+        Event(Map, 4, 3, "Dusk", Page(EEventTrigger.ActionButton,
+            Step<FadeAction>(1, "m_mode", TransitionsManager.ETransitionMode.Out, "m_delayPerFrame", 0.1f), Add(2, Count, 1)));
+        NewGame();
+        Host.Run(60);
+
+        Trigger(frames: 60);
+        Assert.Equal(0, Value("Count"));
+        Host.Run(90);
+        Assert.Equal(1, Value("Count"));
     }
 
     [Fact]

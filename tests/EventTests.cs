@@ -98,6 +98,39 @@ public class EventTests : EventTest
     }
 
     [Fact]
+    public void APageWithAnotherActorReplacesTheSpawnedOne()
+    {
+        EventPage first = Page(EEventTrigger.ActionButton, Step<ControlSelfSwitches>(1, "m_operation", ControlSelfSwitches.EOperation.On));
+        first.EventActor = Npc(Setup, "Guard", typeof(GridBehaviour), EEntityInteraction.Look);
+        EventPage second = Page(EEventTrigger.ActionButton, Add(1, Count, 1));
+        second.EventActor = Npc(Setup, "Monk", typeof(GridBehaviour), EEntityInteraction.Look);
+        second.EventConditions.SelfSwitchA = ESelfSwitch.SelfA;
+        Event(Map, 4, 3, "Post", first, second);
+        NewGame();
+
+        Trigger();
+        Trigger();
+        Tile tile = Manager<LevelManager>().CurrentTileMap.m_grid[4].Rows[3];
+        Assert.Equal("Monk", tile.ActionEvent.CurrentActor.ID);
+        Assert.Same(tile.ActionEvent.CurrentActor.GridBehaviourInstance, tile.Resident);
+    }
+
+    [Fact]
+    public void AnEventThatAffectsTilesPastTheMapEdgeMarksThoseUpToIt()
+    {
+        EventContainer fence = Event(Map, 8, 3, "Fence", Page(EEventTrigger.PlayerStep, Add(1, Count, 1)));
+        fence.AffectQuantity = 3;
+        fence.AffectDirection = EDirection.Right;
+        NewGame();
+
+        TileMap map = Manager<LevelManager>().CurrentTileMap;
+        Assert.Same(map.m_grid[8].Rows[3].ActionEvent, map.m_grid[9].Rows[3].ActionEvent);
+        Host.Run(40);
+        Press("right");
+        Assert.Contains("Rourke at (4, 3)", Host.Screen());
+    }
+
+    [Fact]
     public void ARunningEventBlocksWalkingAndIsNotStartedAgain()
     {
         Event(Map, 4, 3, "Wait", Page(EEventTrigger.ActionButton, Step<WaitAction>(1, "m_totalTime", 2f), Add(2, Count, 1)));
@@ -152,10 +185,11 @@ public class EventTests : EventTest
     [InlineData(ControlVariables.EOperation.Divide, ControlVariables.EOperands.Constant, 3)]
     [InlineData(ControlVariables.EOperation.Replace, ControlVariables.EOperands.Constant, 2)]
     [InlineData(ControlVariables.EOperation.Multiply, ControlVariables.EOperands.Variable, 21)]
-    public void VariableOperationsUseAConstantOrAVariable(ControlVariables.EOperation operation, ControlVariables.EOperands operands, int expected)
+    [InlineData(ControlVariables.EOperation.Divide, ControlVariables.EOperands.Constant, 7, 0)]
+    public void VariableOperationsUseAConstantOrAVariable(ControlVariables.EOperation operation, ControlVariables.EOperands operands, int expected, int constant = 2)
     {
         Event(Map, 4, 3, "Math", Page(EEventTrigger.ActionButton, Step<ControlVariables>(1, "m_variable", Count, "m_operation", operation,
-            "m_operands", operands, "m_constant", 2, "m_variableOperand", Asset<Variable>("Three"))));
+            "m_operands", operands, "m_constant", constant, "m_variableOperand", Asset<Variable>("Three"))));
         NewGame();
         GameUtils.EventData.SetVariableValue("Count", 7);
         GameUtils.EventData.SetVariableValue("Three", 3);
