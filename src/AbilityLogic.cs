@@ -152,10 +152,8 @@ public abstract class AbilityLogic : ScriptableObject
         bool isCriticalHit = CheckCriticalHit(source.Stats.CurrentLuck, target.Stats.CurrentLuck);
 
         /* Si lo que ataco es la HP, considero la defensa, sino no la considero */
-        int targetDefense = 1;
+        int targetDefense = 0;
 
-        // When HP is not targeted, defence stays at 1 rather than 0, so non-HP damage is still
-        // reduced by 1 before clamping.
         if (isTargetingHP)
         {
             if (target is BattleActorEnemy)
@@ -166,27 +164,27 @@ public abstract class AbilityLogic : ScriptableObject
                 foreach (BattleActorPart part in targetParts)
                     defensePooled += part.Defense;
 
-                // Averaging happens only for enemies with more than one part. A single-part enemy,
-                // or one with no parts, keeps the default defence of 1. Parts with defences 10, 20
-                // and 31 give 61 / 3 = 20, because integer division already floors.
-                if (targetParts.Count > 1)
+                // The parts' defences are averaged; an enemy with no parts keeps a defence of 0.
+                // Parts with defences 10, 20 and 31 give 61 / 3 = 20, because integer division
+                // already floors.
+                if (targetParts.Count > 0)
                     targetDefense = Mathf.FloorToInt(defensePooled / targetParts.Count);
             }
             else
             {
                 BattleActorAlly ally = target as BattleActorAlly;
-                // For allies, each equipped slot adds that item's HP field contribution on top of
-                // the current defence.
+                // For allies, each equipped slot adds that item's defence bonus on top of the
+                // current defence.
                 targetDefense = target.Stats.CurrentDefense;
 
                 if (ally.Armor != null)
-                    targetDefense += ally.Stats.GetStatsFromEquipment(StatsDataFields.HP_FIELD, ally.Armor);
+                    targetDefense += ally.Stats.GetStatsFromEquipment(BattleConstants.Stats.DefenseStatID, ally.Armor);
                 if (ally.Helmet != null)
-                    targetDefense += ally.Stats.GetStatsFromEquipment(StatsDataFields.HP_FIELD, ally.Helmet);
+                    targetDefense += ally.Stats.GetStatsFromEquipment(BattleConstants.Stats.DefenseStatID, ally.Helmet);
                 if (ally.Accessory != null)
-                    targetDefense += ally.Stats.GetStatsFromEquipment(StatsDataFields.HP_FIELD, ally.Accessory);
+                    targetDefense += ally.Stats.GetStatsFromEquipment(BattleConstants.Stats.DefenseStatID, ally.Accessory);
                 if (ally.Weapon != null)
-                    targetDefense += ally.Stats.GetStatsFromEquipment(StatsDataFields.HP_FIELD, ally.Weapon);
+                    targetDefense += ally.Stats.GetStatsFromEquipment(BattleConstants.Stats.DefenseStatID, ally.Weapon);
             }
         }
 

@@ -54,10 +54,10 @@ public class BattleActorAI : ScriptableObject
 
     protected bool DefaultSuccessCheck (int successPercentage)
     {
-        // Rolls 0..100 inclusive: a value of 50 passes on 51 of 101 rolls, and 100 or more always
-        // passes.
-        int rnd = UnityEngine.Random.Range(0, 101);
-        return successPercentage >= rnd;
+        // Rolls 0..99: a value of 50 passes on 50 of 100 rolls, 0 never passes, and 100 or more
+        // always passes.
+        int rnd = UnityEngine.Random.Range(0, 100);
+        return successPercentage > rnd;
     }
 }
 

@@ -130,7 +130,7 @@ public class BattleActorEnemy : BattleActor
     {
         // Clears the reference afterwards, so any later call that goes through the behaviour will
         // throw.
-        UnityEngine.Object.Destroy(m_battleActorBehaviour);
+        UnityEngine.Object.Destroy(m_battleActorBehaviour.gameObject);
         m_battleActorBehaviour = null;
     }
 

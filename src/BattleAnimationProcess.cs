@@ -24,8 +24,8 @@ public class BattleAnimationProcess
     public string AnimationState => m_animationState;
     public string AnimationText => m_animationText;
     /// <summary>
-    /// A custom duration above zero overrides the clip length; with no target the step takes no
-    /// time. The clip length is queried again on every read.
+    /// A custom duration above zero overrides the clip length; with no target the step takes only
+    /// its custom duration. The clip length is queried again on every read.
     /// </summary>
     public float ProcessDuration
     {
@@ -33,7 +33,7 @@ public class BattleAnimationProcess
         {
             if (m_target == null)
             {
-                return 0f;
+                return Mathf.Max(m_customDuration, 0f);
             }
             float duration = m_target.GetAnimationDuration(m_targetType, m_animationState);
             if (m_customDuration > 0f)

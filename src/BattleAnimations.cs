@@ -82,9 +82,8 @@ public class BattleAnimations
         else if (mode == EBattleAnimationMode.MinTime)
         {
             AppendAnimations(processes);
-            // Starts at int.MaxValue; with an empty list the interval appended would be that huge
-            // value.
-            float minTimeDuration = int.MaxValue;
+            // Starts at int.MaxValue, or at 0 for an empty list, which then adds no wait.
+            float minTimeDuration = processes.Count > 0 ? int.MaxValue : 0f;
             foreach (var process in processes)
             {
                 if (process.ProcessDuration < minTimeDuration)

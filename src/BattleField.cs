@@ -272,8 +272,8 @@ public class BattleField : MonoBehaviour
     }
 
     /// <summary>
-    /// The results screen is shown only for a win with rewards enabled. Every other case sets
-    /// Defeat and closes the battle at once.
+    /// The results screen is shown only for a win with rewards enabled. Every other case sets the
+    /// result and closes the battle at once.
     /// </summary>
     public void EndBattle(bool won)
     {
@@ -285,7 +285,7 @@ public class BattleField : MonoBehaviour
         }
         else
         {
-            m_currentResult = EBattleResult.Defeat;
+            m_currentResult = won ? EBattleResult.Victory : EBattleResult.Defeat;
 
             ExecuteCloseBattle(won);
         }
@@ -950,8 +950,18 @@ public class BattleField : MonoBehaviour
             m_battleActors.Add(enemyActor);
             m_battleActorsDic.Clear();
 
+            // Repeated IDs get the same ID_2, ID_3 keys that InitializeEnemies gave them.
             foreach (BattleActor battleActor in m_battleActors)
-                m_battleActorsDic.Add(battleActor.ID, battleActor);
+            {
+                int deafultIndex = 1;
+                string id = battleActor.ID;
+                while (m_battleActorsDic.ContainsKey(id))
+                {
+                    deafultIndex++;
+                    id = battleActor.ID + "_" + deafultIndex;
+                }
+                m_battleActorsDic.Add(id, battleActor);
+            }
         }
     }
 

@@ -24,8 +24,8 @@ public class ForceBattleActorStatQuantity : SingleChoiceAction
         var battleActor = currentState.CurrentBattle.GetBattleActor(m_battleActorId);
         if (battleActor != null)
         {
-            // Dead state is captured before the change. A dead actor goes back to Idle afterwards,
-            // whatever the new value is.
+            // Dead state is captured before the change. A dead actor goes back to Idle once the
+            // change has brought it back to life.
             var isDead = battleActor.IsDead;
             var oldValue = battleActor.Stats.GetStatValue(m_statID);
 
@@ -43,7 +43,7 @@ public class ForceBattleActorStatQuantity : SingleChoiceAction
                 battleActor.SetStatUI(ActorStatsUI.EStatBarTarget.Bottom, oldValue, newValue);
             }
 
-            if (isDead)
+            if (isDead && !battleActor.IsDead)
             {
                 battleActor.PlayAnimation(EBattleAnimationTarget.Actor, "Idle");
             }

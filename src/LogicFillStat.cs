@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// Refills the chosen stat by adding the target's maximum HP, whatever the stat is.
+/// Refills the chosen stat, HP or morale, to the target's maximum of that stat.
 /// </summary>
 [Serializable]
 [CreateAssetMenu(menuName = "Sybevik/Data/Logics/Logic Fill Stat")]
@@ -109,16 +109,17 @@ public class LogicFillStat : AbilityLogic
     }
 
     /// <summary>
-    /// The fill amount is always maximum HP, even when a different stat such as morale is targeted.
+    /// The fill amount is the maximum of the targeted stat: maximum morale for morale, maximum HP
+    /// otherwise.
     /// </summary>
     private int GetFillValue(Actor target)
     {
-        return target.PersistentStats.GetMaxHP();
+        return m_statId == StatsDataFields.MORALE_FIELD ? target.PersistentStats.GetMaxMorale() : target.PersistentStats.GetMaxHP();
     }
 
     private int GetFillValue(BattleActor target)
     {
-        return target.Stats.GetMaxHP();
+        return m_statId == StatsDataFields.MORALE_FIELD ? target.Stats.GetMaxMorale() : target.Stats.GetMaxHP();
     }
 
     #endregion

@@ -77,7 +77,7 @@ public class SniperAgent : MonoBehaviour
 
         if (verticalAxis != 0.0f)
         {
-            Vector2 verticalMove            = new Vector2(move.x, move.y + verticalAxis);
+            Vector2 verticalMove            = new Vector2(0.0f, verticalAxis);
             if (LevelManager.Instance.SniperBoundings.IsInsideOfSniperBounds(Position + verticalMove * 10f))
             {
                 move += verticalMove;

@@ -20,8 +20,8 @@ public class UIBulletPanel : MonoBehaviour
         // A new list is made but the old widgets stay under this transform until ClearPanel
         // destroys them.
         m_bulletWidgets = new List<UIBulletWidget>();
-        // Subscribes on every call, so each InitializeBullets call adds one more handler to the
-        // current SniperState.
+        // Unsubscribes first, so the current SniperState holds one handler however often this runs.
+        MonoSingleton<GameStateManager>.Instance.GetCurrentState<SniperState>().OnBulletQuantityChangedCallBack -= OnBulletChange;
         MonoSingleton<GameStateManager>.Instance.GetCurrentState<SniperState>().OnBulletQuantityChangedCallBack += OnBulletChange;
         for (int i = 0; i < bulletQuantity; i++)
         {
@@ -39,16 +39,17 @@ public class UIBulletPanel : MonoBehaviour
     
     public void InitializeEnemies(int initialEnemies)
     {
-        m_bulletWidgets = new List<UIBulletWidget>();
+        m_enemyWidgets = new List<UIBulletWidget>();
+        MonoSingleton<GameStateManager>.Instance.GetCurrentState<SniperState>().OnBulletQuantityChangedCallBack -= OnBulletChange;
         MonoSingleton<GameStateManager>.Instance.GetCurrentState<SniperState>().OnBulletQuantityChangedCallBack += OnBulletChange;
         for (int i = 0; i < initialEnemies; i++)
         {
-            var bulletWidget = Instantiate(m_bulletPrefab);
+            var bulletWidget = Instantiate(m_enemyPrefab);
             bulletWidget.transform.SetParent(this.transform);
             bulletWidget.transform.localScale = Vector3.one;
             bulletWidget.SetBulletAvailable(true);
             
-            m_bulletWidgets.Add(bulletWidget);
+            m_enemyWidgets.Add(bulletWidget);
         }
     }
     

@@ -81,6 +81,7 @@ public class WaitForActorStat : StatementAction
                 if (CheckCondition(battleActor) == true)
                 {
                     Result(true);
+                    break;
                 }
             }
         }

@@ -75,6 +75,7 @@ public class WaitForActorStatus : StatementAction
                 if (CheckCondition(battleActor) == true)
                 {
                     Result(true);
+                    break;
                 }
             }
         }

@@ -102,7 +102,7 @@ public class BattleTests : GameTest
         Assert.Equal("Drone", Text((TargetInfoDescriptorUI)Get(popup, "m_targetInfoDescriptor"), "m_actorName"));
         Press("a");
         Host.Run(300);
-        Assert.Equal(new[] { 100, 75 }, drones.Select(enemy => enemy.Stats.CurrentHP));
+        Assert.Equal(new[] { 100, 74 }, drones.Select(enemy => enemy.Stats.CurrentHP));
 
         int morale = Actor("Rourke").Stats.CurrentMorale;
         int turn = Field.CurrentTurn;
@@ -111,7 +111,7 @@ public class BattleTests : GameTest
         Assert.Equal(new[] { "Drone", "Drone" }, list.Descriptors.Select(descriptor => Text(descriptor, "m_actorName")));
         Press("a");
         Host.Run(300);
-        Assert.Equal(new[] { 85, 60 }, drones.Select(enemy => enemy.Stats.CurrentHP));
+        Assert.Equal(new[] { 84, 58 }, drones.Select(enemy => enemy.Stats.CurrentHP));
         Assert.Equal(morale - 20, Actor("Rourke").Stats.CurrentMorale);
         Assert.True(Field.CurrentTurn > turn);
     }
@@ -140,6 +140,30 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void MoraleSkillsAddTheirVariationOnceAndFillMoraleToItsMaximum()
+    {
+        var cheer = Asset<LogicPositiveActionMulti>("Cheer", "m_baseFactor", 10, "m_randomVariationOverBaseFactor", 100,
+            "m_targetStatId", "morale", "m_useAttackStat", false);
+        var rouse = Asset<LogicFillStat>("Rouse", "m_statId", "morale");
+        Set(Setup.Actors[0], "m_abilities", new List<AbilityEffectData> {
+            Ability("Cheer", cheer, "m_isSingleActorPartTarget", false, "m_isMultiTargetActorTarget", true, "m_targetAllies", true, "m_avoidCriticalCheck", true),
+            Ability("Rouse", rouse, "m_isSingleActorPartTarget", false, "m_isSingleEntireActorTarget", true, "m_targetAllies", true) });
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        Start(Enemy(Setup, "Drone", 100, 3, 10), Pistol());
+        BattleActor rourke = Actor("Rourke");
+        int morale = rourke.Stats.CurrentMorale;
+        // Euphoria gives the whole variation, so Cheer adds exactly 10 + 10.
+        rourke.StatusEffects.AddStatus(ECharacterStatusType.Euphory, -1);
+
+        Press("right", "right", "a", "a", "a");
+        Host.Run(300);
+        Assert.Equal(morale + 20, rourke.Stats.CurrentMorale);
+        Press("right", "right", "a", "right", "a", "a");
+        Host.Run(300);
+        Assert.Equal(rourke.Stats.GetMaxMorale(), rourke.Stats.CurrentMorale);
+    }
+
+    [Fact]
     public void EnemyAttacksUntilItsSkillsTurnComes()
     {
         var emp = Asset<LogicNegativeAction>("EMP", "m_baseFactor", 20, "m_targetStatId", "morale", "m_useAttackStat", false);
@@ -158,7 +182,7 @@ public class BattleTests : GameTest
         Host.Run(200);
         Press("a", "a");
         Host.Run(200);
-        Assert.Equal(morale - 19, rourke.Stats.CurrentMorale);
+        Assert.Equal(morale - 20, rourke.Stats.CurrentMorale);
         Assert.Equal(rourke.TotalHP - 3, rourke.Stats.CurrentHP);
     }
 
@@ -205,17 +229,36 @@ public class BattleTests : GameTest
         Assert.Equal(1, GameUtils.PartyMembers.GetActivePartyActor("Rourke").PersistentStats.CurrentHP);
     }
 
-    [Fact]
-    public void DamageTakesThePartsDefenseThenAddsAttackAndVariation()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DamageTakesThePartsDefenseThenAddsAttackAndVariation(bool wholeActor)
     {
         ActorData drone = Enemy(Setup, "Drone", 100, 3, 1);
         Set(drone.ActorParts[0], "m_defense", 15);
-        Start(drone, Pistol(20, "m_avoidCriticalCheck", true));
+        Start(drone, Pistol(20, "m_avoidCriticalCheck", true, "m_isSingleActorPartTarget", !wholeActor, "m_isSingleEntireActorTarget", wholeActor));
         Set(Field.BattleActorsList.Find(x => x.ID == "Rourke").Weapon.Data.ItemAbility.Logics[0], "m_randomVariationOverBaseFactor", 10);
 
         int attack = Actor("Rourke").Stats.CurrentAttack;
         Press("a", "a");
         Assert.InRange(Actor("Drone").Stats.CurrentHP, 100 - (5 + attack + 2), 100 - (5 + attack));
+    }
+
+    [Fact]
+    public void AHitOnAnAllyCountsTheDefenseOfItsArmorNotItsHP()
+    {
+        ActorData drone = Enemy(Setup, "Drone", 100, 3, 10, Attacks());
+        Set(drone.WeaponItemStarter.ItemAbility.Logics[0], "m_baseFactor", 10);
+        ItemData vest = AbilityItem("Vest", EItemType.Armor, null);
+        vest.ItemStatModifiers.Add(Asset<ItemStatModifier>("VestHP", "StatID", "hp", "Quantity", 10));
+        Setup.Items.Add(vest);
+        Set(Setup.Actors[0], "m_armorItemStarter", vest);
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        Start(drone, Pistol(), "m_startWithAllyId", "Drone");
+
+        BattleActor rourke = Actor("Rourke");
+        int hp = GameUtils.PartyMembers.GetActivePartyActor("Rourke").PersistentStats.CurrentHP;
+        Assert.Equal(hp - (10 - rourke.Stats.CurrentDefense + 3), rourke.Stats.CurrentHP);
     }
 
     [Fact]
@@ -291,6 +334,21 @@ public class BattleTests : GameTest
         Host.Run(300);
         Assert.Equal(4, Actor("Drone").Stats.CurrentHP);
         Assert.NotNull(Actor("Drone2"));
+    }
+
+    [Fact]
+    public void AnEnemySummonedBesideTwinsJoinsTheBattleAndTheTwinsStayApart()
+    {
+        ActorData drone = Enemy(Setup, "Drone", 30, 5, 1);
+        BattleFieldData twins = Battle(Setup, drone);
+        twins.EnemyDescriptors.Add(new BattleFieldEnemyDescriptor { ActorData = drone, InitialLevel = 1 });
+        var script = Script("Script", Step<SummonBattleEnemyActor>(1, "m_actorFieldDescriptor",
+            new BattleFieldEnemyDescriptor { ActorData = Enemy(Setup, "Drone2", 30, 1, 1), InitialLevel = 1 }));
+        Start(drone, Pistol(), "m_battleFieldData", twins, "m_battleEventContainer", script);
+
+        Assert.NotNull(Actor("Drone2"));
+        Assert.NotSame(Actor("Drone"), Actor("Drone_2"));
+        Assert.Equal(3, Field.BattleEnemiesAlive.Count);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ namespace Sybevik
             {
                 #region Get Factors
                 // Base
-                int totalFactor = GetBaseFactor() + GetVariableFactorIncidence();
+                int totalFactor = GetBaseFactor();
 
                 // luck
                 int sourceLuck = source.StatusEffects.IsEuphoric ? source.Stats.CurrentLuckRaised : source.Stats.CurrentLuck;
@@ -53,8 +53,8 @@ namespace Sybevik
                 // attack
                 totalFactor = m_useAttackStat ? totalFactor + source.Stats.CurrentAttack : totalFactor;
 
-                // Unlike the single-target logic, the variable incidence is added a second time
-                // here, this time given the euphoric flag.
+                // Unlike the single-target logic, the variable incidence is added here, after the
+                // attack, and given the euphoric flag.
                 totalFactor += GetVariableFactorIncidence(source.StatusEffects.IsEuphoric);
 
                 // demoralized factor
