@@ -443,13 +443,14 @@ public class BattleField : MonoBehaviour
     #region Turn Running
 
     /// <summary>
-    /// OnTurnStarted fires even while paused. In that case no queue is built and no action runs.
+    /// OnTurnStarted fires even while paused. In that case, or when a listener has ended the
+    /// battle, no queue is built and no action runs.
     /// </summary>
     public void RunTurn(string forceStartId = "")
     {
         OnTurnStarted.SafeInvoke(m_currentTurn);
 
-        if (m_battlePaused) return;
+        if (m_battlePaused || m_currentResult != EBattleResult.Undefined) return;
 
         CreateTurnOrder(forceStartId);
 
@@ -782,7 +783,7 @@ public class BattleField : MonoBehaviour
 
     /// <summary>
     /// OnTurnFinished receives the turn number that just ended; the counter is incremented after it
-    /// fires.
+    /// fires. No next turn runs once a listener has ended the battle.
     /// </summary>
     public void EndTurn()
     {
@@ -790,7 +791,7 @@ public class BattleField : MonoBehaviour
 
         m_currentTurn += 1;
 
-        if (m_autoRunTurns && !m_battlePaused)
+        if (m_autoRunTurns && !m_battlePaused && m_currentResult == EBattleResult.Undefined)
         {
             RunTurn(string.Empty);
         }

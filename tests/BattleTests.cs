@@ -397,6 +397,23 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void AStepThatWinsTheBattleAtATurnsEndLeavesTheResultsOnScreen()
+    {
+        var script = Script("Script",
+            Link(Step<WaitForActorStat>(1, "m_actorId", "Drone", "m_targetStatID", "hp", "m_quantity", 10, "m_lessThan", true), "True", 2, "False", -1),
+            Step<ForceEndBattle>(2, "m_result", true));
+        Set(Setup.Actors[1], "m_notIncludeInBattle", true);
+        Start(Enemy(Setup, "Drone", 30, 1, 1), Pistol(), "m_battleEventContainer", script);
+
+        Press("a", "a");
+        Host.Run(300);
+        Assert.Equal(BattleUI.EState.SelectingBattleResults, Get(Field.UI, "m_currentState"));
+        Press("a");
+        Host.Run(120);
+        Assert.Equal(1, GameUtils.EventData.GetVariableValue("Won"));
+    }
+
+    [Fact]
     public void APausedBattleHidesTheAlliesAndRunsNoTurnUntilResumed()
     {
         var script = Script("Script", Step<SetBattlePaused>(1, "m_paused", true), Step<RunBattleTurn>(2));

@@ -88,15 +88,21 @@ public class SniperTests : GameTest
     }
 
     [Fact]
-    public void TheAimSwaysAndTheAgentStaysInsideTheBounds()
+    public void TheAimSwaysAndTheAgentMovesDiagonallyAndStaysInsideTheBounds()
     {
         Launch(3, true, 60f, false, new Vector2Int(8, 8));
         Vector3 start = Agent.transform.position;
         Host.Press("right", true);
+        Host.Press("up", true);
+        Host.Run(30);
+        Host.Press("up", false);
+        Vector3 diagonal = Agent.transform.position - start;
+        Assert.True(diagonal.y > 0f);
+        Assert.Equal(diagonal.x, diagonal.y, 3);
         Host.Run(200);
         Host.Press("right", false);
         Assert.InRange(Agent.transform.position.x, 300f, 320f);
-        Assert.Equal(start.y, Agent.transform.position.y);
+        Assert.Equal(start.y + diagonal.y, Agent.transform.position.y);
         Assert.NotEqual(Vector3.zero, Agent.CameraPivot.localPosition);
     }
 }
