@@ -272,8 +272,8 @@ public class BattleField : MonoBehaviour
     }
 
     /// <summary>
-    /// The results screen is shown only for a win with rewards enabled. Every other case sets
-    /// Defeat and closes the battle at once.
+    /// The results screen is shown only for a win with rewards enabled. Every other case sets the
+    /// result and closes the battle at once.
     /// </summary>
     public void EndBattle(bool won)
     {
@@ -285,7 +285,7 @@ public class BattleField : MonoBehaviour
         }
         else
         {
-            m_currentResult = EBattleResult.Defeat;
+            m_currentResult = won ? EBattleResult.Victory : EBattleResult.Defeat;
 
             ExecuteCloseBattle(won);
         }
@@ -443,13 +443,14 @@ public class BattleField : MonoBehaviour
     #region Turn Running
 
     /// <summary>
-    /// OnTurnStarted fires even while paused. In that case no queue is built and no action runs.
+    /// OnTurnStarted fires even while paused. In that case, or when a listener has ended the
+    /// battle, no queue is built and no action runs.
     /// </summary>
     public void RunTurn(string forceStartId = "")
     {
         OnTurnStarted.SafeInvoke(m_currentTurn);
 
-        if (m_battlePaused) return;
+        if (m_battlePaused || m_currentResult != EBattleResult.Undefined) return;
 
         CreateTurnOrder(forceStartId);
 
@@ -782,7 +783,7 @@ public class BattleField : MonoBehaviour
 
     /// <summary>
     /// OnTurnFinished receives the turn number that just ended; the counter is incremented after it
-    /// fires.
+    /// fires. No next turn runs once a listener has ended the battle.
     /// </summary>
     public void EndTurn()
     {
@@ -790,7 +791,7 @@ public class BattleField : MonoBehaviour
 
         m_currentTurn += 1;
 
-        if (m_autoRunTurns && !m_battlePaused)
+        if (m_autoRunTurns && !m_battlePaused && m_currentResult == EBattleResult.Undefined)
         {
             RunTurn(string.Empty);
         }
@@ -950,8 +951,18 @@ public class BattleField : MonoBehaviour
             m_battleActors.Add(enemyActor);
             m_battleActorsDic.Clear();
 
+            // Repeated IDs get the same ID_2, ID_3 keys that InitializeEnemies gave them.
             foreach (BattleActor battleActor in m_battleActors)
-                m_battleActorsDic.Add(battleActor.ID, battleActor);
+            {
+                int deafultIndex = 1;
+                string id = battleActor.ID;
+                while (m_battleActorsDic.ContainsKey(id))
+                {
+                    deafultIndex++;
+                    id = battleActor.ID + "_" + deafultIndex;
+                }
+                m_battleActorsDic.Add(id, battleActor);
+            }
         }
     }
 
