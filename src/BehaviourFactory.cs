@@ -38,7 +38,7 @@ public static class BehaviourFactory
 
             // The tile is cleared before the object is destroyed, so the tile never keeps pointing
             // at a destroyed resident.
-            oldTile.RemoveResident();
+            oldTile.OnTileExit(any.GridBehaviourInstance);
             GameObject.Destroy(any.GridBehaviourInstance.gameObject);
 
             return oldTile;

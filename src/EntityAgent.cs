@@ -238,9 +238,9 @@ public class EntityAgent : MonoBehaviour
 
         }
 
-        if (m_entity.Agent.CurrentTile != null && m_entity.Agent.CurrentTile.Resident == m_entity)
+        if (m_entity.Agent.CurrentTile != null)
         {
-            m_entity.Agent.CurrentTile.OnTileExit();
+            m_entity.Agent.CurrentTile.OnTileExit(m_entity);
         }
 
         transform.position = tile.WorldPosition;
@@ -270,9 +270,9 @@ public class EntityAgent : MonoBehaviour
 
     private void TileChanged(Tile newTile)
     {
-        if (m_currentTile != null && m_currentTile.Resident == m_entity)
+        if (m_currentTile != null)
         {
-            m_currentTile.RemoveResident();
+            m_currentTile.OnTileExit(m_entity);
         }
 
         SetCurrentTile(newTile);
@@ -461,9 +461,9 @@ public class EntityAgent : MonoBehaviour
 
             // Frees the old tile at once, so m_currentTile is null during the step and TileChanged
             // then has nothing to release.
-            if (exitCurrentTile && m_currentTile != null && m_currentTile.Resident == m_entity)
+            if (exitCurrentTile && m_currentTile != null)
             {
-                this.m_currentTile.RemoveResident();
+                this.m_currentTile.OnTileExit(m_entity);
                 this.m_currentTile = null;
             }
 

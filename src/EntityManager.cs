@@ -241,7 +241,7 @@ public class EntityManager : MonoSingleton<EntityManager>
         {
             // Leaving the tile first clears its occupancy before the object is destroyed.
             if(any.GridBehaviourInstance.Agent.CurrentTile != null)
-                any.GridBehaviourInstance.Agent.CurrentTile.OnTileExit();
+                any.GridBehaviourInstance.Agent.CurrentTile.OnTileExit(any.GridBehaviourInstance);
 
             Destroy(any.GridBehaviourInstance.gameObject);
         }

@@ -249,11 +249,15 @@ public class Tile : IHeapItem<Tile>
     }
 
     /// <summary>
-    /// The resident leaves; the tile is free again.
+    /// The entity leaves; the tile is free again if it was that entity's. One that only stood here,
+    /// refused as resident, leaves the tile to its resident.
     /// </summary>
-    public void OnTileExit()
+    public void OnTileExit(GridBehaviour entity)
     {
-        RemoveResident();
+        if (m_resident == entity)
+        {
+            RemoveResident();
+        }
     }
 
     /// <summary>
