@@ -916,17 +916,23 @@ public class BattleField : MonoBehaviour
         foreach (BattleFieldEnemyDescriptor enemyData in m_data.EnemyDescriptors)
         {
             BattleActorEnemy enemyActor = m_world.CreateEnemyActor(enemyData);
-            int deafultIndex = 1;
-            string id = enemyActor.ID;
-            // Repeated enemy IDs get keys of ID_2, ID_3 and so on. The actor's own ID stays the
-            // same.
-            while (m_battleActorsDic.ContainsKey(id))
-            {
-                deafultIndex++;
-                id = enemyActor.ID + "_" + deafultIndex;
-            }
-            m_battleActorsDic.Add(id, enemyActor);
+            m_battleActorsDic.Add(GetFreeActorKey(enemyActor.ID), enemyActor);
         }
+    }
+
+    /// <summary>
+    /// Repeated enemy IDs get keys of ID_2, ID_3 and so on. The actor's own ID stays the same.
+    /// </summary>
+    private string GetFreeActorKey(string actorId)
+    {
+        int deafultIndex = 1;
+        string id = actorId;
+        while (m_battleActorsDic.ContainsKey(id))
+        {
+            deafultIndex++;
+            id = actorId + "_" + deafultIndex;
+        }
+        return id;
     }
 
     #endregion
@@ -953,16 +959,7 @@ public class BattleField : MonoBehaviour
 
             // Repeated IDs get the same ID_2, ID_3 keys that InitializeEnemies gave them.
             foreach (BattleActor battleActor in m_battleActors)
-            {
-                int deafultIndex = 1;
-                string id = battleActor.ID;
-                while (m_battleActorsDic.ContainsKey(id))
-                {
-                    deafultIndex++;
-                    id = battleActor.ID + "_" + deafultIndex;
-                }
-                m_battleActorsDic.Add(id, battleActor);
-            }
+                m_battleActorsDic.Add(GetFreeActorKey(battleActor.ID), battleActor);
         }
     }
 
