@@ -29,24 +29,24 @@ public class PathfindingManager : MonoSingleton<PathfindingManager>
 	public List<Tile> FindPath(Tile startNode, Tile targetNode)
 	{
 		Heap<Tile> heap = new Heap<Tile>(TileMap.MaxSize);
-		HashSet<Tile> hashSet = new HashSet<Tile>();
+		HashSet<Tile> closedSet = new HashSet<Tile>();
 		heap.Add(startNode);
 		while (heap.Count > 0)
 		{
 			Tile tile = heap.RemoveFirst();
-			hashSet.Add(tile);
+			closedSet.Add(tile);
 			if (tile == targetNode)
 			{
 				return RetracePath(startNode, targetNode);
 			}
 			foreach (Tile neighbour in TileMap.GetNeighbours(tile))
 			{
-				if (neighbour.Walkable && !hashSet.Contains(neighbour))
+				if (neighbour.Walkable && !closedSet.Contains(neighbour))
 				{
-					int num = tile.gCost + GetDistance(tile, neighbour);
-					if (num < neighbour.gCost || !heap.Contains(neighbour))
+					int newCost = tile.gCost + GetDistance(tile, neighbour);
+					if (newCost < neighbour.gCost || !heap.Contains(neighbour))
 					{
-						neighbour.gCost = num;
+						neighbour.gCost = newCost;
 						neighbour.hCost = GetDistance(neighbour, targetNode);
 						neighbour.parent = tile;
 						if (!heap.Contains(neighbour))
@@ -63,12 +63,12 @@ public class PathfindingManager : MonoSingleton<PathfindingManager>
 	public List<Tile> FindPathUnsafe(Tile startNode, Tile targetNode)
 	{
 		Heap<Tile> heap = new Heap<Tile>(TileMap.MaxSize);
-		HashSet<Tile> hashSet = new HashSet<Tile>();
+		HashSet<Tile> closedSet = new HashSet<Tile>();
 		heap.Add(startNode);
 		while (heap.Count > 0)
 		{
 			Tile tile = heap.RemoveFirst();
-			hashSet.Add(tile);
+			closedSet.Add(tile);
 			if (tile == targetNode)
 			{
 				return RetracePath(startNode, targetNode);
@@ -77,15 +77,15 @@ public class PathfindingManager : MonoSingleton<PathfindingManager>
 			{
 				// Lets the search enter the player's tile even when it is unwalkable or already
 				// closed, so a path can end on the player.
-				bool flag = neighbour.Resident != null && neighbour.Resident.IsPlayer;
-				if ((!neighbour.Walkable || hashSet.Contains(neighbour)) && !flag)
+				bool isPlayerTile = neighbour.Resident != null && neighbour.Resident.IsPlayer;
+				if ((!neighbour.Walkable || closedSet.Contains(neighbour)) && !isPlayerTile)
 				{
 					continue;
 				}
-				int num = tile.gCost + GetDistance(tile, neighbour);
-				if (num < neighbour.gCost || !heap.Contains(neighbour))
+				int newCost = tile.gCost + GetDistance(tile, neighbour);
+				if (newCost < neighbour.gCost || !heap.Contains(neighbour))
 				{
-					neighbour.gCost = num;
+					neighbour.gCost = newCost;
 					neighbour.hCost = GetDistance(neighbour, targetNode);
 					neighbour.parent = tile;
 					if (!heap.Contains(neighbour))
@@ -100,15 +100,15 @@ public class PathfindingManager : MonoSingleton<PathfindingManager>
 
 	private List<Tile> RetracePath(Tile startNode, Tile endNode)
 	{
-		List<Tile> list = new List<Tile>();
+		List<Tile> path = new List<Tile>();
 		Tile tile = endNode;
 		while (tile != startNode)
 		{
-			list.Add(tile);
+			path.Add(tile);
 			tile = tile.parent;
 		}
-		list.Reverse();
-		return list;
+		path.Reverse();
+		return path;
 	}
 
 	/// <summary>
@@ -117,12 +117,12 @@ public class PathfindingManager : MonoSingleton<PathfindingManager>
 	/// </summary>
 	private int GetDistance(Tile nodeA, Tile nodeB)
 	{
-		int num = Mathf.Abs(nodeA.GridPosition.x - nodeB.GridPosition.x);
-		int num2 = Mathf.Abs(nodeA.GridPosition.y - nodeB.GridPosition.y);
-		if (num > num2)
+		int dx = Mathf.Abs(nodeA.GridPosition.x - nodeB.GridPosition.x);
+		int dy = Mathf.Abs(nodeA.GridPosition.y - nodeB.GridPosition.y);
+		if (dx > dy)
 		{
-			return 14 * num2 + 10 * (num - num2);
+			return 14 * dy + 10 * (dx - dy);
 		}
-		return 14 * num + 10 * (num2 - num);
+		return 14 * dx + 10 * (dy - dx);
 	}
 }
