@@ -149,7 +149,7 @@ public class TileMap : MonoBehaviour
 	public void DestroyMap()
 	{
 		ClearTiles();
-		if ((bool)m_prefabsContainer)
+		if (m_prefabsContainer)
 		{
 			UnityEngine.Object.Destroy(m_prefabsContainer);
 		}
@@ -203,21 +203,21 @@ public class TileMap : MonoBehaviour
 			for (int j = 0; j < m_grid[i].Rows.Count; j++)
 			{
 				Tile tile = m_grid[i].Rows[j];
-				Vector2 vector = base.transform.position;
-				Vector2 vector2 = vector + Vector2.right * ((float)i * NodeDiameter + m_nodeRadius) + Vector2.up * ((float)j * NodeDiameter + m_nodeRadius);
-				tile.WorldPosition = vector2;
+				Vector2 origin = base.transform.position;
+				Vector2 worldPosition = origin + Vector2.right * (i * NodeDiameter + m_nodeRadius) + Vector2.up * (j * NodeDiameter + m_nodeRadius);
+				tile.WorldPosition = worldPosition;
 				tile.GridPosition = new Vector2Int(i, j);
 				// The container must exist before this call because prefab instances are parented
 				// to it.
 				InstantiateDynamicTile(tile);
 				tile.Initialize(this);
-				if (vector2.y > m_boundaries.yMax)
+				if (worldPosition.y > m_boundaries.yMax)
 				{
-					m_boundaries.yMax = vector2.y;
+					m_boundaries.yMax = worldPosition.y;
 				}
-				if (vector2.x > m_boundaries.xMax)
+				if (worldPosition.x > m_boundaries.xMax)
 				{
-					m_boundaries.xMax = vector2.x;
+					m_boundaries.xMax = worldPosition.x;
 				}
 			}
 		}
@@ -243,7 +243,7 @@ public class TileMap : MonoBehaviour
 				Tile tile = m_grid[i].Rows[j];
 				if (tile.ActionEvent != null)
 				{
-					if ((bool)tile.EventContainer && tile.EventContainer.AffectTiles)
+					if (tile.EventContainer && tile.EventContainer.AffectTiles)
 					{
 						tile.ActionEvent.InitAffectedTiles(tile);
 					}
@@ -262,15 +262,15 @@ public class TileMap : MonoBehaviour
 		{
 			UnityEngine.Object.DestroyImmediate(tile.PrefabInstance);
 		}
-		if (!(tile.Prefab != null))
+		if (tile.Prefab == null)
 		{
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(tile.Prefab, tile.WorldPosition, Quaternion.identity);
-		tile.PrefabInstance = gameObject;
-		gameObject.transform.SetParent(m_prefabsContainer.transform);
-		DynamicTile dynamicTile = gameObject.GetComponent<DynamicTile>();
-		if ((bool)dynamicTile)
+		GameObject prefabInstance = UnityEngine.Object.Instantiate(tile.Prefab, tile.WorldPosition, Quaternion.identity);
+		tile.PrefabInstance = prefabInstance;
+		prefabInstance.transform.SetParent(m_prefabsContainer.transform);
+		DynamicTile dynamicTile = prefabInstance.GetComponent<DynamicTile>();
+		if (dynamicTile)
 		{
 			// Lower rows get higher sort order, so tiles nearer the bottom of the screen draw on
 			// top.
@@ -288,7 +288,7 @@ public class TileMap : MonoBehaviour
 		m_nodeRadius = nodeRadius;
 		grid = new Tile[m_gridSizeX, m_gridSizeY];
 		m_grid = new List<Column>();
-		Vector2 vector = base.transform.position;
+		Vector2 origin = base.transform.position;
 		for (int i = 0; i < m_gridSizeX; i++)
 		{
 			if (m_grid.Count < i + 1)
@@ -297,10 +297,10 @@ public class TileMap : MonoBehaviour
 			}
 			for (int j = 0; j < m_gridSizeY; j++)
 			{
-				Vector2 vector2 = vector + Vector2.right * ((float)i * NodeDiameter + m_nodeRadius) + Vector2.up * ((float)j * NodeDiameter + m_nodeRadius);
+				Vector2 worldPosition = origin + Vector2.right * (i * NodeDiameter + m_nodeRadius) + Vector2.up * (j * NodeDiameter + m_nodeRadius);
 				if (m_grid[i].Rows.Count < j + 1)
 				{
-					m_grid[i].Rows.Add(new Tile(true, vector2, i, j));
+					m_grid[i].Rows.Add(new Tile(true, worldPosition, i, j));
 				}
 			}
 		}
@@ -321,17 +321,17 @@ public class TileMap : MonoBehaviour
 
 	private void ResizeColumns(int columns)
 	{
-		Vector2 vector = base.transform.position;
+		Vector2 origin = base.transform.position;
 		// Appended tiles use the new column index for both position and grid coordinates.
 		while (columns > m_grid.Count)
 		{
 			m_grid.Add(new Column());
 			for (int i = 0; i < m_gridSizeY; i++)
 			{
-				Vector2 vector2 = vector + Vector2.right * ((float)(m_grid.Count - 1) * NodeDiameter + m_nodeRadius) + Vector2.up * ((float)i * NodeDiameter + m_nodeRadius);
+				Vector2 worldPosition = origin + Vector2.right * ((m_grid.Count - 1) * NodeDiameter + m_nodeRadius) + Vector2.up * (i * NodeDiameter + m_nodeRadius);
 				if (m_grid[m_grid.Count - 1].Rows.Count < i + 1)
 				{
-					m_grid[m_grid.Count - 1].Rows.Add(new Tile(true, vector2, m_grid.Count - 1, i));
+					m_grid[m_grid.Count - 1].Rows.Add(new Tile(true, worldPosition, m_grid.Count - 1, i));
 				}
 			}
 		}
@@ -343,13 +343,13 @@ public class TileMap : MonoBehaviour
 
 	private void ResizeRows(int rows)
 	{
-		Vector2 vector = base.transform.position;
+		Vector2 origin = base.transform.position;
 		for (int i = 0; i < m_grid.Count; i++)
 		{
 			while (rows > m_grid[i].Rows.Count)
 			{
-				Vector2 vector2 = vector + Vector2.right * ((float)i * NodeDiameter + m_nodeRadius) + Vector2.up * ((float)m_grid[i].Rows.Count * NodeDiameter + m_nodeRadius);
-				m_grid[i].Rows.Add(new Tile(true, vector2, i, m_grid[i].Rows.Count));
+				Vector2 worldPosition = origin + Vector2.right * (i * NodeDiameter + m_nodeRadius) + Vector2.up * (m_grid[i].Rows.Count * NodeDiameter + m_nodeRadius);
+				m_grid[i].Rows.Add(new Tile(true, worldPosition, i, m_grid[i].Rows.Count));
 			}
 			while (rows < m_grid[i].Rows.Count)
 			{
@@ -364,7 +364,7 @@ public class TileMap : MonoBehaviour
 	/// </summary>
 	public List<Tile> GetNeighbours(Tile node)
 	{
-		List<Tile> list = new List<Tile>();
+		List<Tile> neighbours = new List<Tile>();
 		for (int i = -1; i <= 1; i++)
 		{
 			for (int j = -1; j <= 1; j++)
@@ -377,17 +377,17 @@ public class TileMap : MonoBehaviour
 				{
 					continue;
 				}
-				int num = node.GridPosition.x + i;
-				int num2 = node.GridPosition.y + j;
+				int x = node.GridPosition.x + i;
+				int y = node.GridPosition.y + j;
 				// Bounds come from the size fields, not the list, so the two must agree or this
 				// indexing throws.
-				if (num >= 0 && num < m_gridSizeX && num2 >= 0 && num2 < m_gridSizeY)
+				if (x >= 0 && x < m_gridSizeX && y >= 0 && y < m_gridSizeY)
 				{
-					list.Add(m_grid[num].Rows[num2]);
+					neighbours.Add(m_grid[x].Rows[y]);
 				}
 			}
 		}
-		return list;
+		return neighbours;
 	}
 
 	/// <summary>
@@ -396,15 +396,15 @@ public class TileMap : MonoBehaviour
 	/// </summary>
 	public Tile TileFromWorldPoint(Vector2 worldPosition)
 	{
-		int num = Mathf.FloorToInt(worldPosition.x / (m_nodeRadius * 2f));
-		int num2 = Mathf.FloorToInt(worldPosition.y / (m_nodeRadius * 2f));
-		if (num2 < 0 || num < 0)
+		int x = Mathf.FloorToInt(worldPosition.x / (m_nodeRadius * 2f));
+		int y = Mathf.FloorToInt(worldPosition.y / (m_nodeRadius * 2f));
+		if (y < 0 || x < 0)
 		{
 			return null;
 		}
-		if (num < m_grid.Count && num2 < m_grid[num].Rows.Count)
+		if (x < m_grid.Count && y < m_grid[x].Rows.Count)
 		{
-			return m_grid[num].Rows[num2];
+			return m_grid[x].Rows[y];
 		}
 		return null;
 	}
@@ -440,15 +440,15 @@ public class TileMap : MonoBehaviour
 		{
 			return;
 		}
-		foreach (Column item in m_grid)
+		foreach (Column column in m_grid)
 		{
-			foreach (Tile row in item.Rows)
+			foreach (Tile row in column.Rows)
 			{
-				if ((bool)row.EventContainer)
+				if (row.EventContainer)
 				{
 					Gizmos.color = new Color(0f, 1f, 1f, AlphaAmmount);
 				}
-				else if ((bool)row.Prefab)
+				else if (row.Prefab)
 				{
 					Gizmos.color = new Color(0f, 1f, 0f, AlphaAmmount);
 				}
@@ -457,60 +457,60 @@ public class TileMap : MonoBehaviour
 					Gizmos.color = (row.Walkable ? new Color(1f, 1f, 1f, AlphaAmmount) : new Color(1f, 0f, 0f, AlphaAmmount));
 				}
 				// One unit smaller than the cell, so neighbouring cubes show a gap.
-				float num = NodeDiameter - 1f;
-				Vector3 vector = Vector3.one * num;
-				Vector3 to = new Vector3(row.WorldPosition.x - m_nodeRadius, row.WorldPosition.y + m_nodeRadius);
-				Vector3 to2 = new Vector3(row.WorldPosition.x - m_nodeRadius, row.WorldPosition.y - m_nodeRadius);
-				Vector3 to3 = new Vector3(row.WorldPosition.x + m_nodeRadius, row.WorldPosition.y + m_nodeRadius);
-				Vector3 to4 = new Vector3(row.WorldPosition.x + m_nodeRadius, row.WorldPosition.y - m_nodeRadius);
+				float cubeEdge = NodeDiameter - 1f;
+				Vector3 cubeSize = Vector3.one * cubeEdge;
+				Vector3 topLeft = new Vector3(row.WorldPosition.x - m_nodeRadius, row.WorldPosition.y + m_nodeRadius);
+				Vector3 bottomLeft = new Vector3(row.WorldPosition.x - m_nodeRadius, row.WorldPosition.y - m_nodeRadius);
+				Vector3 topRight = new Vector3(row.WorldPosition.x + m_nodeRadius, row.WorldPosition.y + m_nodeRadius);
+				Vector3 bottomRight = new Vector3(row.WorldPosition.x + m_nodeRadius, row.WorldPosition.y - m_nodeRadius);
 				// Draws the event's own tile and then AffectQuantity more cells stepping in its
 				// direction; an unhandled direction redraws the same cell.
-				if ((bool)row.EventContainer && row.EventContainer.AffectQuantity > 0)
+				if (row.EventContainer && row.EventContainer.AffectQuantity > 0)
 				{
 					int affectQuantity = row.EventContainer.AffectQuantity;
-					Vector2 vector2 = row.WorldPosition;
-					Gizmos.DrawCube(vector2, vector);
+					Vector2 cellPosition = row.WorldPosition;
+					Gizmos.DrawCube(cellPosition, cubeSize);
 					for (int i = 0; i < affectQuantity; i++)
 					{
 						if (row.EventContainer.AffectDirection == EDirection.Left)
 						{
-							vector2 = new Vector2(vector2.x - m_nodeRadius * 2f, vector2.y);
+							cellPosition = new Vector2(cellPosition.x - m_nodeRadius * 2f, cellPosition.y);
 						}
 						else if (row.EventContainer.AffectDirection == EDirection.Right)
 						{
-							vector2 = new Vector2(vector2.x + m_nodeRadius * 2f, vector2.y);
+							cellPosition = new Vector2(cellPosition.x + m_nodeRadius * 2f, cellPosition.y);
 						}
 						else if (row.EventContainer.AffectDirection == EDirection.Up)
 						{
-							vector2 = new Vector2(vector2.x, vector2.y + m_nodeRadius * 2f);
+							cellPosition = new Vector2(cellPosition.x, cellPosition.y + m_nodeRadius * 2f);
 						}
 						else if (row.EventContainer.AffectDirection == EDirection.Down)
 						{
-							vector2 = new Vector2(vector2.x, vector2.y - m_nodeRadius * 2f);
+							cellPosition = new Vector2(cellPosition.x, cellPosition.y - m_nodeRadius * 2f);
 						}
-						Gizmos.DrawCube(vector2, vector);
+						Gizmos.DrawCube(cellPosition, cubeSize);
 					}
 				}
 				else
 				{
-					Gizmos.DrawCube(row.WorldPosition, vector);
+					Gizmos.DrawCube(row.WorldPosition, cubeSize);
 				}
 				Gizmos.color = new Color(1f, 0f, 0f, 1f);
 				if ((row.SideLocked & ESideLocking.Left) == ESideLocking.Left)
 				{
-					Gizmos.DrawLine(to, to2);
+					Gizmos.DrawLine(topLeft, bottomLeft);
 				}
 				if ((row.SideLocked & ESideLocking.Right) == ESideLocking.Right)
 				{
-					Gizmos.DrawLine(to3, to4);
+					Gizmos.DrawLine(topRight, bottomRight);
 				}
 				if ((row.SideLocked & ESideLocking.Up) == ESideLocking.Up)
 				{
-					Gizmos.DrawLine(to, to3);
+					Gizmos.DrawLine(topLeft, topRight);
 				}
 				if ((row.SideLocked & ESideLocking.Down) == ESideLocking.Down)
 				{
-					Gizmos.DrawLine(to2, to4);
+					Gizmos.DrawLine(bottomLeft, bottomRight);
 				}
 			}
 		}
