@@ -54,7 +54,7 @@ public class TileMap : MonoBehaviour
 	[SerializeField]
 	private string m_levelAmbience;
 
-	public float AlphaAmmount
+	public float AlphaAmount
 	{
 		get
 		{
@@ -446,15 +446,15 @@ public class TileMap : MonoBehaviour
 			{
 				if (row.EventContainer)
 				{
-					Gizmos.color = new Color(0f, 1f, 1f, AlphaAmmount);
+					Gizmos.color = new Color(0f, 1f, 1f, AlphaAmount);
 				}
 				else if (row.Prefab)
 				{
-					Gizmos.color = new Color(0f, 1f, 0f, AlphaAmmount);
+					Gizmos.color = new Color(0f, 1f, 0f, AlphaAmount);
 				}
 				else
 				{
-					Gizmos.color = (row.Walkable ? new Color(1f, 1f, 1f, AlphaAmmount) : new Color(1f, 0f, 0f, AlphaAmmount));
+					Gizmos.color = (row.Walkable ? new Color(1f, 1f, 1f, AlphaAmount) : new Color(1f, 0f, 0f, AlphaAmount));
 				}
 				// One unit smaller than the cell, so neighbouring cubes show a gap.
 				float cubeEdge = NodeDiameter - 1f;
