@@ -36,7 +36,7 @@ public class ControlSelfSwitches : SingleChoiceAction
                     {
                         // The saved key is the container name plus the switch name. Renaming the
                         // container or the enum value therefore orphans saved state.
-                        GameUtils.EventData.SetWitchValue(actionEvent.EventContainer.name + m_switch.ToString(), true);
+                        GameUtils.EventData.SetSwitchValue(actionEvent.EventContainer.name + m_switch.ToString(), true);
                     }
                     else
                     {
@@ -47,7 +47,7 @@ public class ControlSelfSwitches : SingleChoiceAction
                 case EOperation.Off:
                     if (m_saveSwitchOperation)
                     {
-                        GameUtils.EventData.SetWitchValue(actionEvent.EventContainer.name + m_switch.ToString(), false);
+                        GameUtils.EventData.SetSwitchValue(actionEvent.EventContainer.name + m_switch.ToString(), false);
                     }
                     else
                     {

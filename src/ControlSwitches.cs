@@ -26,10 +26,10 @@ public class ControlSwitches : SingleChoiceAction
         switch (m_operation)
         {
             case EOperation.On:
-                GameUtils.EventData.SetWitchValue(m_switch.name, true);
+                GameUtils.EventData.SetSwitchValue(m_switch.name, true);
                 break;
             case EOperation.Off:
-                GameUtils.EventData.SetWitchValue(m_switch.name, false);
+                GameUtils.EventData.SetSwitchValue(m_switch.name, false);
                 break;
         }
 

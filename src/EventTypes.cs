@@ -74,7 +74,7 @@ public class EventData : IClonable<EventData>
     /// Sets the first entry with this ID, or appends a new one, so each ID appears once as long as
     /// entries only come in through here.
     /// </summary>
-    public void SetWitchValue(string id, bool value)
+    public void SetSwitchValue(string id, bool value)
     {
         var switchData = m_switchList.Find(x => x.ID == id);
 
@@ -94,11 +94,11 @@ public class EventData : IClonable<EventData>
     /// </summary>
     public int GetVariableValue(string id)
     {
-        var switchData = m_variableList.Find(x => x.ID == id);
+        var variableData = m_variableList.Find(x => x.ID == id);
 
-        if(switchData != null)
+        if(variableData != null)
         {
-            return switchData.Value;
+            return variableData.Value;
         }
 
         return 0;
@@ -109,11 +109,11 @@ public class EventData : IClonable<EventData>
     /// </summary>
     public void SetVariableValue(string id, int value)
     {
-        var switchData = m_variableList.Find(x => x.ID == id);
+        var variableData = m_variableList.Find(x => x.ID == id);
 
-        if(switchData != null)
+        if(variableData != null)
         {
-            switchData.Value = value;
+            variableData.Value = value;
         }
         else
         {

@@ -73,7 +73,7 @@ public class EventTests : EventTest
 
         Assert.False(Trigger(EEventTrigger.PlayerStep));
         Assert.True(Trigger());
-        GameUtils.EventData.SetWitchValue("Door", true);
+        GameUtils.EventData.SetSwitchValue("Door", true);
         GameUtils.EventData.SetVariableValue("Keys", 4);
         Assert.True(Trigger());
         Assert.Equal(2, Value("Count"));

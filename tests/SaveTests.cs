@@ -77,7 +77,7 @@ public class SaveTests : GameTest
             Step<OpenSaveLoadView>(1, "m_mode", SaveLoadMenuView.EWindowMode.Saving)));
         Play();
         GameUtils.Inventory.Add(Setup.Items[0]);
-        GameUtils.EventData.SetWitchValue("Door", true);
+        GameUtils.EventData.SetSwitchValue("Door", true);
         GameUtils.EventData.SetVariableValue("Keys", 3);
         GameUtils.PartyMembers.GetActivePartyActors()[0].PersistentStats.AddToStat("morale", -20);
         Press("up", "right", "a", "down", "down", "a");
