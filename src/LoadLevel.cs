@@ -42,9 +42,9 @@ public class LoadLevel : SingleChoiceAction
 
             // Entries are matched on a non-empty ID, so the same area is never added twice and
             // malformed entries are skipped.
-            bool index = GameUtils.VisitedLocations.Exists(x => x != null && x.Data != null && !string.IsNullOrEmpty(x.Data.ID) && x.Data.ID.Equals(newLocation.Data.ID));
+            bool alreadyVisited = GameUtils.VisitedLocations.Exists(x => x != null && x.Data != null && !string.IsNullOrEmpty(x.Data.ID) && x.Data.ID.Equals(newLocation.Data.ID));
 
-            if (!index)
+            if (!alreadyVisited)
             {
                 // Areas with no section are never stored in the visited list.
                 if (newLocation.Data.LocationSection != LocationData.ELocationSection.NoSection)
