@@ -23,31 +23,31 @@ public class MoveActorToPlayer : SingleChoiceAction
 			GridBehaviour playerBehavior = MonoSingleton<EntityManager>.Instance.PlayerEntity;
 			Tile playerTile = playerBehavior.Agent.CurrentTile;
 			Tile actorTile = m_actor.GridBehaviourInstance.Agent.CurrentTile;
-			Tile leftOrRigthTile = null;
+			Tile leftOrRightTile = null;
 
-			int leftOrRigthTilePosition= 0;
+			int leftOrRightTilePosition= 0;
 			// When the actor is level with or left of the player, it targets the tile at player x
 			// - 1 and faces right; otherwise it targets x + 1 and faces left. For example, a
 			// player at x = 5 and an actor at x = 2 gives a target of x = 4.
 			if (playerTile.GridPosition.x >= actorTile.GridPosition.x)
 			{
 				m_finalDirection = EDirection.Right;
-				leftOrRigthTilePosition = playerTile.GridPosition.x - 1;
+				leftOrRightTilePosition = playerTile.GridPosition.x - 1;
 				// A player in the first column has no tile on the left, so the lookup gives null and
 				// the step ends without moving the actor.
-				leftOrRigthTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.TileFromGridPoint(new Vector2Int(leftOrRigthTilePosition, playerTile.GridPosition.y));
+				leftOrRightTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.TileFromGridPoint(new Vector2Int(leftOrRightTilePosition, playerTile.GridPosition.y));
 			}
 			else
 			{
 				m_finalDirection = EDirection.Left;
-				leftOrRigthTilePosition = playerTile.GridPosition.x + 1;
-				leftOrRigthTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.m_grid[leftOrRigthTilePosition].Rows[playerTile.GridPosition.y];
+				leftOrRightTilePosition = playerTile.GridPosition.x + 1;
+				leftOrRightTile = MonoSingleton<LevelManager>.Instance.CurrentTileMap.m_grid[leftOrRightTilePosition].Rows[playerTile.GridPosition.y];
 			}
 
-			if (leftOrRigthTile!= null)
+			if (leftOrRightTile!= null)
 			{
 
-                if (!m_actor.GridBehaviourInstance.Agent.MoveToTile(leftOrRigthTile, m_speed, OnArrive, true))
+                if (!m_actor.GridBehaviourInstance.Agent.MoveToTile(leftOrRightTile, m_speed, OnArrive, true))
                 {
 					FinishAction();
                 }
