@@ -102,8 +102,8 @@ public static class BehaviourFactory
             if(MonoSingleton<LevelManager>.Instance && 
                MonoSingleton<LevelManager>.Instance.CurrentTileMap)
             {
-                Transform PropsContainer = MonoSingleton<LevelManager>.Instance.CurrentTileMap.PrefabsContainer.transform;
-                any.GridBehaviourInstance.transform.SetParent(PropsContainer);
+                Transform propsContainer = MonoSingleton<LevelManager>.Instance.CurrentTileMap.PrefabsContainer.transform;
+                any.GridBehaviourInstance.transform.SetParent(propsContainer);
             }
         }
 
