@@ -28,7 +28,7 @@ public class DroneAlertSpawner : MonoBehaviour
             // effect stays on after it first shows.
             if (m_entityAiComponent.Entity.RuntimeEntity is Actor actor)
             {
-                m_droneActor = m_entityAiComponent.Entity.RuntimeEntity as Actor;
+                m_droneActor = actor;
                 m_droneActor.PersistentStats.OnStatsOwnerDeath += DroneKilled;
             }
         }
