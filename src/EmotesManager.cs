@@ -37,11 +37,11 @@ public class EmotesManager : MonoSingleton<EmotesManager>
     /// <param name="onFinishCallback"> Event to be triggered after emote pops off</param>
     public void ShowEmote(string emoteID, Actor target, float duration, Vector3 offset, System.Action onFinishCallback)
     {
-        EmoteIcon Icon;
+        EmoteIcon icon;
 
         // With an unknown ID or no world object, the callback still fires at once so callers
         // waiting on it aren't left hanging.
-        if(m_emotes.TryGetValue(emoteID, out Icon) && target.GridBehaviourInstance != null)
+        if(m_emotes.TryGetValue(emoteID, out icon) && target.GridBehaviourInstance != null)
         {
             SpriteRenderer spriteRenderer = target.GridBehaviourInstance.GetComponentInChildren<SpriteRenderer>();
             
@@ -56,7 +56,7 @@ public class EmotesManager : MonoSingleton<EmotesManager>
 
             Vector3 instancePos = spriteOffset + target.GridBehaviourInstance.transform.position + offset;
 
-            EmoteIcon instance = Instantiate(Icon);
+            EmoteIcon instance = Instantiate(icon);
             // Parented with worldPositionStays false and positioned afterwards, so the world
             // position set next is the final one.
             instance.transform.SetParent(m_emoteParent.transform, false);
