@@ -14,7 +14,7 @@ public class EntityAI : MonoBehaviour
     float m_currentTime = 0f;
     ActionEvent m_actionEvent = null;
     ActionEvent m_runAndHideEvent = null;
-    bool m_isHided = false;
+    bool m_isHidden = false;
 
     public GridBehaviour Entity
     {
@@ -86,13 +86,13 @@ public class EntityAI : MonoBehaviour
         ActorData actorData = m_entity.RuntimeEntity.Data as ActorData;
 
         // Runs at most once, and never while the hide script is already running.
-        if (m_isHided || (m_actionEvent != null && actorData.AIRunAndHideActionContainer && m_actionEvent.EventContainer == actorData.AIRunAndHideActionContainer))
+        if (m_isHidden || (m_actionEvent != null && actorData.AIRunAndHideActionContainer && m_actionEvent.EventContainer == actorData.AIRunAndHideActionContainer))
         { 
             return;
         }
 
         OnRunAndHideActivated.SafeInvoke();
-        m_isHided = true;
+        m_isHidden = true;
         // The hide script starts from the interrupt callback, after the current event has stopped,
         // or at once when no event was started.
         if (m_actionEvent != null)
