@@ -61,10 +61,10 @@ public class MoveActorInsidePlayerAction : SingleChoiceAction
     {
         if (m_success)
         {
-            Sequence newSequenccce = DOTween.Sequence();
+            Sequence removeSequence = DOTween.Sequence();
             // The step finishes right away while this sequence keeps running. The actor idles
             // facing down, then is destroyed m_timeBeforeRemove seconds later.
-            newSequenccce.AppendCallback(() => { if (m_actor != null) m_actor.GridBehaviourInstance.Animator.PlayAnimation(EStates.Idle, EDirection.Down); }).AppendInterval(m_timeBeforeRemove).OnComplete(() => { if (m_actor != null) MonoSingleton<EntityManager>.Instance.DestroyAny(m_actor); }).Play();
+            removeSequence.AppendCallback(() => { if (m_actor != null) m_actor.GridBehaviourInstance.Animator.PlayAnimation(EStates.Idle, EDirection.Down); }).AppendInterval(m_timeBeforeRemove).OnComplete(() => { if (m_actor != null) MonoSingleton<EntityManager>.Instance.DestroyAny(m_actor); }).Play();
         }
         
         base.FinishAction();
