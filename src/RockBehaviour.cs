@@ -30,11 +30,11 @@ public class RockBehaviour : GridBehaviour
         if (m_trigger == EEventTrigger.ActionButton && MonoSingleton<EntityManager>.Instance.PlayerExist)
         {
             // Player start pushing the rock
-            bool successfullMovement = Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, OnArrive, false, true, EStates.Walk);
+            bool rockMoved = Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, OnArrive, false, true, EStates.Walk);
 
             // The player only steps forward if the rock actually moved, so both end up adjacent
             // again.
-            if (successfullMovement)
+            if (rockMoved)
             {
                 MonoSingleton<EntityManager>.Instance.PlayerEntity.Agent.TryMoveToDirection(MonoSingleton<EntityManager>.Instance.PlayerEntity.Animator.LookDirection, EntityAgent.ESpeed.Normal, OnArrive, false, false, EStates.PushingRocks);
             }
