@@ -19,9 +19,9 @@ public class AIMoveStepEntity : SingleChoiceAction
         base.RunAction(actionEvent,onActionFinish);
         m_isBeingInterrupted = false;
         m_entity = actionEvent.AIActor;
-        // The bool cast uses Unity's object check, so a destroyed grid behaviour counts as
+        // The bool check uses Unity's object check, so a destroyed grid behaviour counts as
         // missing.
-        if(m_entity != null && (bool)m_entity.GridBehaviourInstance)
+        if(m_entity != null && m_entity.GridBehaviourInstance)
         {
             if(m_steps > 0)
             {
