@@ -218,9 +218,9 @@ public class ActionEventManager : MonoSingleton<ActionEventManager>
 
         // Rebuilt from scratch so the inspector list mirrors the set after every change.
         m_eventsRunningDebug = new List<string>();
-        foreach (var item in m_events)
+        foreach (var runningEvent in m_events)
         {
-            m_eventsRunningDebug.Add(item.EventContainer.name);
+            m_eventsRunningDebug.Add(runningEvent.EventContainer.name);
         }
     }
 
@@ -230,9 +230,9 @@ public class ActionEventManager : MonoSingleton<ActionEventManager>
         m_events.Remove(actionEvent);
 
         m_eventsRunningDebug = new List<string>();
-        foreach (var item in m_events)
+        foreach (var runningEvent in m_events)
         {
-            m_eventsRunningDebug.Add(item.EventContainer.name);
+            m_eventsRunningDebug.Add(runningEvent.EventContainer.name);
         }
     }
 }
