@@ -24,9 +24,9 @@ public class GridAlert : MonoBehaviour
 
         m_animator = GetComponent<Animator>();
 
-        Transform levelGo = MonoSingleton<LevelManager>.Instance.CurrentTileMap.PrefabsContainer.transform;
+        Transform prefabsContainer = MonoSingleton<LevelManager>.Instance.CurrentTileMap.PrefabsContainer.transform;
         // Parented to the level's prefab container so the alert belongs to the loaded level.
-        gameObject.transform.SetParent(levelGo);
+        gameObject.transform.SetParent(prefabsContainer);
         
         if(tile != null)
         {
