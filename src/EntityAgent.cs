@@ -329,8 +329,6 @@ public class EntityAgent : MonoBehaviour
             return false;
         }
 
-        Tile startTile = this.CurrentTile;
-
         if (nextTile != null && nextTile.Walkable)
         {
             // m_path is assigned even if the result is too short, which leaves IsMoving true.
@@ -374,8 +372,6 @@ public class EntityAgent : MonoBehaviour
         {
             return false;
         }
-
-        Tile startTile = this.CurrentTile;
 
         if (nextTile != null)
         {
