@@ -441,11 +441,11 @@ public class EntityAgent : MonoBehaviour
 
         if (nextTile != null)
         {
-            bool trySideLocked = CanMoveToTile(direction, currentTile, nextTile);
-            // Because && binds before ||, a tile that ignores collisions still needs walkable &&
-            // sideLock to pass, since walkable is recomputed with trySideLocked below.
-            bool canStep = nextTile.Walkable && trySideLocked || nextTile.ShouldIgnoreCollisions;
-            walkable = trySideLocked && canStep;
+            bool sidesOpen = CanMoveToTile(direction, currentTile, nextTile);
+            // Because && binds before ||, a tile that ignores collisions still needs open
+            // sides to pass, since walkable is recomputed with sidesOpen below.
+            bool canStep = nextTile.Walkable && sidesOpen || nextTile.ShouldIgnoreCollisions;
+            walkable = sidesOpen && canStep;
         }
 
         if (walkable)
