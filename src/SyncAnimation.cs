@@ -59,10 +59,10 @@ public class SyncAnimation
             return;
         }
 
-        AnimationClip target = m_animation.GetClip(clipName);
+        AnimationClip clip = m_animation.GetClip(clipName);
 
         // Throws if the clip name is unknown, since the clip is used without a null check.
-        m_waitTime = target.length;
+        m_waitTime = clip.length;
         m_currentTime = 0f;
         
         m_postAnimationAction = postAnimationAction;
@@ -84,11 +84,11 @@ public class SyncAnimation
         
         foreach (string clipName in clips)
         {
-            AnimationClip target = m_animation.GetClip(clipName);
+            AnimationClip clip = m_animation.GetClip(clipName);
 
-            if (target != null)
+            if (clip != null)
             {
-                m_queuedAnimations.Enqueue(target);
+                m_queuedAnimations.Enqueue(clip);
             }
         }
 
@@ -120,11 +120,11 @@ public class SyncAnimation
 
         for (int i = 0; i < clips.Length; i++)
         {
-            AnimationClip target = m_animation.GetClip(clips[i]);
+            AnimationClip clip = m_animation.GetClip(clips[i]);
 
-            if (target != null)
+            if (clip != null)
             {
-                m_queuedAnimations.Enqueue(target);
+                m_queuedAnimations.Enqueue(clip);
                 // Targets are queued only with a valid clip, so each target stays paired with its
                 // clip.
                 m_targetObjects.Enqueue(targets[i]);
@@ -150,11 +150,11 @@ public class SyncAnimation
         
         foreach (string clipName in clipNames)
         {
-            AnimationClip target = m_animation.GetClip(clipName);
+            AnimationClip clip = m_animation.GetClip(clipName);
 
-            if (target != null)
+            if (clip != null)
             {
-                maxDuration = Mathf.Max(maxDuration, target.length);
+                maxDuration = Mathf.Max(maxDuration, clip.length);
                 // Each found clip goes on its own layer, from 0 upward.
                 m_animation[clipName].layer = layer;
                 m_animation[clipName].weight = weight;
@@ -315,14 +315,14 @@ public class SyncAnimation
                 m_onDequeueAction(targetObject);
             }
             
-            AnimationClip target = m_queuedAnimations.Dequeue();
+            AnimationClip clip = m_queuedAnimations.Dequeue();
 
-            m_waitTime = target.length;
+            m_waitTime = clip.length;
             m_currentTime = 0f;
             
             // Plays by clip name, so the clip must be registered on the Animation under its own
             // name.
-            m_animation.Play(target.name);
+            m_animation.Play(clip.name);
             m_currentState = ESyncState.Playing;
         }
         else
