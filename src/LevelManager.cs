@@ -193,25 +193,25 @@ public class LevelManager : MonoSingleton<LevelManager>
     /// </summary>
     public Tile GetNextDirectionTile(Tile currentTile, EDirection direction)
     {
-        Vector2Int movementDisplacement = new Vector2Int();
+        Vector2Int nextGridPosition = new Vector2Int();
 
         switch (direction)
         {
             case EDirection.Up:
-                movementDisplacement = new Vector2Int(currentTile.GridPosition.x, currentTile.GridPosition.y + 1);
+                nextGridPosition = new Vector2Int(currentTile.GridPosition.x, currentTile.GridPosition.y + 1);
                 break;
             case EDirection.Down:
-                movementDisplacement = new Vector2Int(currentTile.GridPosition.x, currentTile.GridPosition.y - 1);
+                nextGridPosition = new Vector2Int(currentTile.GridPosition.x, currentTile.GridPosition.y - 1);
                 break;
             case EDirection.Left:
-                movementDisplacement = new Vector2Int(currentTile.GridPosition.x - 1, currentTile.GridPosition.y);
+                nextGridPosition = new Vector2Int(currentTile.GridPosition.x - 1, currentTile.GridPosition.y);
                 break;
             case EDirection.Right:
-                movementDisplacement = new Vector2Int(currentTile.GridPosition.x + 1, currentTile.GridPosition.y);
+                nextGridPosition = new Vector2Int(currentTile.GridPosition.x + 1, currentTile.GridPosition.y);
                 break;
         }
 
-        return CurrentTileMap.TileFromGridPoint(movementDisplacement);
+        return CurrentTileMap.TileFromGridPoint(nextGridPosition);
     }
 
     /// <summary>
