@@ -172,15 +172,15 @@ public class ActorUI : MonoBehaviour
         float statTotalAmount = (target == ActorStatsUI.EStatBarTarget.Top ? m_totalHP : (target == ActorStatsUI.EStatBarTarget.Bottom ? m_totalMorale : 0));
         int oldNewDifference = Mathf.Abs(newStatValue - previousStatValue);
         // A zero total gives an infinite or NaN ratio here.
-        float statChange = (float)oldNewDifference / statTotalAmount;
+        float statChange = oldNewDifference / statTotalAmount;
         float animationTime = ignoreInterpolationTime ? 0f : (updateTime * statChange);
         float nativeEndFillAmount = 0f;
         // Both branches simplify to newStatValue / total; the end fill is then clamped to 0..1 by
         // ActorStatsUI.
         if (previousStatValue > newStatValue)
-            nativeEndFillAmount = (float)(previousStatValue - oldNewDifference) / statTotalAmount;
+            nativeEndFillAmount = (previousStatValue - oldNewDifference) / statTotalAmount;
         else
-            nativeEndFillAmount = (float)(previousStatValue + oldNewDifference) / statTotalAmount;
+            nativeEndFillAmount = (previousStatValue + oldNewDifference) / statTotalAmount;
         
         if (target == ActorStatsUI.EStatBarTarget.Top)
         {

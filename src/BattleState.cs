@@ -79,7 +79,7 @@ public class BattleState : GameState
 		// stays in front of the field at z = 0.
 		Vector3 vector = new Vector3(9999f, 9999f, -10f);
 		m_currentBattle.transform.position = new Vector3(vector.x, vector.y, 0f);
-		((Behaviour)MonoSingleton<CameraManager>.Instance.WorldCamera).GetComponent<ProCamera2DNumericBoundaries>().UseNumericBoundaries = false;
+		MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<ProCamera2DNumericBoundaries>().UseNumericBoundaries = false;
 		// The player is kept as the target to restore on exit; camera targets are then cleared so
 		// the camera stays still.
 		m_cachedCameraTarget = new Com.LuisPedroFonseca.ProCamera2D.CameraTarget
@@ -127,7 +127,7 @@ public class BattleState : GameState
 		MonoSingleton<CameraManager>.Instance.WorldCamera.RemoveAllCameraTargets();
 		MonoSingleton<CameraManager>.Instance.WorldCamera.MoveCameraInstantlyToPosition(m_cachedCameraPosition);
 		MonoSingleton<CameraManager>.Instance.WorldCamera.AddCameraTarget(m_cachedCameraTarget.TargetTransform);
-		((Behaviour)MonoSingleton<CameraManager>.Instance.WorldCamera).GetComponent<ProCamera2DNumericBoundaries>().UseNumericBoundaries = true;
+		MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<ProCamera2DNumericBoundaries>().UseNumericBoundaries = true;
 		MonoSingleton<CameraManager>.Instance.SetCameraSize(m_cachedCameraSize);
 		// Follow smoothing is set to zero so the camera snaps to the player instead of easing from
 		// the battle location.

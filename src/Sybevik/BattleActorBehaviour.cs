@@ -122,7 +122,7 @@ namespace Sybevik
             int updatedValue = Mathf.Abs(newStatValue - previousStatValue);
             // A totalValue of zero gives infinity or NaN here, and the fill amounts below break
             // the same way.
-            float relativeTimePercent = (float)updatedValue / (float)totalValue;
+            float relativeTimePercent = (float)updatedValue / totalValue;
             float relativeStatusBarTime = ignoreInterpolationTime ? 0 : maxStatusBarTime * relativeTimePercent;
 
             float targetStatFillAmount = 0f;
@@ -131,11 +131,11 @@ namespace Sybevik
             // 0.4.
             if (previousStatValue > newStatValue)
             {
-                targetStatFillAmount = (float)(previousStatValue - updatedValue) / (float)totalValue;
+                targetStatFillAmount = (float)(previousStatValue - updatedValue) / totalValue;
             }
             else
             {
-                targetStatFillAmount = (float)(previousStatValue + updatedValue) / (float)totalValue;
+                targetStatFillAmount = (float)(previousStatValue + updatedValue) / totalValue;
             }
 
             if (target == ActorStatsUI.EStatBarTarget.Top)
