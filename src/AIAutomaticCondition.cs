@@ -11,7 +11,6 @@ public class AIAutomaticCondition : AICondition
     /// </summary>
     public override bool Decide(int turn, BattleActorEnemy source, BattleField field)
     {
-        bool result = true;
-        return this.m_automaticApprove == result;
+        return this.m_automaticApprove == true;
     }
 }

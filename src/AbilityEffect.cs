@@ -37,14 +37,12 @@ public static class AbilityEffect
     {
         // Each call rolls evasion again, so calling it twice for one target can give different
         // results; unavoidable abilities never roll.
-        var m_randomSuccessCheck = ability.IsUnavoidable || !target.Stats.EvasionPercentage.SuccessCheck();
-        return m_randomSuccessCheck;
+        return ability.IsUnavoidable || !target.Stats.EvasionPercentage.SuccessCheck();
     }
 
     private static bool CheckTargetReceiveAction(BattleActorPart target, AbilityEffectData ability)
     {
-        var m_randomSuccessCheck = ability.IsUnavoidable || !target.EvasionPercentage.SuccessCheck();
-        return m_randomSuccessCheck;
+        return ability.IsUnavoidable || !target.EvasionPercentage.SuccessCheck();
     }
 
     /// <summary>

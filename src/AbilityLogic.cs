@@ -78,9 +78,7 @@ public abstract class AbilityLogic : ScriptableObject
         
         float multiplier = forceApplyMax ? m_randomVariationOverBaseFactor * 0.01f : randomIncidence * 0.01f;
 
-        int returnValue = Mathf.RoundToInt(multiplier * m_baseFactor);
-
-        return returnValue;
+        return Mathf.RoundToInt(multiplier * m_baseFactor);
     }
 
     /// <summary>

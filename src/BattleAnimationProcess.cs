@@ -63,8 +63,7 @@ public class BattleAnimationProcess
 
     public static BattleAnimationProcess Create(EBattleAnimationTarget targetType, BattleActor target, string animationState)
     {
-        var process = new BattleAnimationProcess(targetType, target, animationState);
-        return process;
+        return new BattleAnimationProcess(targetType, target, animationState);
     }
 
     public void SetCustomCallback(Action customCallback)

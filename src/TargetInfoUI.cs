@@ -69,7 +69,6 @@ public class TargetInfoUI : MonoBehaviour
     /// </summary>
     public void MoveToWorldTarget(Transform target, Vector2 offset)
     {
-        Vector3 pos            = target.position;
-        gameObject.transform.position = pos + new Vector3(offset.x, offset.y, 0f);
+        gameObject.transform.position = target.position + new Vector3(offset.x, offset.y, 0f);
     }
 }
