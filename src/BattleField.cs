@@ -764,11 +764,11 @@ public class BattleField : MonoBehaviour
         // duration -1. Anything in between clears both statuses.
         if (ally.Stats.CurrentMorale >= 100)
         {
-            ally.StatusEffects.AddStatus(ECharacterStatusType.Euphory, -1);
+            ally.StatusEffects.AddStatus(ECharacterStatusType.Euphory, StatusEffects.kStatusInfiniteValue);
         }
         else if (ally.Stats.CurrentMorale <= 0)
         {
-            ally.StatusEffects.AddStatus(ECharacterStatusType.Demoralized, -1);
+            ally.StatusEffects.AddStatus(ECharacterStatusType.Demoralized, StatusEffects.kStatusInfiniteValue);
         }
         else
         {

@@ -24,7 +24,7 @@ public class ForceBattleActorStatus : SingleChoiceAction
         var battleActor = currentState.CurrentBattle.GetBattleActor(m_battleActorId);
         if (battleActor != null && battleActor.StatusEffects != null)
         {
-            battleActor.StatusEffects.AddStatus(m_status, m_setAsInfinite ? -1 : m_turns);
+            battleActor.StatusEffects.AddStatus(m_status, m_setAsInfinite ? StatusEffects.kStatusInfiniteValue : m_turns);
         }
 
         FinishAction();

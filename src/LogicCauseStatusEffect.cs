@@ -196,7 +196,7 @@ public class LogicCauseStatusEffect : AbilityLogic
         if (m_isStatusRemoval)
             target.StatusEffects.RemoveStatus(m_statusTarget);
         else
-            target.StatusEffects.AddStatus(m_statusTarget, m_isPermanent ? -1 : m_turnsDuration);
+            target.StatusEffects.AddStatus(m_statusTarget, m_isPermanent ? StatusEffects.kStatusInfiniteValue : m_turnsDuration);
     }
 
     #endregion
