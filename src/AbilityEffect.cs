@@ -57,7 +57,7 @@ public static class AbilityEffect
         }, () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public static class AbilityEffect
         () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     private static void AppendActorDiedMessage(BattleActor source, BattleField field)
@@ -92,7 +92,7 @@ public static class AbilityEffect
         }, () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     /// <summary>

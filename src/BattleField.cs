@@ -829,7 +829,7 @@ public class BattleField : MonoBehaviour
                     {
                         UI.ManageActorStatusIcons(actor as BattleActorAlly);
                     }
-                }, 2, 0.4f);
+                }, BattleDescriptionUI.MESSAGE_DURATION, 0.4f);
         }
     }
 
@@ -846,7 +846,7 @@ public class BattleField : MonoBehaviour
                 () =>
                 {
                     UI.DescriptionUI.SetVisible(false);
-                }, 2, 0.4f);
+                }, BattleDescriptionUI.MESSAGE_DURATION, 0.4f);
         }
     }
 

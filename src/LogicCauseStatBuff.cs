@@ -121,7 +121,7 @@ public class LogicCauseStatBuff : AbilityLogic
         }, () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0.8f);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0.8f);
     }
 
     public override void CallLogicImplementation(Actor source, Actor target, AbilityEffectData abilityData)

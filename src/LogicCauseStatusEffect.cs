@@ -157,7 +157,7 @@ public class LogicCauseStatusEffect : AbilityLogic
             field.UI.DescriptionUI.SetVisible(false);
             if (target is BattleActorAlly)
                 field.UI.ManageActorStatusIcons(target as BattleActorAlly);
-        },2, 0.5f);
+        },BattleDescriptionUI.MESSAGE_DURATION, 0.5f);
     }
 
     void AppendStatusGainDescription(BattleActor target, BattleField field)
@@ -170,7 +170,7 @@ public class LogicCauseStatusEffect : AbilityLogic
             field.UI.DescriptionUI.SetVisible(false);
             if (target is BattleActorAlly)
                 field.UI.ManageActorStatusIcons(target as BattleActorAlly);
-        },2, 0.5f);
+        },BattleDescriptionUI.MESSAGE_DURATION, 0.5f);
     }
 
     /// <summary>

@@ -103,7 +103,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
 
         // This pause is queued whether or not any message follows.
@@ -118,7 +118,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
     }
 
@@ -184,7 +184,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
     }
 

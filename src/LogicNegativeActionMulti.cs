@@ -123,7 +123,7 @@ public class LogicNegativeActionMulti : AbilityLogic
                 }, 
                 () => {
                     field.UI.DescriptionUI.SetVisible(false);
-                },2);
+                },BattleDescriptionUI.MESSAGE_DURATION);
             }
         }
     }

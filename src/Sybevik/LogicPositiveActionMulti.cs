@@ -128,7 +128,7 @@ namespace Sybevik
                     }, () =>
                     {
                         field.UI.DescriptionUI.SetVisible(false);
-                    }, 2);
+                    }, BattleDescriptionUI.MESSAGE_DURATION);
                 }
             }
         }
