@@ -302,11 +302,11 @@ public class BattleUI : MonoBehaviour
 
         // The active ally is left out here because SetActorUIAnimation at the end picks its own
         // turn animation.
-        foreach (BattleActorAlly battleActorAlly1 in this.m_battleField.BattleAlliesAlive)
+        foreach (BattleActorAlly ally in this.m_battleField.BattleAlliesAlive)
         {
-            if (battleActorAlly1 != battleActorAlly)
+            if (ally != battleActorAlly)
             {
-                battleActorAlly1.ActorUI.PlayAnimation(EBattleAnimationTarget.Actor, "Idle");
+                ally.ActorUI.PlayAnimation(EBattleAnimationTarget.Actor, "Idle");
             }
         }
         // Usability is reset only at turn start, so actions disabled elsewhere during the turn
@@ -472,7 +472,7 @@ public class BattleUI : MonoBehaviour
     {
         // The part is read before and after the cursor move, so the info popup is refreshed only
         // on frames where the selected part actually changes.
-        EActorPartIdentifier partIdentifier = this.m_battleField.World.SelectedEnemy.SelectedPartBehaviour.PartIdentifier;
+        EActorPartIdentifier previousPartIdentifier = this.m_battleField.World.SelectedEnemy.SelectedPartBehaviour.PartIdentifier;
         if (MonoSingleton<InputManager>.Instance.BattleController.GetButtonDown(EButtonCode.BATTLE_LEFT) || MonoSingleton<InputManager>.Instance.BattleController.GetButtonDown(EButtonCode.BATTLE_UP))
         {
             this.m_battleField.World.MoveSelectedEnemyPartCursor(true);
@@ -482,8 +482,8 @@ public class BattleUI : MonoBehaviour
             this.m_battleField.World.MoveSelectedEnemyPartCursor(false);
         }
 
-        EActorPartIdentifier actorPartIdentifier = this.m_battleField.World.SelectedEnemy.SelectedPartBehaviour.PartIdentifier;
-        if (partIdentifier != actorPartIdentifier)
+        EActorPartIdentifier newPartIdentifier = this.m_battleField.World.SelectedEnemy.SelectedPartBehaviour.PartIdentifier;
+        if (previousPartIdentifier != newPartIdentifier)
         {
             BattleActorEnemy selectedEnemy = this.m_battleField.World.SelectedEnemy;
             this.m_battleField.Popups.SetActorPartTargetInfo(selectedEnemy, selectedEnemy.SelectedPart);
@@ -861,22 +861,22 @@ public class BattleUI : MonoBehaviour
     /// </summary>
     public void ManageActorStatusIcons(BattleActorAlly actor)
     {
-        bool flag = false;
-        List<ECharacterStatusType> range = new List<ECharacterStatusType>(actor.StatusEffects.CurrentStatus.Keys);
+        bool iconShown = false;
+        List<ECharacterStatusType> statuses = new List<ECharacterStatusType>(actor.StatusEffects.CurrentStatus.Keys);
         // Sorting by the enum's integer value makes the shown icon independent of the dictionary's
         // key order. With statuses valued 5 and 2, status 2 is shown.
-        range.Sort((ECharacterStatusType a, ECharacterStatusType b) => (int)a - (int)b);
-        foreach (ECharacterStatusType characterStatusType in range)
+        statuses.Sort((ECharacterStatusType a, ECharacterStatusType b) => (int)a - (int)b);
+        foreach (ECharacterStatusType characterStatusType in statuses)
         {
             if (actor.StatusEffects.HasStatus(characterStatusType) && GetStatusIcon(characterStatusType) != null)
             {
                 Sprite statusIcon = this.GetStatusIcon(characterStatusType);
                 actor.ActorUI.SetStatusIcon(statusIcon);
-                flag = true;
+                iconShown = true;
                 break;
             }
         }
-        if (!flag)
+        if (!iconShown)
         {
             actor.ActorUI.SetStatusIcon(null);
         }
@@ -1043,20 +1043,20 @@ public class BattleUI : MonoBehaviour
         MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent("Menu_Select");
         if (left)
         {
-            int count1 = this.InitializedActorsUI.Count;
-            int index1 = 0;
-            int index2 = previousIndex;
+            int slotCount = this.InitializedActorsUI.Count;
+            int step = 0;
+            int index = previousIndex;
             // Visits each slot at most once, wrapping around. If none matches, the index ends on
             // the starting slot after one full lap. Example: with 3 slots and a start at 0 moving
             // left, it checks 2, 1, 0 and stops at 0.
-            while (index1 < count1)
+            while (step < slotCount)
             {
-                --index2;
-                if (index2 < 0)
+                --index;
+                if (index < 0)
                 {
-                    index2 = this.InitializedActorsUI.Count - 1;
+                    index = this.InitializedActorsUI.Count - 1;
                 }
-                ActorUI actorUi = this.InitializedActorsUI[index2];
+                ActorUI actorUi = this.InitializedActorsUI[index];
                 if (actorUi != null)
                 {
                     BattleActorAlly ally = this.m_battleField.GetAlly(actorUi.ActorID);
@@ -1065,25 +1065,25 @@ public class BattleUI : MonoBehaviour
                     if (resultDead || resultAlive)
                         break;
                 }
-                ++index1;
+                ++step;
             }
-            this.m_targetActorUIIndex = index2;
+            this.m_targetActorUIIndex = index;
         }
         else
         {
-            int count1 = this.InitializedActorsUI.Count;
-            int index1 = 0;
-            int index2 = previousIndex;
-            while (index1 < count1)
+            int slotCount = this.InitializedActorsUI.Count;
+            int step = 0;
+            int index = previousIndex;
+            while (step < slotCount)
             {
-                ++index2;
+                ++index;
                 // Wraps past the last initialized slot back to 0. For example, with 3 slots index
                 // 2 goes to 0.
-                if (index2 > this.InitializedActorsUI.Count - 1)
+                if (index > this.InitializedActorsUI.Count - 1)
                 {
-                    index2 = 0;
+                    index = 0;
                 }
-                ActorUI actorUi = this.InitializedActorsUI[index2];
+                ActorUI actorUi = this.InitializedActorsUI[index];
                 if (actorUi != null)
                 {
                     BattleActorAlly ally = this.m_battleField.GetAlly(actorUi.ActorID);
@@ -1092,9 +1092,9 @@ public class BattleUI : MonoBehaviour
                     if (resultDead || resultAlive)
                         break;
                 }
-                ++index1;
+                ++step;
             }
-            this.m_targetActorUIIndex = index2;
+            this.m_targetActorUIIndex = index;
         }
         // Glow and arrow are updated only on a real move, so a lap that ends on the same slot
         // redraws nothing.
