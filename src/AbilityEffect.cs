@@ -233,11 +233,11 @@ public static class AbilityEffect
 
             foreach (var evaded in targetsProcessed[1])
             {
-                var evdedAttackTargetAnimation =
+                var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, evaded, "Evasion");
 
-                evdedAttackTargetAnimation.SetAnimationText("Evaded");
-                allTargetsCombinedAnimations.Add(evdedAttackTargetAnimation);
+                evadedAttackTargetAnimation.SetAnimationText("Evaded");
+                allTargetsCombinedAnimations.Add(evadedAttackTargetAnimation);
             }
 
             var onEvadedSoundEffect = BattleAnimationProcess.Create(() =>
@@ -367,13 +367,13 @@ public static class AbilityEffect
                 allTargetsCombinedAnimations.Add(sourceAbilityAnimation);
             }
 
-            var onAttackSoundEffct = BattleAnimationProcess.Create(() =>
+            var onAttackSoundEffect = BattleAnimationProcess.Create(() =>
             {
                 MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent(abilityData.LaunchAudioEffect);
             }
             );
 
-            allTargetsCombinedAnimations.Add(onAttackSoundEffct);
+            allTargetsCombinedAnimations.Add(onAttackSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
             field.BattleAnimations.AppendInterval(0.15f, false, 0f);
 
@@ -412,12 +412,12 @@ public static class AbilityEffect
             allTargetsCombinedAnimations.Add(onEvadedSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
 
-            var evdedAttackTargetAnimation =
+            var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, "Evasion");
 
-            evdedAttackTargetAnimation.SetAnimationText("Evaded");
+            evadedAttackTargetAnimation.SetAnimationText("Evaded");
 
-            field.BattleAnimations.AppendAnimationDefaultProps(evdedAttackTargetAnimation);
+            field.BattleAnimations.AppendAnimationDefaultProps(evadedAttackTargetAnimation);
         }
     }
 
@@ -503,12 +503,12 @@ public static class AbilityEffect
             allTargetsCombinedAnimations.Add(onEvadedSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
 
-            var evdedAttackTargetAnimation =
+            var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, "Evasion");
 
-            evdedAttackTargetAnimation.SetAnimationText("Evaded");
+            evadedAttackTargetAnimation.SetAnimationText("Evaded");
 
-            field.BattleAnimations.AppendAnimationDefaultProps(evdedAttackTargetAnimation);
+            field.BattleAnimations.AppendAnimationDefaultProps(evadedAttackTargetAnimation);
         }
     }
 }

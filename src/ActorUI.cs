@@ -58,7 +58,7 @@ public class ActorUI : MonoBehaviour
     /// Builds the lookup from state name to label; a duplicate AnimationState in m_animatedTexts
     /// throws on Add.
     /// </summary>
-    public void Initialize(string characterId, int totalHP, int totalMoral, Sprite statusIcon)
+    public void Initialize(string characterId, int totalHP, int totalMorale, Sprite statusIcon)
     {
         m_animatedTextsDic = new Dictionary<string, TextMeshProUGUI>();
         foreach (var anim in m_animatedTexts)
@@ -69,7 +69,7 @@ public class ActorUI : MonoBehaviour
         m_initialized = true;
         m_actorId = characterId;
         m_totalHP = totalHP;
-        m_totalMorale = totalMoral;
+        m_totalMorale = totalMorale;
 
         m_selectionArrow.gameObject.SetActive(false);
         m_actionsContainer.SetAllActionsVisible(true);

@@ -18,7 +18,7 @@ public class BattleActorAlly : BattleActor
     private Item m_armor;
     private Item m_helmet;
     private Item m_accessory;
-    private List<AbilityEffectData> m_abiliesUnlocked;
+    private List<AbilityEffectData> m_abilitiesUnlocked;
 
     private int m_totalMorale;
     private int m_totalHP;
@@ -39,7 +39,7 @@ public class BattleActorAlly : BattleActor
         m_armor = actor.CurrentArmor;
         m_helmet = actor.CurrentHelmet;
         m_accessory = actor.CurrentAccessory;
-        m_abiliesUnlocked = actor.AbilitiesUnlocked;
+        m_abilitiesUnlocked = actor.AbilitiesUnlocked;
 
         m_stats = new Stats(actor);
         m_statusEffects = new StatusEffects();
@@ -62,12 +62,12 @@ public class BattleActorAlly : BattleActor
     public Item Armor => m_armor;
     public Item Helmet => m_helmet;
     public Item Accessory => m_accessory;
-    public List<AbilityEffectData> AbilitiesUnlocked => m_abiliesUnlocked;
+    public List<AbilityEffectData> AbilitiesUnlocked => m_abilitiesUnlocked;
     public override int TotalMorale => m_totalMorale;
     public override int TotalHP => m_totalHP;
     public override int CurrentLevel => m_currentLevel;
 
-    public AbilityEffectData GetUnlockedAbility(string abilityId) { return m_abiliesUnlocked.Find(x => x.ID.Equals(abilityId)); }
+    public AbilityEffectData GetUnlockedAbility(string abilityId) { return m_abilitiesUnlocked.Find(x => x.ID.Equals(abilityId)); }
 
     private void CheckSpecialStatus()
     {

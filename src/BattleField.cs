@@ -925,12 +925,12 @@ public class BattleField : MonoBehaviour
     /// </summary>
     private string GetFreeActorKey(string actorId)
     {
-        int deafultIndex = 1;
+        int suffixIndex = 1;
         string id = actorId;
         while (m_battleActorsDic.ContainsKey(id))
         {
-            deafultIndex++;
-            id = actorId + "_" + deafultIndex;
+            suffixIndex++;
+            id = actorId + "_" + suffixIndex;
         }
         return id;
     }

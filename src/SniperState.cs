@@ -23,7 +23,7 @@ public class SniperState : GameState {
     /// <summary>
     /// Angular speed of the focus bar sine; higher values make the bar swing faster.
     /// </summary>
-    private float m_breathDificulty = 4f;
+    private float m_breathDifficulty = 4f;
 
     public Action<Actor, int> OnActorKilledCallBack;
     public Action<int> OnBulletQuantityChangedCallBack;
@@ -328,7 +328,7 @@ public class SniperState : GameState {
     private void CalculateBreathFocusBar()
     {
         // Maps the sine into the range 0..100.
-        m_currentFocus = 50 + Mathf.Sin(Time.time * m_breathDificulty) * 50;
+        m_currentFocus = 50 + Mathf.Sin(Time.time * m_breathDifficulty) * 50;
         if(m_sniperMenuView)
         {
             m_sniperMenuView.SetBreathFocusValue(m_currentFocus);
