@@ -110,10 +110,10 @@ public static class AbilityEffect
         if (!(abilityData.CastSuccessChance - blindPenalty).SuccessCheck())
         {
             field.BattleAnimations.AppendInterval(0.2f, false, 0f);
-            var specialBasicAttackAnimation =
+            var failedCastAnimation =
             BattleAnimationProcess.Create(EBattleAnimationTarget.Text, source, "FailedCast");
-            specialBasicAttackAnimation.SetAnimationText("Failed");
-            var specialBasicAttackSFX = BattleAnimationProcess.Create
+            failedCastAnimation.SetAnimationText("Failed");
+            var failedCastSFX = BattleAnimationProcess.Create
             (
                 () =>
                 {
@@ -122,8 +122,8 @@ public static class AbilityEffect
             );
 
             field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>()
-                    { specialBasicAttackAnimation,
-                specialBasicAttackSFX
+                    { failedCastAnimation,
+                failedCastSFX
             }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(0.5f, true, 0f);

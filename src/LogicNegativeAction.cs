@@ -69,9 +69,9 @@ public class LogicNegativeAction : AbilityLogic
 
         BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
 
-        string fieldName = IsTargetingMorale ? "MoraleDown" : "Damage";
+        string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
-        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, fieldName);
+        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
         animationProcessDamage.SetAnimationText(damageCalculated.ToString());
 
         BattleAnimationProcess impactAudio = BattleAnimationProcess.Create(() =>
@@ -148,9 +148,9 @@ public class LogicNegativeAction : AbilityLogic
         BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
         animationProcess.Add(animationController);
 
-        string fieldName = IsTargetingMorale ? "MoraleDown" : "Damage";
+        string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
-        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, fieldName);
+        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
         animationProcessDamage.SetAnimationText(damageCalculated.ToString());
         animationProcess.Add(animationProcessDamage);
 

@@ -56,9 +56,9 @@ public class LogicNegativeActionMulti : AbilityLogic
 
             BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
 
-            string m_fieldName = IsTargetingMorale ? "MoraleDown" : "Damage";
+            string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
-            BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, m_fieldName);
+            BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
             animationProcessDamage.SetAnimationText(damageCalculated.ToString());
 
             animationProcess.Add(animationController);

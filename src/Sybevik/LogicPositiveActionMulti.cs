@@ -74,10 +74,10 @@ namespace Sybevik
                 #region Animations
                 string targetAnim = IsTargetingMorale ? "MoraleUp" : "Heal";
 
-                BattleAnimationProcess weaponDamageText = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, targetAnim);
-                weaponDamageText.SetAnimationText(totalFactor.ToString());
+                BattleAnimationProcess textAnim = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, targetAnim);
+                textAnim.SetAnimationText(totalFactor.ToString());
 
-                animations.Add(weaponDamageText);
+                animations.Add(textAnim);
             }
 
             // A single impact sound for the whole batch, not one per target.
