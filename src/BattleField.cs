@@ -634,10 +634,10 @@ public class BattleField : MonoBehaviour
         // HP is captured before and after the damage so the bar can animate from the old value to
         // the new one when the callback runs.
         int statPreviousValue = actor.Stats.CurrentHP;
-        int value = actor.Stats.GetMaxStatAtLevel("hp", actor.CurrentLevel);
-        value = Mathf.Min(80, Mathf.RoundToInt(value * 0.1f));
+        int bleedDamage = actor.Stats.GetMaxStatAtLevel("hp", actor.CurrentLevel);
+        bleedDamage = Mathf.Min(80, Mathf.RoundToInt(bleedDamage * 0.1f));
 
-        actor.Stats.AddToStat("hp", Mathf.RoundToInt(value * -1), false);
+        actor.Stats.AddToStat("hp", Mathf.RoundToInt(bleedDamage * -1), false);
         int statNewValue = actor.Stats.CurrentHP;
 
         m_battleAnimations.AppendInterval(0.3f);

@@ -77,8 +77,8 @@ public class BattleState : GameState
 		MonoSingleton<ActionEventManager>.Instance.TryStartEvent(actionEvent, EEventTrigger.Autorun);
 		// The battle is placed far from the map at a fixed point; the camera keeps z = -10 so it
 		// stays in front of the field at z = 0.
-		Vector3 vector = new Vector3(9999f, 9999f, -10f);
-		m_currentBattle.transform.position = new Vector3(vector.x, vector.y, 0f);
+		Vector3 battlePosition = new Vector3(9999f, 9999f, -10f);
+		m_currentBattle.transform.position = new Vector3(battlePosition.x, battlePosition.y, 0f);
 		MonoSingleton<CameraManager>.Instance.WorldCamera.GetComponent<ProCamera2DNumericBoundaries>().UseNumericBoundaries = false;
 		// The player is kept as the target to restore on exit; camera targets are then cleared so
 		// the camera stays still.
@@ -87,7 +87,7 @@ public class BattleState : GameState
 			TargetTransform = MonoSingleton<EntityManager>.Instance.PlayerEntity.transform
 		};
 		MonoSingleton<CameraManager>.Instance.WorldCamera.RemoveAllCameraTargets();
-		MonoSingleton<CameraManager>.Instance.WorldCamera.MoveCameraInstantlyToPosition(vector);
+		MonoSingleton<CameraManager>.Instance.WorldCamera.MoveCameraInstantlyToPosition(battlePosition);
 		// The map zoom is stored before the battle size is set, so OnExit can restore it.
 		m_cachedCameraSize = MonoSingleton<CameraManager>.Instance.GetOrthographicSize();
 		MonoSingleton<CameraManager>.Instance.SetCameraSize(190f);

@@ -10,13 +10,13 @@ public class SummonBattleEnemyActor : SingleChoiceAction
     public override void RunAction(ActionEvent actionEvent, OnActionFinish onActionFinish)
     {
         base.RunAction(actionEvent, onActionFinish);
-        var currentBattle  = MonoSingleton<GameStateManager>.Instance.GetCurrentState<BattleState>();
+        var currentState  = MonoSingleton<GameStateManager>.Instance.GetCurrentState<BattleState>();
 
-        if (currentBattle != null)
+        if (currentState != null)
         {
-            if (currentBattle.CurrentBattle != null)
+            if (currentState.CurrentBattle != null)
             {
-                currentBattle.CurrentBattle.ForceAddEnemy(m_actorFieldDescriptor);
+                currentState.CurrentBattle.ForceAddEnemy(m_actorFieldDescriptor);
             }
         }
         
