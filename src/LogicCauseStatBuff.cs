@@ -51,9 +51,9 @@ public class LogicCauseStatBuff : AbilityLogic
         {
             SetBuff(target);
 
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Buff");
+            BattleAnimationProcess buffAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Buff");
 
-            animationProcess.Add(animationProcessIdle);
+            animationProcess.Add(buffAnimation);
         }
 
         BattleAnimationProcess impactAudio = BattleAnimationProcess.Create(() =>
@@ -80,14 +80,14 @@ public class LogicCauseStatBuff : AbilityLogic
     {
         SetBuff(target);
 
-        BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Buff");
+        BattleAnimationProcess buffAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Buff");
 
         BattleAnimationProcess impactAudio = BattleAnimationProcess.Create(() =>
         {
             MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent(abilityData.ImpactAudioEffect);
         });
 
-        field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationProcessIdle, impactAudio }, EBattleAnimationMode.MaxTime);
+        field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { buffAnimation, impactAudio }, EBattleAnimationMode.MaxTime);
 
         field.BattleAnimations.AppendInterval(0.8f);
 

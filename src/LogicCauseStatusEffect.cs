@@ -46,20 +46,20 @@ public class LogicCauseStatusEffect : AbilityLogic
         {
             if (m_isStatusRemoval && target.StatusEffects.HasStatus(m_statusTarget))
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
+                animationProcess.Add(statusAnimation);
                 applyCheck = true;
             }
             else if (!m_isStatusRemoval && !target.StatusEffects.HasStatus(m_statusTarget))
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
+                animationProcess.Add(statusAnimation);
                 applyCheck = true;
             }
             else
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
+                animationProcess.Add(statusAnimation);
             }
         }
 
@@ -114,9 +114,9 @@ public class LogicCauseStatusEffect : AbilityLogic
 
         if (statusRemovalApply)
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
 
-            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationProcessIdle, impactAudio }, EBattleAnimationMode.MaxTime);
+            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { statusAnimation, impactAudio }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(1.8f);
 
@@ -125,9 +125,9 @@ public class LogicCauseStatusEffect : AbilityLogic
         }
         else if (statusGainApply)
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
 
-            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationProcessIdle, impactAudio }, EBattleAnimationMode.MaxTime);
+            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { statusAnimation, impactAudio }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(1.8f);
 
@@ -136,9 +136,9 @@ public class LogicCauseStatusEffect : AbilityLogic
         }
         else
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
             // On evasion nothing changes and no impact audio plays.
-            field.BattleAnimations.AppendAnimationDefaultProps(animationProcessIdle);
+            field.BattleAnimations.AppendAnimationDefaultProps(statusAnimation);
         }
     }
 
