@@ -981,7 +981,7 @@ public class BattleField : MonoBehaviour
     /// <summary>
     /// Plays the death animation and uses up this actor's action before moving on.
     /// </summary>
-    public void InhabilitateBattler(BattleActor actor)
+    public void IncapacitateBattler(BattleActor actor)
     {
         actor.PlayAnimation(EBattleAnimationTarget.Actor, "Dead");
         actor.Stats.AddToStat("hp", 0, true);

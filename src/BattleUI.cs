@@ -238,10 +238,10 @@ public class BattleUI : MonoBehaviour
                 this.ExecuteBattlePaused();
                 break;
             // Reached when the chosen ability is null, as with an attack by an ally with no
-            // weapon. The active battler is handed to InhabilitateBattler, and the state is reset
+            // weapon. The active battler is handed to IncapacitateBattler, and the state is reset
             // to Inactive directly so that no Close step runs for Invalid later.
             case EState.Invalid:
-                this.m_battleField.InhabilitateBattler(m_battleField.ActiveBattleActor);
+                this.m_battleField.IncapacitateBattler(m_battleField.ActiveBattleActor);
                 this.m_currentState = EState.Inactive;
                 break;
         }
@@ -356,7 +356,7 @@ public class BattleUI : MonoBehaviour
                 if (currentSelectedAction.ID == "attack")
                 {
                     // With no weapon the ability passed is null, so GetStateFromAbilityTargets
-                    // returns Invalid and the turn goes to InhabilitateBattler.
+                    // returns Invalid and the turn goes to IncapacitateBattler.
                     if (battleActorAlly.Weapon == null)
                     {
                         this.SetState(this.GetStateFromAbilityTargets(null));
