@@ -37,14 +37,12 @@ public static class AbilityEffect
     {
         // Each call rolls evasion again, so calling it twice for one target can give different
         // results; unavoidable abilities never roll.
-        var m_randomSuccessCheck = ability.IsUnavoidable || !target.Stats.EvasionPercentage.SuccessCheck();
-        return m_randomSuccessCheck;
+        return ability.IsUnavoidable || !target.Stats.EvasionPercentage.SuccessCheck();
     }
 
     private static bool CheckTargetReceiveAction(BattleActorPart target, AbilityEffectData ability)
     {
-        var m_randomSuccessCheck = ability.IsUnavoidable || !target.EvasionPercentage.SuccessCheck();
-        return m_randomSuccessCheck;
+        return ability.IsUnavoidable || !target.EvasionPercentage.SuccessCheck();
     }
 
     /// <summary>
@@ -59,7 +57,7 @@ public static class AbilityEffect
         }, () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     /// <summary>
@@ -82,7 +80,7 @@ public static class AbilityEffect
         () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     private static void AppendActorDiedMessage(BattleActor source, BattleField field)
@@ -94,7 +92,7 @@ public static class AbilityEffect
         }, () =>
         {
             field.UI.DescriptionUI.SetVisible(false);
-        }, 2, 0);
+        }, BattleDescriptionUI.MESSAGE_DURATION, 0);
     }
 
     /// <summary>
@@ -112,10 +110,10 @@ public static class AbilityEffect
         if (!(abilityData.CastSuccessChance - blindPenalty).SuccessCheck())
         {
             field.BattleAnimations.AppendInterval(0.2f, false, 0f);
-            var specialBasicAttackAnimation =
+            var failedCastAnimation =
             BattleAnimationProcess.Create(EBattleAnimationTarget.Text, source, "FailedCast");
-            specialBasicAttackAnimation.SetAnimationText("Failed");
-            var specialBasicAttackSFX = BattleAnimationProcess.Create
+            failedCastAnimation.SetAnimationText("Failed");
+            var failedCastSFX = BattleAnimationProcess.Create
             (
                 () =>
                 {
@@ -124,8 +122,8 @@ public static class AbilityEffect
             );
 
             field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>()
-                    { specialBasicAttackAnimation,
-                specialBasicAttackSFX
+                    { failedCastAnimation,
+                failedCastSFX
             }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(0.5f, true, 0f);
@@ -235,11 +233,11 @@ public static class AbilityEffect
 
             foreach (var evaded in targetsProcessed[1])
             {
-                var evdedAttackTargetAnimation =
+                var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, evaded, "Evasion");
 
-                evdedAttackTargetAnimation.SetAnimationText("Evaded");
-                allTargetsCombinedAnimations.Add(evdedAttackTargetAnimation);
+                evadedAttackTargetAnimation.SetAnimationText("Evaded");
+                allTargetsCombinedAnimations.Add(evadedAttackTargetAnimation);
             }
 
             var onEvadedSoundEffect = BattleAnimationProcess.Create(() =>
@@ -369,13 +367,13 @@ public static class AbilityEffect
                 allTargetsCombinedAnimations.Add(sourceAbilityAnimation);
             }
 
-            var onAttackSoundEffct = BattleAnimationProcess.Create(() =>
+            var onAttackSoundEffect = BattleAnimationProcess.Create(() =>
             {
                 MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent(abilityData.LaunchAudioEffect);
             }
             );
 
-            allTargetsCombinedAnimations.Add(onAttackSoundEffct);
+            allTargetsCombinedAnimations.Add(onAttackSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
             field.BattleAnimations.AppendInterval(0.15f, false, 0f);
 
@@ -414,12 +412,12 @@ public static class AbilityEffect
             allTargetsCombinedAnimations.Add(onEvadedSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
 
-            var evdedAttackTargetAnimation =
+            var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, "Evasion");
 
-            evdedAttackTargetAnimation.SetAnimationText("Evaded");
+            evadedAttackTargetAnimation.SetAnimationText("Evaded");
 
-            field.BattleAnimations.AppendAnimationDefaultProps(evdedAttackTargetAnimation);
+            field.BattleAnimations.AppendAnimationDefaultProps(evadedAttackTargetAnimation);
         }
     }
 
@@ -505,12 +503,12 @@ public static class AbilityEffect
             allTargetsCombinedAnimations.Add(onEvadedSoundEffect);
             field.BattleAnimations.AppendAnimations(allTargetsCombinedAnimations, EBattleAnimationMode.MaxTime);
 
-            var evdedAttackTargetAnimation =
+            var evadedAttackTargetAnimation =
                 BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, "Evasion");
 
-            evdedAttackTargetAnimation.SetAnimationText("Evaded");
+            evadedAttackTargetAnimation.SetAnimationText("Evaded");
 
-            field.BattleAnimations.AppendAnimationDefaultProps(evdedAttackTargetAnimation);
+            field.BattleAnimations.AppendAnimationDefaultProps(evadedAttackTargetAnimation);
         }
     }
 }

@@ -58,7 +58,7 @@ public class ActorUI : MonoBehaviour
     /// Builds the lookup from state name to label; a duplicate AnimationState in m_animatedTexts
     /// throws on Add.
     /// </summary>
-    public void Initialize(string characterId, int totalHP, int totalMoral, Sprite statusIcon)
+    public void Initialize(string characterId, int totalHP, int totalMorale, Sprite statusIcon)
     {
         m_animatedTextsDic = new Dictionary<string, TextMeshProUGUI>();
         foreach (var anim in m_animatedTexts)
@@ -69,7 +69,7 @@ public class ActorUI : MonoBehaviour
         m_initialized = true;
         m_actorId = characterId;
         m_totalHP = totalHP;
-        m_totalMorale = totalMoral;
+        m_totalMorale = totalMorale;
 
         m_selectionArrow.gameObject.SetActive(false);
         m_actionsContainer.SetAllActionsVisible(true);
@@ -172,15 +172,15 @@ public class ActorUI : MonoBehaviour
         float statTotalAmount = (target == ActorStatsUI.EStatBarTarget.Top ? m_totalHP : (target == ActorStatsUI.EStatBarTarget.Bottom ? m_totalMorale : 0));
         int oldNewDifference = Mathf.Abs(newStatValue - previousStatValue);
         // A zero total gives an infinite or NaN ratio here.
-        float statChange = (float)oldNewDifference / statTotalAmount;
+        float statChange = oldNewDifference / statTotalAmount;
         float animationTime = ignoreInterpolationTime ? 0f : (updateTime * statChange);
         float nativeEndFillAmount = 0f;
         // Both branches simplify to newStatValue / total; the end fill is then clamped to 0..1 by
         // ActorStatsUI.
         if (previousStatValue > newStatValue)
-            nativeEndFillAmount = (float)(previousStatValue - oldNewDifference) / statTotalAmount;
+            nativeEndFillAmount = (previousStatValue - oldNewDifference) / statTotalAmount;
         else
-            nativeEndFillAmount = (float)(previousStatValue + oldNewDifference) / statTotalAmount;
+            nativeEndFillAmount = (previousStatValue + oldNewDifference) / statTotalAmount;
         
         if (target == ActorStatsUI.EStatBarTarget.Top)
         {

@@ -634,10 +634,10 @@ public class BattleField : MonoBehaviour
         // HP is captured before and after the damage so the bar can animate from the old value to
         // the new one when the callback runs.
         int statPreviousValue = actor.Stats.CurrentHP;
-        int value = actor.Stats.GetMaxStatAtLevel("hp", actor.CurrentLevel);
-        value = Mathf.Min(80, Mathf.RoundToInt(value * 0.1f));
+        int bleedDamage = actor.Stats.GetMaxStatAtLevel("hp", actor.CurrentLevel);
+        bleedDamage = Mathf.Min(80, Mathf.RoundToInt(bleedDamage * 0.1f));
 
-        actor.Stats.AddToStat("hp", Mathf.RoundToInt(value * -1), false);
+        actor.Stats.AddToStat("hp", Mathf.RoundToInt(bleedDamage * -1), false);
         int statNewValue = actor.Stats.CurrentHP;
 
         m_battleAnimations.AppendInterval(0.3f);
@@ -764,11 +764,11 @@ public class BattleField : MonoBehaviour
         // duration -1. Anything in between clears both statuses.
         if (ally.Stats.CurrentMorale >= 100)
         {
-            ally.StatusEffects.AddStatus(ECharacterStatusType.Euphory, -1);
+            ally.StatusEffects.AddStatus(ECharacterStatusType.Euphory, StatusEffects.kStatusInfiniteValue);
         }
         else if (ally.Stats.CurrentMorale <= 0)
         {
-            ally.StatusEffects.AddStatus(ECharacterStatusType.Demoralized, -1);
+            ally.StatusEffects.AddStatus(ECharacterStatusType.Demoralized, StatusEffects.kStatusInfiniteValue);
         }
         else
         {
@@ -829,7 +829,7 @@ public class BattleField : MonoBehaviour
                     {
                         UI.ManageActorStatusIcons(actor as BattleActorAlly);
                     }
-                }, 2, 0.4f);
+                }, BattleDescriptionUI.MESSAGE_DURATION, 0.4f);
         }
     }
 
@@ -846,7 +846,7 @@ public class BattleField : MonoBehaviour
                 () =>
                 {
                     UI.DescriptionUI.SetVisible(false);
-                }, 2, 0.4f);
+                }, BattleDescriptionUI.MESSAGE_DURATION, 0.4f);
         }
     }
 
@@ -925,12 +925,12 @@ public class BattleField : MonoBehaviour
     /// </summary>
     private string GetFreeActorKey(string actorId)
     {
-        int deafultIndex = 1;
+        int suffixIndex = 1;
         string id = actorId;
         while (m_battleActorsDic.ContainsKey(id))
         {
-            deafultIndex++;
-            id = actorId + "_" + deafultIndex;
+            suffixIndex++;
+            id = actorId + "_" + suffixIndex;
         }
         return id;
     }
@@ -981,7 +981,7 @@ public class BattleField : MonoBehaviour
     /// <summary>
     /// Plays the death animation and uses up this actor's action before moving on.
     /// </summary>
-    public void InhabilitateBattler(BattleActor actor)
+    public void IncapacitateBattler(BattleActor actor)
     {
         actor.PlayAnimation(EBattleAnimationTarget.Actor, "Dead");
         actor.Stats.AddToStat("hp", 0, true);

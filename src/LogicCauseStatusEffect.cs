@@ -46,20 +46,20 @@ public class LogicCauseStatusEffect : AbilityLogic
         {
             if (m_isStatusRemoval && target.StatusEffects.HasStatus(m_statusTarget))
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
+                animationProcess.Add(statusAnimation);
                 applyCheck = true;
             }
             else if (!m_isStatusRemoval && !target.StatusEffects.HasStatus(m_statusTarget))
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
+                animationProcess.Add(statusAnimation);
                 applyCheck = true;
             }
             else
             {
-                BattleAnimationProcess animationProcessGained = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
-                animationProcess.Add(animationProcessGained);
+                BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
+                animationProcess.Add(statusAnimation);
             }
         }
 
@@ -114,9 +114,9 @@ public class LogicCauseStatusEffect : AbilityLogic
 
         if (statusRemovalApply)
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusRemoved");
 
-            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationProcessIdle, impactAudio }, EBattleAnimationMode.MaxTime);
+            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { statusAnimation, impactAudio }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(1.8f);
 
@@ -125,9 +125,9 @@ public class LogicCauseStatusEffect : AbilityLogic
         }
         else if (statusGainApply)
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "StatusCaused");
 
-            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationProcessIdle, impactAudio }, EBattleAnimationMode.MaxTime);
+            field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { statusAnimation, impactAudio }, EBattleAnimationMode.MaxTime);
 
             field.BattleAnimations.AppendInterval(1.8f);
 
@@ -136,9 +136,9 @@ public class LogicCauseStatusEffect : AbilityLogic
         }
         else
         {
-            BattleAnimationProcess animationProcessIdle = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
+            BattleAnimationProcess statusAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Evasion");
             // On evasion nothing changes and no impact audio plays.
-            field.BattleAnimations.AppendAnimationDefaultProps(animationProcessIdle);
+            field.BattleAnimations.AppendAnimationDefaultProps(statusAnimation);
         }
     }
 
@@ -157,7 +157,7 @@ public class LogicCauseStatusEffect : AbilityLogic
             field.UI.DescriptionUI.SetVisible(false);
             if (target is BattleActorAlly)
                 field.UI.ManageActorStatusIcons(target as BattleActorAlly);
-        },2, 0.5f);
+        },BattleDescriptionUI.MESSAGE_DURATION, 0.5f);
     }
 
     void AppendStatusGainDescription(BattleActor target, BattleField field)
@@ -170,7 +170,7 @@ public class LogicCauseStatusEffect : AbilityLogic
             field.UI.DescriptionUI.SetVisible(false);
             if (target is BattleActorAlly)
                 field.UI.ManageActorStatusIcons(target as BattleActorAlly);
-        },2, 0.5f);
+        },BattleDescriptionUI.MESSAGE_DURATION, 0.5f);
     }
 
     /// <summary>
@@ -196,7 +196,7 @@ public class LogicCauseStatusEffect : AbilityLogic
         if (m_isStatusRemoval)
             target.StatusEffects.RemoveStatus(m_statusTarget);
         else
-            target.StatusEffects.AddStatus(m_statusTarget, m_isPermanent ? -1 : m_turnsDuration);
+            target.StatusEffects.AddStatus(m_statusTarget, m_isPermanent ? StatusEffects.kStatusInfiniteValue : m_turnsDuration);
     }
 
     #endregion

@@ -69,9 +69,9 @@ public class LogicNegativeAction : AbilityLogic
 
         BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
 
-        string fieldName = IsTargetingMorale ? "MoraleDown" : "Damage";
+        string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
-        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, fieldName);
+        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
         animationProcessDamage.SetAnimationText(damageCalculated.ToString());
 
         BattleAnimationProcess impactAudio = BattleAnimationProcess.Create(() =>
@@ -103,7 +103,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
 
         // This pause is queued whether or not any message follows.
@@ -118,7 +118,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
     }
 
@@ -148,9 +148,9 @@ public class LogicNegativeAction : AbilityLogic
         BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
         animationProcess.Add(animationController);
 
-        string fieldName = IsTargetingMorale ? "MoraleDown" : "Damage";
+        string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
-        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, fieldName);
+        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
         animationProcessDamage.SetAnimationText(damageCalculated.ToString());
         animationProcess.Add(animationProcessDamage);
 
@@ -184,7 +184,7 @@ public class LogicNegativeAction : AbilityLogic
             }, 
             () => {
                 field.UI.DescriptionUI.SetVisible(false);
-            },2);
+            },BattleDescriptionUI.MESSAGE_DURATION);
         }
     }
 
