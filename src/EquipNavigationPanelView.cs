@@ -43,8 +43,8 @@ public class EquipNavigationPanelView : BaseView
 		// returns to the slot last used.
 		if (message == "item-selected" && messageData.ContainsKey("affected-actor"))
 		{
-			Actor actor2 = messageData["affected-actor"] as Actor;
-			this.CreateActorEquipment(actor2);
+			Actor affectedActor = messageData["affected-actor"] as Actor;
+			this.CreateActorEquipment(affectedActor);
 			base.SetNavigationLastVisited();
 		}
 	}
@@ -55,26 +55,26 @@ public class EquipNavigationPanelView : BaseView
 	/// </summary>
 	private void CreateActorEquipment(Actor actor)
 	{
-		UINavElement uinavElement = base.AccessNavElement("WeaponSlot");
-		uinavElement.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentWeapon);
-		uinavElement.SetState<Item>("equip-item", actor.CurrentWeapon);
-		uinavElement.SetState<Actor>("target-actor", actor);
-		uinavElement.SetState<string>("option", "WeaponSlot");
-		UINavElement uinavElement2 = base.AccessNavElement("ArmorSlot");
-		uinavElement2.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentArmor);
-		uinavElement2.SetState<Item>("equip-item", actor.CurrentArmor);
-		uinavElement2.SetState<Actor>("target-actor", actor);
-		uinavElement2.SetState<string>("option", "ArmorSlot");
-		UINavElement uinavElement3 = base.AccessNavElement("HelmetSlot");
-		uinavElement3.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentHelmet);
-		uinavElement3.SetState<Item>("equip-item", actor.CurrentHelmet);
-		uinavElement3.SetState<Actor>("target-actor", actor);
-		uinavElement3.SetState<string>("option", "HelmetSlot");
-		UINavElement uinavElement4 = base.AccessNavElement("AccessorySlot");
-		uinavElement4.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentAccessory);
-		uinavElement4.SetState<Item>("equip-item", actor.CurrentAccessory);
-		uinavElement4.SetState<Actor>("target-actor", actor);
-		uinavElement4.SetState<string>("option", "AccessorySlot");
+		UINavElement weaponSlot = base.AccessNavElement("WeaponSlot");
+		weaponSlot.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentWeapon);
+		weaponSlot.SetState<Item>("equip-item", actor.CurrentWeapon);
+		weaponSlot.SetState<Actor>("target-actor", actor);
+		weaponSlot.SetState<string>("option", "WeaponSlot");
+		UINavElement armorSlot = base.AccessNavElement("ArmorSlot");
+		armorSlot.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentArmor);
+		armorSlot.SetState<Item>("equip-item", actor.CurrentArmor);
+		armorSlot.SetState<Actor>("target-actor", actor);
+		armorSlot.SetState<string>("option", "ArmorSlot");
+		UINavElement helmetSlot = base.AccessNavElement("HelmetSlot");
+		helmetSlot.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentHelmet);
+		helmetSlot.SetState<Item>("equip-item", actor.CurrentHelmet);
+		helmetSlot.SetState<Actor>("target-actor", actor);
+		helmetSlot.SetState<string>("option", "HelmetSlot");
+		UINavElement accessorySlot = base.AccessNavElement("AccessorySlot");
+		accessorySlot.GetComponent<UIEquipInventoryItem>().SetEquipItem(actor.CurrentAccessory);
+		accessorySlot.SetState<Item>("equip-item", actor.CurrentAccessory);
+		accessorySlot.SetState<Actor>("target-actor", actor);
+		accessorySlot.SetState<string>("option", "AccessorySlot");
 	}
 
 	public override void HandleNavElementMessage(Dictionary<string, object> navElementState)
