@@ -39,13 +39,13 @@ public class EquipSelectionPanelView : BaseView
 		// chosen item.
 		if (message == "item-pressed" && messageData.ContainsKey("equip-item") && messageData.ContainsKey("target-actor") && messageData.ContainsKey("option"))
 		{
-			Item item2 = messageData["equip-item"] as Item;
+			Item equippedItem = messageData["equip-item"] as Item;
 			Actor actor = messageData["target-actor"] as Actor;
-			string text = messageData["option"] as string;
+			string slotName = messageData["option"] as string;
 			this.m_targetActor = actor;
-			this.m_targetItem = item2;
-			this.m_targetSlot = text;
-			this.CreateEquipItems(actor, item2, text);
+			this.m_targetItem = equippedItem;
+			this.m_targetSlot = slotName;
+			this.CreateEquipItems(actor, equippedItem, slotName);
 			base.SetNavigationDefaultOnRuntimeElement();
 		}
 	}
@@ -62,32 +62,32 @@ public class EquipSelectionPanelView : BaseView
 			return;
 		}
 		base.DestroyRuntimeNavElements();
-		List<Item> list;
+		List<Item> equipItems;
 		// An empty slot has no item to read a type from, so the type is taken from the slot name
 		// instead.
 		if (targetItem != null)
 		{
-			list = GameUtils.Inventory.GetAllEquipItemsOfType(targetItem.Data.Type, targetActor.ID, false);
+			equipItems = GameUtils.Inventory.GetAllEquipItemsOfType(targetItem.Data.Type, targetActor.ID, false);
 		}
 		else
 		{
-			list = GameUtils.Inventory.GetAllEquipItemsOfType(this.GetItemTypeFromSlotName(slotName), targetActor.ID, false);
+			equipItems = GameUtils.Inventory.GetAllEquipItemsOfType(this.GetItemTypeFromSlotName(slotName), targetActor.ID, false);
 		}
 		// Tracks data IDs already listed so several copies of the same item appear once.
-		HashSet<string> hashSet = new HashSet<string>();
-		if (list.Count > 0)
+		HashSet<string> listedDataIds = new HashSet<string>();
+		if (equipItems.Count > 0)
 		{
-			foreach (Item item in list)
+			foreach (Item item in equipItems)
 			{
 				// The item already worn is left out of the list.
 				if (this.m_targetItem == null || this.m_targetItem.Data.ID != item.Data.ID)
 				{
-					if (!hashSet.Contains(item.DataID))
+					if (!listedDataIds.Contains(item.DataID))
 					{
 						if (item.Data.Type == EItemType.Weapon || item.Data.Type == EItemType.Armor || item.Data.Type == EItemType.Helmet || item.Data.Type == EItemType.Accessory)
 						{
 							this.CreateEquipItem(item);
-							hashSet.Add(item.DataID);
+							listedDataIds.Add(item.DataID);
 						}
 					}
 				}
@@ -133,18 +133,18 @@ public class EquipSelectionPanelView : BaseView
 
 	private void CreateEquipItem(Item item)
 	{
-		UIEquipInventoryItem uiequipInventoryItem = UnityEngine.Object.Instantiate<UIEquipInventoryItem>(this.m_equipItemPrefab);
-		uiequipInventoryItem.transform.SetParent(this.m_itemsContainer.transform);
-		uiequipInventoryItem.transform.localScale = Vector3.one;
-		uiequipInventoryItem.SetEquipItem(item);
-		uiequipInventoryItem.HideStatDifference();
-		UINavElement component = uiequipInventoryItem.GetComponent<UINavElement>();
+		UIEquipInventoryItem uiItem = UnityEngine.Object.Instantiate<UIEquipInventoryItem>(this.m_equipItemPrefab);
+		uiItem.transform.SetParent(this.m_itemsContainer.transform);
+		uiItem.transform.localScale = Vector3.one;
+		uiItem.SetEquipItem(item);
+		uiItem.HideStatDifference();
+		UINavElement navElement = uiItem.GetComponent<UINavElement>();
 		// The nav element ID is the item's data ID, unique here because of the de-duplication
 		// above.
-		component.OverrideId(item.DataID);
-		base.AddRuntimeNavElement(component);
-		component.SetState<Item>("equip-item", item);
-		component.SetState<UIEquipInventoryItem>("ui-item", uiequipInventoryItem);
+		navElement.OverrideId(item.DataID);
+		base.AddRuntimeNavElement(navElement);
+		navElement.SetState<Item>("equip-item", item);
+		navElement.SetState<UIEquipInventoryItem>("ui-item", uiItem);
 	}
 
 	public override void HandleNavElementMessage(Dictionary<string, object> navElementState)
@@ -155,10 +155,10 @@ public class EquipSelectionPanelView : BaseView
 			// focus back without stale list entries.
 			Item targetItem = navElementState["equip-item"] as Item;
 			GameUtils.Inventory.EquipItem(this.m_targetActor, targetItem);
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("affected-actor", this.m_targetActor);
+			Dictionary<string, object> messageData = new Dictionary<string, object>();
+			messageData.Add("affected-actor", this.m_targetActor);
 			base.DestroyRuntimeNavElements();
-			base.BroadcastMessageToNeighbors("item-selected", dictionary);
+			base.BroadcastMessageToNeighbors("item-selected", messageData);
 		}
 	}
 
@@ -172,8 +172,8 @@ public class EquipSelectionPanelView : BaseView
 		{
 			// Only the visited entry shows its stat difference; all others are reset first.
 			base.ApplyFnToAllRuntimeNavElements(new Action<UINavElement>(this.HideUIEquipInventoryItemStatDifference));
-			UIEquipInventoryItem uiequipInventoryItem = navElementState["ui-item"] as UIEquipInventoryItem;
-			uiequipInventoryItem.ShowStatDifference(this.m_targetItem);
+			UIEquipInventoryItem uiItem = navElementState["ui-item"] as UIEquipInventoryItem;
+			uiItem.ShowStatDifference(this.m_targetItem);
 		}
 	}
 
