@@ -48,15 +48,15 @@ public class GameOverMenuView : BaseView
 		this.m_viewContainer.gameObject.SetActive(true);
 		// 3 seconds is used when there is no Animator; otherwise the open clip's length sets the
 		// wait.
-		float num = 3f;
+		float openDuration = 3f;
 		string animationName = "GameOverMenuOpen";
-		Animator component = base.GetComponent<Animator>();
-		if (component != null)
+		Animator animator = base.GetComponent<Animator>();
+		if (animator != null)
 		{
-			num = component.GetClipDuration(animationName);
+			openDuration = animator.GetClipDuration(animationName);
 		}
 		// Navigation and input are enabled only after the open animation's duration has elapsed.
-		DOTween.Sequence().AppendInterval(num).OnComplete(delegate
+		DOTween.Sequence().AppendInterval(openDuration).OnComplete(delegate
 		{
 			this.SetNavigationDefault();
 			this.m_currentState = GameOverMenuView.EGameOverViewState.Available;
@@ -88,8 +88,8 @@ public class GameOverMenuView : BaseView
 		}
 		if (navElementState.ContainsKey("option"))
 		{
-			string text = navElementState["option"] as string;
-			this.ApplyChoice(text);
+			string option = navElementState["option"] as string;
+			this.ApplyChoice(option);
 		}
 	}
 
