@@ -71,7 +71,7 @@ public class DialogueView : BaseView {
     /// </summary>
     public void ShowDialogue(EDialogueShowMode showMode, MessageData message, List<OptionField> options, Action<string> onDialogueFinished, bool showMessageDecoded, Sprite customBackground, bool showOverFade) {
 
-        if (message is DialogueMessageData && (message as DialogueMessageData).Content.Length < 1) {
+        if (message is DialogueMessageData && message.Content.Length < 1) {
             onDialogueFinished.Invoke(DialogueStatePreparation.DEFAULT_CHOICE);
             return;
         }
@@ -147,17 +147,17 @@ public class DialogueView : BaseView {
             animLength = choiceAnimator.GetClipDuration("UI_ChoiceConfirm");
         }
 
-        Sequence s = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
         if (choiceAnimator != null) {
-            s.AppendCallback(() => {
+            sequence.AppendCallback(() => {
                 choiceAnimator.SetTrigger("Confirm");
             });
         }
-        s.AppendInterval(animLength + 0.2f);
-        s.OnComplete(() => {
+        sequence.AppendInterval(animLength + 0.2f);
+        sequence.OnComplete(() => {
             onFinish.SafeInvoke();
         });
-        s.Play();
+        sequence.Play();
     }
 
     #region MonoBehaviour
