@@ -119,18 +119,18 @@ public class DialogueStatePreparation : State<DialogueView> {
     /// Returns the index of the Chunk that include this token index.
     /// </summary>
     private int GetChunkIndex(Queue<MessageChunk> chunks, int tokenIndex) {
-        int c_firstIndex = 0;
+        int chunkStart = 0;
 
-        int c_count = 0;
+        int chunkIndex = 0;
         foreach (MessageChunk currentChunk in chunks) {
-            int c_firstLast = c_firstIndex + currentChunk.Content.Length; // El ultimo caracter me indica hasta donde llega la frase del chunk
-            if (tokenIndex >= c_firstIndex && tokenIndex < c_firstLast) {
+            int chunkEnd = chunkStart + currentChunk.Content.Length; // El ultimo caracter me indica hasta donde llega la frase del chunk
+            if (tokenIndex >= chunkStart && tokenIndex < chunkEnd) {
                 // Ahora si sabemos que este es el chunk donde se esta el index del token.
-                return c_count;
+                return chunkIndex;
             }
 
-            c_firstIndex += currentChunk.Content.Length;
-            ++c_count;
+            chunkStart += currentChunk.Content.Length;
+            ++chunkIndex;
         }
 
         return -1;
