@@ -152,10 +152,10 @@ public class DialogueStateShowingMessage : State<DialogueView> {
                     MonoSingleton<CinematicsManager>.Instance.SetCinematicTrigger(cinematicEventName);
                 } 
                 else if (token.Type == EDialogueTokenType.CinematicElement) {
-                    string objName = (string)token.Values[0];
+                    string elementId = (string)token.Values[0];
                     string eventName = (string)token.Values[1];
 
-                    MonoSingleton<CinematicsManager>.Instance.SetCinematicElementTrigger(objName, eventName);
+                    MonoSingleton<CinematicsManager>.Instance.SetCinematicElementTrigger(elementId, eventName);
                 }
 
                 // Marcamos al token como usado.
@@ -193,8 +193,7 @@ public class DialogueStateShowingMessage : State<DialogueView> {
         m_currentCharDelay = owner.MessageData.CharDelayWait > 0.01f ? owner.MessageData.CharDelayWait : 0.01f;
         owner.TextMessagePanel.ForceTextMessageMeshUpdate();
 
-        int index = ScanNormalize(owner, m_currentCharIndex, m_currentCharSkipPerIteration);
-        m_currentCharIndex = index;
+        m_currentCharIndex = ScanNormalize(owner, m_currentCharIndex, m_currentCharSkipPerIteration);
 
         int textMessageSize = owner.TextMessagePanel.TMPContentSize;
 
