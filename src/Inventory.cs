@@ -94,8 +94,8 @@ public class Inventory
     public bool Consume(ItemData itemData)
     {
         // Retrieve all keys to loop through the dictionary and make it modifyable
-        List<string> sortedKeysList = new List<string>(m_inventoryItems.Keys);
-        foreach (var key in sortedKeysList)
+        List<string> keys = new List<string>(m_inventoryItems.Keys);
+        foreach (var key in keys)
         {
             Item item = m_inventoryItems[key];
             string ownerOfItem = GetItemOwnerID(item.UniqueID);
@@ -225,8 +225,8 @@ public class Inventory
 
     public bool IsItemInUse(string itemUniqueID)
     {
-        string actor = GetItemOwnerID(itemUniqueID);
-        return !string.IsNullOrEmpty(actor);
+        string ownerID = GetItemOwnerID(itemUniqueID);
+        return !string.IsNullOrEmpty(ownerID);
     }
 
     public Dictionary<string, Item> GetAllItems()
@@ -382,11 +382,11 @@ public class Inventory
         {
             if (pair.Value == actor.ID)
             {
-                Item m_item = m_inventoryItems[pair.Key];
-                if (m_item.Data.Type == item.Data.Type &&
-                    m_item.UniqueID != item.UniqueID)
+                Item wornItem = m_inventoryItems[pair.Key];
+                if (wornItem.Data.Type == item.Data.Type &&
+                    wornItem.UniqueID != item.UniqueID)
                 {
-                    UnequipItem(m_item);
+                    UnequipItem(wornItem);
                     break;
                 }
             }            
@@ -457,29 +457,29 @@ public class Inventory
         ItemStatModifier hpModifier = item.Data.GetStatModifier("hp");
         if (hpModifier != null)
         {
-            int adtValue = isEquip ? hpModifier.Quantity : -hpModifier.Quantity;
-            actor.PersistentStats.AddToStat("hp", adtValue);
+            int statChange = isEquip ? hpModifier.Quantity : -hpModifier.Quantity;
+            actor.PersistentStats.AddToStat("hp", statChange);
         }
 
         ItemStatModifier moraleModifier = item.Data.GetStatModifier("morale");
         if (moraleModifier != null)
         {
-            int adtValue = isEquip ? moraleModifier.Quantity : -moraleModifier.Quantity;
-            actor.PersistentStats.AddToStat("morale", adtValue);
+            int statChange = isEquip ? moraleModifier.Quantity : -moraleModifier.Quantity;
+            actor.PersistentStats.AddToStat("morale", statChange);
         }
     }
 
     public List<Item> GetEquippedItems(Actor actor)
     {
         List<Item> equipList = new List<Item>();
-        foreach (var item in m_itemOwners)
+        foreach (var owner in m_itemOwners)
         {
-            if (item.Value == actor.ID)
+            if (owner.Value == actor.ID)
             {
-                if (m_inventoryItems.ContainsKey(item.Key))
+                if (m_inventoryItems.ContainsKey(owner.Key))
                 {
-                    Item m_item = m_inventoryItems[item.Key];
-                    equipList.Add(m_item);
+                    Item equippedItem = m_inventoryItems[owner.Key];
+                    equipList.Add(equippedItem);
                 }
             }
         }
