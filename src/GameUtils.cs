@@ -85,25 +85,25 @@ public static class GameUtils
 
     public static List<SaveInfo> LoadSaveInformation()
     {
-        List<SaveInfo> list = new List<SaveInfo>();
+        List<SaveInfo> saveInfos = new List<SaveInfo>();
         // Slots 0 to 7 are scanned; a slot is listed only if its info file parsed to a SaveId
         // other than -1 and a SaveVersion of 2.
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < SaveInfo.MAX_SAVE_SLOTS; i++)
         { 
-            SaveInfo saveInfoObj = new SaveInfo();
+            SaveInfo saveInfo = new SaveInfo();
             string path = string.Format("{0}{1}.save", m_dataInfoPath, i);
 
             // A missing file leaves the default SaveInfo untouched, so it is filtered out by the
             // check below.
-            LoadFile(path, saveInfoObj);
+            LoadFile(path, saveInfo);
 
-            if (saveInfoObj.SaveId != -1 && saveInfoObj.SaveVersion == 2)
+            if (saveInfo.SaveId != -1 && saveInfo.SaveVersion == SaveInfo.CURRENT_SAVE_VERSION)
             {
-                list.Add(saveInfoObj);
+                saveInfos.Add(saveInfo);
             }
         }
 
-        return list;
+        return saveInfos;
     }
 
     private static void LoadFile<T> (string path, T target) where T : class
