@@ -87,11 +87,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
     /// </summary>
     public T GetCurrentState<T>() where T : GameState
     {
-        T stateCurrent = null;
-
-        stateCurrent = m_currentState as T;
-
-        return stateCurrent;
+        return m_currentState as T;
     }
 
     /// <summary>
