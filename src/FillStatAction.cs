@@ -21,9 +21,7 @@ public class FillStatAction : SingleChoiceAction
 
         if(actor != null)
         {
-            int value = int.MaxValue;
-            
-            actor.PersistentStats.AddToStat(m_statID, value, true);
+            actor.PersistentStats.AddToStat(m_statID, int.MaxValue, true);
         }
 
         FinishAction();
