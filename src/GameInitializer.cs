@@ -60,9 +60,9 @@ public class GameInitializer : MonoSingleton<GameInitializer>
 
         // The menu stays busy until the fade in completes, so its buttons can't start a game mid
         // fade.
-        SetMainManuBusy(true);
+        SetMainMenuBusy(true);
 
-        MonoSingleton<TransitionsManager>.Instance.Fade(TransitionsManager.ETransitionMode.In, m_fadeInDelayPerFrame, null, () => { SetMainManuBusy(false); });
+        MonoSingleton<TransitionsManager>.Instance.Fade(TransitionsManager.ETransitionMode.In, m_fadeInDelayPerFrame, null, () => { SetMainMenuBusy(false); });
 
         MonoSingleton<UIManager>.Instance.ShowView(ViewType.MainMenu);
 
@@ -75,7 +75,7 @@ public class GameInitializer : MonoSingleton<GameInitializer>
     /// </summary>
     public void LoadInitLevel(string level = "")
     {
-        SetMainManuBusy(true);
+        SetMainMenuBusy(true);
 
         MonoSingleton<TransitionsManager>.Instance.Fade(TransitionsManager.ETransitionMode.Out, m_fadeOutDelayPerFrame, null, () =>
         {
@@ -125,11 +125,11 @@ public class GameInitializer : MonoSingleton<GameInitializer>
             // The session start time feeds the duration that AnalyticsManager stores on quit.
             MonoSingleton<TimeManager>.Instance.InitializeSessionTime();
 
-            SetMainManuBusy(false);
+            SetMainMenuBusy(false);
         });
     }
 
-    private void SetMainManuBusy(bool isBusy)
+    private void SetMainMenuBusy(bool isBusy)
     {
         MonoSingleton<UIManager>.Instance.BroadcastMessageFromRoot(ViewType.MainMenu, isBusy ? "busy" : "available", null);
     }
