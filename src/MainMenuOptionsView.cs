@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class MainMenuOptionsView : BaseView
 {
-    private const string BusyMessagekey = "busy";
+    private const string BusyMessageKey = "busy";
     private const string AvailableMessageKey = "available";
     private const string VisitLastMessageKey = "visit-last";
 
@@ -113,7 +113,7 @@ public class MainMenuOptionsView : BaseView
         if(message == AvailableMessageKey) {
             SetBusy(false);
         }
-        else if(message == BusyMessagekey) {
+        else if(message == BusyMessageKey) {
             SetBusy(true);
         }
         else if(message == VisitLastMessageKey) {
