@@ -194,7 +194,7 @@ public class ItemUIPanel : BaseView {
         }
         // One element per DataID, and the first occurrence wins. Element ids are DataIDs, so
         // duplicates would collide. Notes are skipped even on the overview tab.
-        var bufferDic = new Dictionary<string, bool>();
+        var listedDataIds = new Dictionary<string, bool>();
         foreach(var item in sectionItemList) {
             if(item == null || item.Data == null) {
                 continue;
@@ -202,11 +202,11 @@ public class ItemUIPanel : BaseView {
             if(item.Data.Type == EItemType.Note) {
                 continue;
             }
-            if(bufferDic.ContainsKey(item.DataID)) {
+            if(listedDataIds.ContainsKey(item.DataID)) {
                 continue;
             }
             CreateNavigationItem(item);
-            bufferDic.Add(item.DataID, true);
+            listedDataIds.Add(item.DataID, true);
         }
         // Navigation is applied only after every element has been added.
         ApplyNavigationOverrideToRuntimeNavElements(NavigationTemplates.Default2x2MatrixNavigation);
