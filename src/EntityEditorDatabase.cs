@@ -58,14 +58,13 @@ public class EntityEditorDatabase
 
     public List<string> GetListAsString<T> (List<T> entityList) where T : IIdentifiable
     {
-        List<string> list = new List<string>();
-        foreach (var key in entityList)
+        List<string> ids = new List<string>();
+        foreach (IIdentifiable entity in entityList)
         {
-            IIdentifiable entity = key;
-            list.Add(entity.ID);
+            ids.Add(entity.ID);
         }
 
-        return list;
+        return ids;
     }
 
     /// <summary>
@@ -102,8 +101,8 @@ public class EntityEditorDatabase
     /// </summary>
     public T GetEntity<T>(string id) where T : IIdentifiable
     {
-        List<T> entityGeneric = GetEntityList<T>();
-        return entityGeneric.Find(x => x.ID.Equals(id));
+        List<T> entityList = GetEntityList<T>();
+        return entityList.Find(x => x.ID.Equals(id));
     }
 
     public QuestData GetQuest(string id)
