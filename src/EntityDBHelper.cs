@@ -32,18 +32,18 @@ public static class EntityDBHelper
 
     private static List<T> LoadAllAssets<T>() where T : ScriptableObject
     {
-        List<T> all = new List<T>();
+        List<T> assets = new List<T>();
         try
         {
             string[] files = Directory.GetFiles(EntityEditorDatabase.GetTypePath<T>(), "*.asset", SearchOption.TopDirectoryOnly);
             foreach (string fileName in files)
             {
 #if UNITY_EDITOR
-                all.Add(UnityEditor.AssetDatabase.LoadAssetAtPath<T>(fileName));
+                assets.Add(UnityEditor.AssetDatabase.LoadAssetAtPath<T>(fileName));
 #endif
             }
         }
         catch (System.Exception) { }
-        return all;
+        return assets;
     }
 } 
