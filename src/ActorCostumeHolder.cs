@@ -18,12 +18,11 @@ public class ActorCostumeHolder : AbstractHolder
     }
 
     /// <summary>
-    /// The type parameter is named CostumeData and hides the class of that name. The cast yields
-    /// null when T differs from the stored element type.
+    /// The cast yields null unless T is exactly CostumeData.
     /// </summary>
-    public override List<CostumeData> GetAll<CostumeData>()
+    public override List<T> GetAll<T>()
     {
-        return m_costumes as List<CostumeData>;
+        return m_costumes as List<T>;
     }
 
     public CostumeData GetCostumeData(string id)
