@@ -65,7 +65,7 @@ public abstract class BaseView : MonoBehaviour
     /// Children are set up recursively with this view as parent, so Setup on the root wires the
     /// whole tree.
     /// </summary>
-    private void InnerSetup(BaseView baseView)
+    private void InnerSetup(BaseView parentView)
     {
         m_runtimeNavElements = new List<UINavElement>();
         m_navElementsDic = new Dictionary<string, UINavElement>();
@@ -79,7 +79,7 @@ public abstract class BaseView : MonoBehaviour
             m_navElementsDic.Add(navElement.ID, navElement);
         }
 
-        m_parentView = baseView;
+        m_parentView = parentView;
         m_childrenDic = new Dictionary<ViewType, BaseView>();
         foreach (BaseView child in m_children)
         {
@@ -173,9 +173,9 @@ public abstract class BaseView : MonoBehaviour
         }
     }
 
-    public virtual void Setup(BaseView baseView = null)
+    public virtual void Setup(BaseView parentView = null)
     {
-        InnerSetup(baseView);
+        InnerSetup(parentView);
     }
 
     public virtual void OnBackPressed(BaseView view, bool stopPropagation = false)

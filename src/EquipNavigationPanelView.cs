@@ -15,9 +15,9 @@ public class EquipNavigationPanelView : BaseView
 		}
 	}
 
-	public override void Setup(BaseView baseView = null)
+	public override void Setup(BaseView parentView = null)
 	{
-		base.Setup(baseView);
+		base.Setup(parentView);
 		// Fixed slot elements get 2x2 grid navigation, matching the four equipment slots.
 		base.UNSAFE_ApplyNavigationOverrideToNonRuntimeNavElements(new Action<UINavElement, int, List<UINavElement>>(NavigationTemplates.Default2x2MatrixNavigation));
 	}

@@ -16,9 +16,9 @@ public class GameOverMenuView : BaseView
 		}
 	}
 
-	public override void Setup(BaseView baseView = null)
+	public override void Setup(BaseView parentView = null)
 	{
-		base.Setup(baseView);
+		base.Setup(parentView);
 		base.AccessNavElement("continue").SetState<string>("option", "continue");
 		base.AccessNavElement("backtitle").SetState<string>("option", "backtitle");
 	}

@@ -44,8 +44,8 @@ public class ItemUIPanel : BaseView {
 
     public override ViewType ViewType => ViewType.PauseMenuItems;
 
-    public override void Setup(BaseView baseView = null) {
-        base.Setup(baseView);
+    public override void Setup(BaseView parentView = null) {
+        base.Setup(parentView);
         // Each tab stores its own name under the "option" key, while runtime item elements store
         // their Item under "item". OnNavElementVisited uses these keys to tell a tab from an item.
         AccessNavElement(ItemPanelOverviewState).SetState(ItemPanelOptionStateKey, ItemPanelOverviewState);
