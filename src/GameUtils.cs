@@ -187,13 +187,11 @@ public static class GameUtils
         SaveInfo saveInfo = new SaveInfo(saveSlot, m_saveData);
 
         System.DateTime originalTime = TimeManager.Instance.SessionStartTime;
-        System.TimeSpan diff = System.DateTime.Now.Subtract(originalTime);
+        System.TimeSpan sessionTime = System.DateTime.Now.Subtract(originalTime);
 
         // Example: 2h stored plus 30 min since session start gives 2h30m, then the session clock
         // restarts so that time is not counted twice.
-        System.TimeSpan sum = m_saveData.TimePlayed.Add(diff);
-
-        m_saveData.TimePlayed = sum;
+        m_saveData.TimePlayed = m_saveData.TimePlayed.Add(sessionTime);
 
         saveInfo.SetGameplayTime(m_saveData.TimePlayed);
         TimeManager.Instance.InitializeSessionTime();
