@@ -12,15 +12,15 @@ public class CheckActivePartyActorAction : StatementAction
     {
         base.RunAction(actionEvent, onActionFinish);
 
-        bool check = GameUtils.PartyMembers.IsActorActive(m_target);
+        bool passed = GameUtils.PartyMembers.IsActorActive(m_target);
 
         // The membership check runs only when the active check failed.
-        if (m_successWithExistence && !check)
+        if (m_successWithExistence && !passed)
         {
-            check = GameUtils.PartyMembers.PartyActorExist(m_target);
+            passed = GameUtils.PartyMembers.PartyActorExist(m_target);
         }
         
-        Result(check); 
+        Result(passed); 
     }
 
     public void Result(bool result)
