@@ -39,25 +39,24 @@ public class PartyMembers
 	{
 		if (m_party.Exist(actorData.ID))
 		{
-			Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
-			return actor;
+			return MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
 		}
-		Actor actor2 = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
+		Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
 		// Starter items are equipped before the actor joins, so listeners of the change event
 		// already see the gear.
 		if (forceAddStarterEquipment)
 		{
-			AddAndEquipStarterItems(actor2);
+			AddAndEquipStarterItems(actor);
 		}
 		// A member joins the persistent store, so later lookups find this actor and keep its changes.
-		if (!actor2.IsPersistent)
+		if (!actor.IsPersistent)
 		{
-			GameUtils.PersistentActors.AddPersistentActor(actor2);
+			GameUtils.PersistentActors.AddPersistentActor(actor);
 		}
-		m_party.AddToParty(actor2.ID);
-		m_party.SetMemberActive(actor2.ID, setActive);
+		m_party.AddToParty(actor.ID);
+		m_party.SetMemberActive(actor.ID, setActive);
 		this.OnPartyMemberChanged.SafeInvoke();
-		return actor2;
+		return actor;
 	}
 
 	/// <summary>
@@ -126,8 +125,7 @@ public class PartyMembers
 		{
 			return null;
 		}
-		Actor orCreateActor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(member.ID);
-		return orCreateActor;
+		return MonoSingleton<EntityManager>.Instance.GetOrCreateActor(member.ID);
 	}
 
 	public bool IsActorActive(string actorId)
@@ -154,8 +152,7 @@ public class PartyMembers
 		{
 			return null;
 		}
-		Actor orCreateActor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(member.ID);
-		return orCreateActor;
+		return MonoSingleton<EntityManager>.Instance.GetOrCreateActor(member.ID);
 	}
 
 	/// <summary>
@@ -163,12 +160,12 @@ public class PartyMembers
 	/// </summary>
 	public List<Actor> GetAllPartyActors()
 	{
-		List<Actor> list = new List<Actor>();
-		foreach (PartyMember item in m_party.GetAll())
+		List<Actor> actors = new List<Actor>();
+		foreach (PartyMember member in m_party.GetAll())
 		{
-			list.Add(MonoSingleton<EntityManager>.Instance.GetOrCreateActor(item.ID));
+			actors.Add(MonoSingleton<EntityManager>.Instance.GetOrCreateActor(member.ID));
 		}
-		return list;
+		return actors;
 	}
 
 	/// <summary>
@@ -181,12 +178,12 @@ public class PartyMembers
 
 	public List<Actor> GetActivePartyActors()
 	{
-		List<Actor> list = new List<Actor>();
+		List<Actor> actors = new List<Actor>();
 		foreach (PartyMember active in m_party.GetActives())
 		{
-			list.Add(MonoSingleton<EntityManager>.Instance.GetOrCreateActor(active.ID));
+			actors.Add(MonoSingleton<EntityManager>.Instance.GetOrCreateActor(active.ID));
 		}
-		return list;
+		return actors;
 	}
 
 	public List<PartyMember> GetActivePartyMembers()
