@@ -71,13 +71,13 @@ public class Party
 
     public List<PartyMember> GetActives()
     {
-        var list = m_members.FindAll(x => x.IsActive);
-        list.Sort(delegate (PartyMember a, PartyMember b)
+        var actives = m_members.FindAll(x => x.IsActive);
+        actives.Sort(delegate (PartyMember a, PartyMember b)
         {
             return a.PartyOrder.CompareTo(b.PartyOrder);
         });
 
-        return list;
+        return actives;
     }
 
     public PartyMember GetMember(string id)
@@ -118,20 +118,20 @@ public class Party
         if (Exist(id))
         {
             var member = GetMember(id);
-            int tempOrder = member.PartyOrder;
-            PartyMember overWriteMatOrder = null;
+            int previousOrder = member.PartyOrder;
+            PartyMember memberAtOrder = null;
             foreach(var m in m_members)
             {
-                if(m.PartyOrder == order && overWriteMatOrder == null)
+                if(m.PartyOrder == order && memberAtOrder == null)
                 {
-                    overWriteMatOrder = m;
+                    memberAtOrder = m;
                     break;
                 }
             }
 
-            if(overWriteMatOrder != null)
+            if(memberAtOrder != null)
             {
-                overWriteMatOrder.SetOrder(tempOrder);
+                memberAtOrder.SetOrder(previousOrder);
             }
 
             member.SetOrder(order);
