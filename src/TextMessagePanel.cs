@@ -115,10 +115,10 @@ public class TextMessagePanel : MonoBehaviour
 		{
 			return;
 		}
-		Actor orCreateActor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
-		if (orCreateActor != null)
+		Actor actor = MonoSingleton<EntityManager>.Instance.GetOrCreateActor(actorData);
+		if (actor != null)
 		{
-			view.InitializeAnimatedPortrait(orCreateActor, this.m_activeTextContainer);
+			view.InitializeAnimatedPortrait(actor, this.m_activeTextContainer);
 		}
 	}
 
