@@ -89,8 +89,8 @@ public class MoraleView : BaseView
         }
 
         //Add subscription only to active characters
-        var paryActors = GameUtils.PartyMembers.GetActivePartyActors();
-        foreach(var actor in paryActors) {
+        var activePartyActors = GameUtils.PartyMembers.GetActivePartyActors();
+        foreach(var actor in activePartyActors) {
             actor.PersistentStats.OnStatsModified += HandleStatModified;
         }
     }
