@@ -43,9 +43,9 @@ public class PartyUIPanel : BaseView
             bool active = GameUtils.PartyMembers.IsActorActive(actor.ID);
             GameUtils.PartyMembers.SetPartyMemberActive(actor.ID, !active);
 
-            UIActorStatsHandler statsHanlder = navElementState[ActorUIStateKey] as UIActorStatsHandler;
+            UIActorStatsHandler statsHandler = navElementState[ActorUIStateKey] as UIActorStatsHandler;
             // Redraws only this row so it shows the new active state.
-            statsHanlder.RefreshStats(actor);
+            statsHandler.RefreshStats(actor);
         }
     }
 
@@ -69,8 +69,8 @@ public class PartyUIPanel : BaseView
 
     private void CreatePartyActors()
     {
-        List<Actor> activeActors = GameUtils.PartyMembers.GetAllPartyActors();
-        foreach (Actor actor in activeActors)
+        List<Actor> partyActors = GameUtils.PartyMembers.GetAllPartyActors();
+        foreach (Actor actor in partyActors)
         {
             CreateActorItem(actor);
         }
