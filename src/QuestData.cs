@@ -131,9 +131,9 @@ public class QuestData : ScriptableObject, IIdentifiable
 		int variableValue = GameUtils.EventData.GetVariableValue(Variable.name);
 		// Example: value 2 with 5 steps gives 2 / 4 = 50 percent. A single-step quest divides by
 		// one, and values past the last step exceed 100.
-		float num = (float)variableValue / (float)Mathf.Max(Steps.Count - 1, 1);
-		num *= 100f;
-		return (int)num;
+		float percent = (float)variableValue / Mathf.Max(Steps.Count - 1, 1);
+		percent *= 100f;
+		return (int)percent;
 	}
 
 	/// <summary>
