@@ -77,9 +77,9 @@ public class QuestManager : MonoSingleton<QuestManager>
             if (quest.IsQuestCompleted())
                 numberOfCompletedQuests++;
         }
-        float value = (float)numberOfCompletedQuests / (float)questList.Count;
-        value = value * 100f;
-        return (int)value;
+        float percent = (float)numberOfCompletedQuests / questList.Count;
+        percent = percent * 100f;
+        return (int)percent;
     }
 
     /// <summary>
