@@ -57,7 +57,7 @@ public class UIActorStatsHandler : MonoBehaviour
         {
             // Fill is hp over max, for example 30 of 120 gives 0.25; a max of 0 gives a non-finite
             // value.
-            m_hpSlider.fillAmount = (float) hp / (float) maxHp;
+            m_hpSlider.fillAmount = (float) hp / maxHp;
         }
 
         if (m_moraleText)
@@ -72,15 +72,15 @@ public class UIActorStatsHandler : MonoBehaviour
 
         if (m_moraleSlider)
         {
-            m_moraleSlider.fillAmount = (float) morale / (float) maxMorale;
+            m_moraleSlider.fillAmount = (float) morale / maxMorale;
         }
 
         if (m_moralePercentText)
         {
-            var calc = (float) morale / (float) maxMorale;
-            calc *= 100f;
+            var moralePercent = (float) morale / maxMorale;
+            moralePercent *= 100f;
             // The cast drops the fraction, so 2 of 3 morale shows 66, not 67.
-            m_moralePercentText.text = ((int) calc).ToString();
+            m_moralePercentText.text = ((int) moralePercent).ToString();
         }
 
         if (m_attackStat)
