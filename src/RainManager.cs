@@ -119,10 +119,10 @@ public class RainManager : MonoSingleton<RainManager>
 
     public void MakeRainDefaultPreset()
     {
-        RainScript2D testeScript = FindObjectOfType<RainScript2D>();
+        RainScript2D existingRain = FindObjectOfType<RainScript2D>();
         // Rain is skipped when this manager already owns an instance or any RainScript2D exists in
         // the scene.
-        if (m_currentRainInstance == null && testeScript == null)
+        if (m_currentRainInstance == null && existingRain == null)
         {
             // Create rain
             m_currentRainInstance = Instantiate(m_rainPrefab);
@@ -152,8 +152,8 @@ public class RainManager : MonoSingleton<RainManager>
     /// </summary>
     public void MakeRain()
     {
-        RainScript2D testeScript = FindObjectOfType<RainScript2D>();
-        if (m_currentRainInstance == null && testeScript == null)
+        RainScript2D existingRain = FindObjectOfType<RainScript2D>();
+        if (m_currentRainInstance == null && existingRain == null)
         {
             // Create rain
             m_currentRainInstance = Instantiate(m_rainPrefab);
@@ -188,10 +188,10 @@ public class RainManager : MonoSingleton<RainManager>
         }
         else
         {
-            RainScript2D testeScript = FindObjectOfType<RainScript2D>();
-            if (testeScript != null)
+            RainScript2D existingRain = FindObjectOfType<RainScript2D>();
+            if (existingRain != null)
             {
-                Destroy(testeScript.gameObject);
+                Destroy(existingRain.gameObject);
             }
         }
     }
