@@ -67,7 +67,7 @@ public class SaveLoadMenuView : BaseView
             {
                 // Empty slots are built with only SaveId, so they fail this check and give the
                 // negative sound instead of a load.
-                if (saveInfo.SaveVersion == 2 && saveInfo.SaveId != -1)
+                if (saveInfo.SaveVersion == SaveInfo.CURRENT_SAVE_VERSION && saveInfo.SaveId != -1)
                 {
                     LoadSaveGame(saveInfo);
                 }
@@ -140,11 +140,10 @@ public class SaveLoadMenuView : BaseView
 
     private void UpdateSlots()
     {
-        int savesCount = m_saveSlots.Count;
         // The list always shows eight buttons; saves with ids outside 0 to 7 are never shown.
-        int totalSfileCount = 8;
+        int slotCount = SaveInfo.MAX_SAVE_SLOTS;
 
-        for (int i = 0; i < totalSfileCount; i++)
+        for (int i = 0; i < slotCount; i++)
         {
             bool isNewSaveSlot = false;
             // Slots are matched by SaveId, not by list position, so gaps in the saved list become
