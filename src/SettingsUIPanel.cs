@@ -11,7 +11,7 @@ public class SettingsUIPanel : BaseView
 {
     private const string SettingsBGMVolumeStateValue = "SettingsBGMVolume";
     private const string SettingsSEVolumeStateValue = "SettingsSEVolume";
-    private const string SettingsRes1280StatValue = "SettingsRes1280";
+    private const string SettingsRes1280StateValue = "SettingsRes1280";
     private const string SettingsRes1920StateValue = "SettingsRes1920";
     private const string SettingsFullScreenStateValue = "SettingsFullScreen";
     private const string SettingsWindowedStateValue = "SettingsWindowed";
@@ -47,7 +47,7 @@ public class SettingsUIPanel : BaseView
         // "option" matches the cases in HandleNavElementMessage.
         AccessNavElement(SettingsBGMVolumeStateValue).SetState(OptionStateKey, SettingsBGMVolumeStateValue);
         AccessNavElement(SettingsSEVolumeStateValue).SetState(OptionStateKey, SettingsSEVolumeStateValue);
-        AccessNavElement(SettingsRes1280StatValue).SetState(OptionStateKey, SettingsRes1280StatValue);
+        AccessNavElement(SettingsRes1280StateValue).SetState(OptionStateKey, SettingsRes1280StateValue);
         AccessNavElement(SettingsRes1920StateValue).SetState(OptionStateKey, SettingsRes1920StateValue);
         AccessNavElement(SettingsFullScreenStateValue).SetState(OptionStateKey, SettingsFullScreenStateValue);
         AccessNavElement(SettingsWindowedStateValue).SetState(OptionStateKey, SettingsWindowedStateValue);
@@ -76,7 +76,7 @@ public class SettingsUIPanel : BaseView
         var state = navElementState[OptionStateKey] as string;
         switch (state)
         {
-            case SettingsRes1280StatValue:              
+            case SettingsRes1280StateValue:              
                 AudioEventManager.Instance.PlaySoundEvent("Menu_Click");
                 // Passing the current full-screen flag changes only the size, not the screen mode.
                 Screen.SetResolution(1280, 720, Screen.fullScreen);
@@ -185,8 +185,8 @@ public class SettingsUIPanel : BaseView
         AudioEventManager.Instance.MusicVolumeChanged(newValue);
         // The fill is the fraction of the maximum in the range 0 to 1. For example, 37 of 80 gives
         // 0.4625 before Truncate(2).
-        var value = (newValue / AudioEventManager.Instance.MaxVolumeValue).Truncate(2);
-        m_bgmVolumeSlider.SetFillValue(value, AudioEventManager.Instance.MaxVolumeValue);
+        var fillValue = (newValue / AudioEventManager.Instance.MaxVolumeValue).Truncate(2);
+        m_bgmVolumeSlider.SetFillValue(fillValue, AudioEventManager.Instance.MaxVolumeValue);
     }
 
     private void HandleSettingsSEVolumeValue(bool addValue, int amount = 30)
@@ -195,8 +195,8 @@ public class SettingsUIPanel : BaseView
         float newValue = AudioEventManager.Instance.CurrentSFXVolume + (addValue ? amount * Time.deltaTime : (amount * Time.deltaTime) * -1);
         newValue = Mathf.Clamp(newValue, 0, AudioEventManager.Instance.MaxVolumeValue);
         AudioEventManager.Instance.SFXVolumeChanged(newValue);
-        var value = (newValue / AudioEventManager.Instance.MaxVolumeValue).Truncate(2);
-        m_seVolumeSlider.SetFillValue(value, AudioEventManager.Instance.MaxVolumeValue);
+        var fillValue = (newValue / AudioEventManager.Instance.MaxVolumeValue).Truncate(2);
+        m_seVolumeSlider.SetFillValue(fillValue, AudioEventManager.Instance.MaxVolumeValue);
     }
 
     private void SavePreferences()
