@@ -131,7 +131,7 @@ public class BattleSelectionContainerUI : MonoBehaviour
         m_onSelectHandler = null;
         // The prefab is excluded, so the hidden template stays under the container for later
         // instantiation.
-        m_elementsContainer.transform.ClearChildrens(m_elementPrefab.gameObject);
+        m_elementsContainer.transform.ClearChildren(m_elementPrefab.gameObject);
         m_elements.Clear();
     }
     

@@ -148,7 +148,7 @@ public static class SybevikExtensions
     /// <summary>
     /// Destroys every child object except the given one, e.g. the hidden template of a list.
     /// </summary>
-    public static void ClearChildrens(this Transform transform, GameObject except)
+    public static void ClearChildren(this Transform transform, GameObject except)
     {
         for (int i = transform.childCount - 1; i >= 0; i--)
         {
