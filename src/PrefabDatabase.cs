@@ -22,13 +22,13 @@ public class PrefabDatabase : MonoSingleton<PrefabDatabase>
 	/// <summary>
 	/// Tries to get a prefab from it's key
 	/// </summary>
-	/// <param name="name">Prefab key</param>
+	/// <param name="key">Prefab key</param>
 	/// <returns>Prefab of interest</returns>
-	public GameObject TryGetPrefab(string name)
+	public GameObject TryGetPrefab(string key)
 	{
 		// Unknown keys return null instead of throwing.
 		GameObject result;
-		if(m_prefabsDictionary.TryGetValue(name, out result))
+		if(m_prefabsDictionary.TryGetValue(key, out result))
 		{
 			return result;
 		}
