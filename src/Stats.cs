@@ -81,7 +81,6 @@ public class Stats
 
         if (owner.ConcreteData == null)
         {
-            string id = owner.ID ?? string.Empty;
             return;
         }
 
