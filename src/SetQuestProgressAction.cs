@@ -18,21 +18,21 @@ public class SetQuestProgressAction : SingleChoiceAction
 
             // Read before the increment, so this flags whether the quest had no progress before
             // this step.
-            bool initLoadObjectives = quest.GetCompletedPercent() == 0; 
+            bool hadNoProgress = quest.GetCompletedPercent() == 0; 
 
             GameUtils.EventData.SetVariableValue(m_variable.name, currentValue + 1);
 
             string questPageMessage = "\n<color=#f5d548>More information can be found inside the Quest tab in the Menu.</color>";
             
             // Going from zero progress on a quest with more than two steps counts as starting it.
-            if (initLoadObjectives && quest.Steps.Count > 2)
+            if (hadNoProgress && quest.Steps.Count > 2)
             {
                 UIManager.Instance.ShowPopup($"Quest Started - {quest.Name}",
                     $"{questPageMessage} ");
                 
                 AnalyticsManager.Instance.QuestStarted(quest.Name);
             }
-            else if (initLoadObjectives && quest.Steps.Count == 2)
+            else if (hadNoProgress && quest.Steps.Count == 2)
             {
                 UIManager.Instance.ShowPopup($"Quest Completed - {quest.Name}", $"{questPageMessage}");
                 AudioEventManager.Instance.PlaySoundEvent("UI_Collect_01");
