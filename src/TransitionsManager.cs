@@ -142,15 +142,15 @@ public class TransitionsManager : MonoSingleton<TransitionsManager>
         while(currentTime < 1)
         {
             // Ramps from 1 to 0 for In and from 0 to 1 for Out.
-            float valueToAdd = (mode == ETransitionMode.In) ? 1.0f + (currentTime * -1f) : currentTime;
+            float rampValue = (mode == ETransitionMode.In) ? 1.0f + (currentTime * -1f) : currentTime;
 
             if(isClassic)
             {
-                m_targetImage.material.SetFloat(FADE_ID, valueToAdd);
+                m_targetImage.material.SetFloat(FADE_ID, rampValue);
             }
             else
             {
-                m_targetImage.material.SetFloat(CUT_OFF_ID, valueToAdd);
+                m_targetImage.material.SetFloat(CUT_OFF_ID, rampValue);
             }
 
             // With scaled time, a pause stops the transition until time runs again.
