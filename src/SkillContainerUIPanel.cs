@@ -7,11 +7,11 @@ using UnityEngine;
 /// </summary>
 public class SkillContainerUIPanel : BaseView
 {
-    #region PROPRERTYS
+    #region PROPERTIES
 
     public UISkillsInventoryItem ItemDescription => m_itemDescription;
 
-    #endregion PROPRERTYS
+    #endregion PROPERTIES
 
     #region PUBLIC_MEMBERS
 
