@@ -112,9 +112,9 @@ public class PauseMenuView : BaseView
         var cities = MonoSingleton<QuestManager>.Instance.GetAllCitiesWithQuests();
 
         // Stops at the first city that has any quests; one is enough to enable the Quests option.
-        foreach (var cityKvp in cities)
+        foreach (var city in cities)
         {
-            var quests = MonoSingleton<QuestManager>.Instance.GetAllCityQuests(cityKvp);
+            var quests = MonoSingleton<QuestManager>.Instance.GetAllCityQuests(city);
 
             m_shouldShowQuests = quests.Count > 0;
 
