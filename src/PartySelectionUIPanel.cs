@@ -253,12 +253,12 @@ public class PartySelectionUIPanel : BaseView
                 element.GetComponent<UIActorStatsHandler>().RefreshStats(actor);
 
                 //Refresh Item List
-                var data = new Dictionary<string, object>();
+                var messageData = new Dictionary<string, object>();
 
                 // The consumed item is sent so the item list can update just that entry.
-                data.Add(ConsumedItemMessageDataKey, m_selectedItem);
+                messageData.Add(ConsumedItemMessageDataKey, m_selectedItem);
 
-                ExecutePortalCallback(RefreshItemMessageKey, data);
+                ExecutePortalCallback(RefreshItemMessageKey, messageData);
             }
 
         }
