@@ -131,9 +131,9 @@ public class QuestUIPanel : BaseView
         DestroyRuntimeNavElements();
         
          List<QuestData> quests = MonoSingleton<QuestManager>.Instance.GetAllCityQuests(location);
-         foreach(QuestData q in quests)
+         foreach(QuestData quest in quests)
          {
-             CreateQuestItem(q);
+             CreateQuestItem(quest);
          }
          ApplyNavigationOverrideToRuntimeNavElements(NavigationTemplates.DefaultSingleColumnNavigation);
     }
