@@ -57,9 +57,9 @@ public class UISaveFileHandler : MonoBehaviour
                 // portraits.
                 m_partyPortraitsContainer.DestroyAllChildren();
 
-                foreach (var actorInfo in saveInfo.CurrentParty)
+                foreach (var member in saveInfo.CurrentParty)
                 {
-                    var actorData = GameDataManager.Instance.GetActorData(actorInfo.ID);
+                    var actorData = GameDataManager.Instance.GetActorData(member.ID);
                     var newUIStatHandler = Instantiate(m_uiActorStatsPrefab);
                     newUIStatHandler.transform.SetParent(m_partyPortraitsContainer);
                     newUIStatHandler.transform.localScale = Vector3.one;
