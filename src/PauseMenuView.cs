@@ -66,9 +66,9 @@ public class PauseMenuView : BaseView
 
     #region Overriden Methods  
      
-    public override void Setup(BaseView baseView = null)
+    public override void Setup(BaseView parentView = null)
     {
-        base.Setup(baseView);
+        base.Setup(parentView);
 
         //Setup Each View to send a Message to 
         AccessNavElement(PauseMenuView.MainMenuOptionItemsState).SetState(PauseMenuView.MainMenuOptionStateKey, PauseMenuView.MainMenuOptionItemsState);

@@ -40,9 +40,9 @@ public class SettingsUIPanel : BaseView
         }
     }
 
-    public override void Setup(BaseView baseView = default(BaseView))
+    public override void Setup(BaseView parentView = default(BaseView))
     {
-        base.Setup(baseView);
+        base.Setup(parentView);
         // The element IDs and the state values are the same strings, so the value read back under
         // "option" matches the cases in HandleNavElementMessage.
         AccessNavElement(SettingsBGMVolumeStateValue).SetState(OptionStateKey, SettingsBGMVolumeStateValue);
