@@ -44,7 +44,7 @@ public class LogicNegativeAction : AbilityLogic
 
         // Only parts flagged as paralysis targets can paralyse. The field flag forces paralysis on
         // those parts only.
-        if (targetPart.IsParalizeTarget)
+        if (targetPart.IsParalyzeTarget)
             isParalysed = CheckParalysis() || field.ForceParalyzeEnemies;
 
         // Paralysis is applied before damage is calculated and before any animation, and lasts one
@@ -67,7 +67,7 @@ public class LogicNegativeAction : AbilityLogic
             field.World.PlayImpactOnCrosshair();
         });
 
-        BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
+        BattleAnimationProcess hurtAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
 
         string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
@@ -79,7 +79,7 @@ public class LogicNegativeAction : AbilityLogic
             MonoSingleton<AudioEventManager>.Instance.PlaySoundEvent(abilityData.ImpactAudioEffect);
         });
 
-        field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { animationController, animationProcessDamage, impactProcess, impactAudio }, EBattleAnimationMode.MaxTime, () => {
+        field.BattleAnimations.AppendAnimations(new List<BattleAnimationProcess>() { hurtAnimation, animationProcessDamage, impactProcess, impactAudio }, EBattleAnimationMode.MaxTime, () => {
 
             if (IsTargetingHP)
             {
@@ -145,8 +145,8 @@ public class LogicNegativeAction : AbilityLogic
             animationProcess.Add(impactProcess);
         }
 
-        BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
-        animationProcess.Add(animationController);
+        BattleAnimationProcess hurtAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
+        animationProcess.Add(hurtAnimation);
 
         string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 

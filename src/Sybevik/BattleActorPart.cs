@@ -22,9 +22,6 @@ namespace Sybevik
         /// </summary>
         [SerializeField][Range(0, 100)] private int m_evasionPercentage;
         [SerializeField] private int m_defense;
-        /// <summary>
-        /// Read through IsParalizeTarget; the property name is spelled differently from the field.
-        /// </summary>
         [SerializeField] private bool m_isParalyzeTarget;
         #endregion
 
@@ -85,7 +82,7 @@ namespace Sybevik
             }
         }
 
-        public bool IsParalizeTarget
+        public bool IsParalyzeTarget
         {
             get
             {
