@@ -139,8 +139,8 @@ public abstract class AIBaseTargetAction : AIAction
         List<BattleActor> targetList = GetTargetList(field);
         // The int overload excludes the max, so the index stays in range. An empty list makes
         // index 0 out of range and throws.
-        int random = Random.Range(0, targetList.Count);
-        return targetList[random];
+        int randomIndex = Random.Range(0, targetList.Count);
+        return targetList[randomIndex];
     }
 
     protected BattleActor GetSpecificActor(string actorID , BattleField field)

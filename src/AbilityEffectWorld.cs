@@ -30,9 +30,9 @@ public static class AbilityEffectWorld
         // compare them with the post-cast values.
         if (onPreCast != null)
         {
-            int HP = target.PersistentStats.CurrentHP;
-            int MP = target.PersistentStats.CurrentMorale;
-            onPreCast(HP, MP);
+            int hp = target.PersistentStats.CurrentHP;
+            int morale = target.PersistentStats.CurrentMorale;
+            onPreCast(hp, morale);
         }
 
 
@@ -50,9 +50,9 @@ public static class AbilityEffectWorld
 
         if (onPostCast != null)
         {
-            int HP = target.PersistentStats.CurrentHP;
-            int MP = target.PersistentStats.CurrentMorale;
-            onPostCast(HP, MP);
+            int hp = target.PersistentStats.CurrentHP;
+            int morale = target.PersistentStats.CurrentMorale;
+            onPostCast(hp, morale);
         }
     }
 

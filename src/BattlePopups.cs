@@ -46,8 +46,8 @@ public class BattlePopups : MonoBehaviour
     {
         // Whole-enemy targeting uses the anchor's offset, while part targeting uses the offset of
         // the chosen part itself.
-        var targetTransform = actor.Behaviour.GetActorPartBehaviour(part.Identifier);
-        m_targetInfoUI.MoveToWorldTarget(targetTransform.transform,part.InfoPopupOffset);
+        var partBehaviour = actor.Behaviour.GetActorPartBehaviour(part.Identifier);
+        m_targetInfoUI.MoveToWorldTarget(partBehaviour.transform,part.InfoPopupOffset);
         SetTargetPartUIInfo(actor,part);
     }
 

@@ -103,7 +103,7 @@ public class BattleResults : MonoBehaviour
         if (m_currentIndex == 0)
         {
             // Creates one item per unit of Quantity. A Quantity of zero or less adds nothing.
-            for (int i = 0, loop = m_itemReward.Quantity; i < loop; i++)
+            for (int i = 0, quantity = m_itemReward.Quantity; i < quantity; i++)
             {
                 if (m_itemReward == null) continue;
                 var item = MonoSingleton<EntityManager>.Instance.CreateItem(m_itemReward.Item);

@@ -56,15 +56,15 @@ public class BattleSelectionContainerUI : MonoBehaviour
         List<UINavElement> navigableElements = new List<UINavElement>();
         // Stacks of the same item type share a DataID, so each type gets only one button. The
         // button keeps the UniqueID of the first stack found.
-        var duplicateHandler = new HashSet<string>();
+        var listedDataIds = new HashSet<string>();
         foreach (var item in GameUtils.Inventory.GetAllItems())
         {
             // A type whose first entry is not usable in battle is never added to the set, so every
             // later entry of that type is checked again.
-            if(duplicateHandler.Contains(item.Value.DataID)) continue;
+            if(listedDataIds.Contains(item.Value.DataID)) continue;
             if (item.Value.Data.UsableInBattle)
             {
-                duplicateHandler.Add(item.Value.DataID);
+                listedDataIds.Add(item.Value.DataID);
 
                 var itemData = item.Value.Data;
                 var element = Instantiate(m_elementPrefab, m_elementsContainer.transform);

@@ -34,13 +34,13 @@ public class LogicFillStat : AbilityLogic
             // AddToStat.
             target.Stats.AddToStat(m_statId, fillValue, true);
 
-            BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, m_statId == StatsDataFields.HP_FIELD ? "Heal" : "MoraleUp");
+            BattleAnimationProcess animationProcessFill = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, m_statId == StatsDataFields.HP_FIELD ? "Heal" : "MoraleUp");
 
             // The text shows fillValue minus the previous value, not the amount actually gained. A
             // max of 100 with 30 current shows 70.
-            animationProcessDamage.SetAnimationText((fillValue - previousValue).ToString());
+            animationProcessFill.SetAnimationText((fillValue - previousValue).ToString());
 
-            animationProcess.Add(animationProcessDamage);
+            animationProcess.Add(animationProcessFill);
         }
 
         // The bars are read again in the finish callback, so they show the stat after every fill
@@ -81,18 +81,18 @@ public class LogicFillStat : AbilityLogic
         // right after this fill.
         int currentValue = target.Stats.GetStatValue(m_statId);
 
-        BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, m_statId == StatsDataFields.HP_FIELD ? "Heal" : "MoraleUp");
+        BattleAnimationProcess animationProcessFill = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, m_statId == StatsDataFields.HP_FIELD ? "Heal" : "MoraleUp");
 
-        animationProcessDamage.SetAnimationText((fillValue - previousValue).ToString());
+        animationProcessFill.SetAnimationText((fillValue - previousValue).ToString());
 
-        animationProcessDamage.SetOnFinishCallback(() => {
+        animationProcessFill.SetOnFinishCallback(() => {
             if (m_statId == StatsDataFields.HP_FIELD)
                 target.SetStatUI(ActorStatsUI.EStatBarTarget.Top, previousValue, currentValue);
             else if(m_statId == StatsDataFields.MORALE_FIELD)
                 target.SetStatUI(ActorStatsUI.EStatBarTarget.Bottom, previousValue, currentValue);
         });
 
-        field.BattleAnimations.AppendAnimationDefaultProps(animationProcessDamage);
+        field.BattleAnimations.AppendAnimationDefaultProps(animationProcessFill);
     }
 
     public override void CallLogicImplementation(Actor source, Actor target, AbilityEffectData abilityData)

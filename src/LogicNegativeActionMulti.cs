@@ -54,14 +54,14 @@ public class LogicNegativeActionMulti : AbilityLogic
 
             target.Stats.AddToStat(m_targetStatId, -damageCalculated);
 
-            BattleAnimationProcess animationController = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
+            BattleAnimationProcess hurtAnimation = BattleAnimationProcess.Create(EBattleAnimationTarget.Actor, target, "Hurt");
 
             string textState = IsTargetingMorale ? "MoraleDown" : "Damage";
 
             BattleAnimationProcess animationProcessDamage = BattleAnimationProcess.Create(EBattleAnimationTarget.Text, target, textState);
             animationProcessDamage.SetAnimationText(damageCalculated.ToString());
 
-            animationProcess.Add(animationController);
+            animationProcess.Add(hurtAnimation);
             animationProcess.Add(animationProcessDamage);
         }
 
