@@ -210,12 +210,12 @@ public static class GameUtils
 
         fsData saveDataObj;
         _serializer.TrySerialize<SaveData>(m_saveData, out saveDataObj);
-        string saveDatajson = fsJsonPrinter.CompressedJson(saveDataObj);
-        string saveDatapath = m_dataPath + saveSlot + ".save";
+        string saveDataJson = fsJsonPrinter.CompressedJson(saveDataObj);
+        string saveDataPath = m_dataPath + saveSlot + ".save";
 
         bFormatter = new BinaryFormatter();
-        file = File.Create(saveDatapath);
-        bFormatter.Serialize(file, saveDatajson);
+        file = File.Create(saveDataPath);
+        bFormatter.Serialize(file, saveDataJson);
         file.Close();
     }
 

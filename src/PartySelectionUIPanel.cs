@@ -62,7 +62,7 @@ public class PartySelectionUIPanel : BaseView
 
     #endregion  
 
-    #region Overriden Methods  
+    #region Overridden Methods  
 
     public override void Prepare()
     {

@@ -64,7 +64,7 @@ public class PauseMenuView : BaseView
 
     #endregion
 
-    #region Overriden Methods  
+    #region Overridden Methods  
      
     public override void Setup(BaseView parentView = null)
     {
