@@ -11,6 +11,6 @@ public class AIAutomaticCondition : AICondition
     /// </summary>
     public override bool Decide(int turn, BattleActorEnemy source, BattleField field)
     {
-        return this.m_automaticApprove == true;
+        return this.m_automaticApprove;
     }
 }
